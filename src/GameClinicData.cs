@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty behaviour; Start does nothing, so attaching it has no effect.
+/// </summary>
+public class GameClinicData : MonoBehaviour
+{
+	private void Start ()
+	{
+	}
+}
