@@ -16,5 +16,10 @@ public enum AnimListPlayMode
     /// <summary>
     /// play ramdom animations list by times and dontrelease
     /// </summary>
-    RandomList
+    RandomList,
+
+    /// <summary>
+    /// play the list one by one, each animation once
+    /// </summary>
+    OneAnim
 }

@@ -258,7 +258,7 @@ public class GameAnimPlayerController : MonoBehaviour
 			yield return new WaitForEndOfFrame();
 		}
 
-		if (pEndType == GameCharacterAnimType.NullCharacterAnimType)
+		if (pEndType == GameCharacterAnimType.None)
 		{
 			yield break;
 		}

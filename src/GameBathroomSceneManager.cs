@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using ZenmeNia;
 using RenreRia.DressOrganization;
 using RenreRia.GlobalCommon;
 using RenreRia.SceneManagement;
@@ -947,7 +946,7 @@ public class GameBathroomSceneManager : GameStatusSceneManagerBase {
             case GameButtonId.Map_PaintGame:
 			Dictionary<string,object>p=new Dictionary<string,object>();
 						p.Add("Click","Click");
-						ZenmeNia.TallenorAdRewardController.SharedController.ActivitiesNumberCount("Bathroom_Click_Painting",p);
+						TallenorAdRewardController.SharedController.ActivitiesNumberCount("Bathroom_Click_Painting",p);
                 GameData.SharedData.targetSceneIdToPainting = GameSceneId.Bathroom;
                 GameMainController.SharedController.WillSwitchNextScene(GameSceneId.PaintGame);
                 PlayEnd();
@@ -1232,7 +1231,7 @@ public class GameBathroomSceneManager : GameStatusSceneManagerBase {
 			}
 			Dictionary<string,object>pCompletedEvent=new Dictionary<string,object>();
 				pCompletedEvent.Add("Completed","Completed");
-				ZenmeNia.TallenorAdRewardController.SharedController.ActivitiesNumberCount(mData.mSceneName[mGameMainController.CurSceneId]+"_Completed",pCompletedEvent);
+				TallenorAdRewardController.SharedController.ActivitiesNumberCount(mData.mSceneName[mGameMainController.CurSceneId]+"_Completed",pCompletedEvent);
 			isDisplayAni=true;
 			// A tool still being dragged is sent back and the shield is turned on, so no further
 			// drags can begin during the ending.

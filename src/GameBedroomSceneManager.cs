@@ -2,10 +2,8 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using RenreRia.SceneManagement;
-using RenreRia.AccountManagement;
 using RenreRia.GlobalCommon;
 using RenreRia.DressOrganization;
-using RenreRia.VersionManagement;
 
 [AddComponentMenu("Game/Global/Scene Manager - Feed")]
 public class GameBedroomSceneManager : GameStatusSceneManagerBase

@@ -1,9 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using ObscuredString = RenreRia.GlobalCommon.ObscuredString;
-using ObscuredInt = RenreRia.GlobalCommon.ObscuredInt;
-using ObscuredFloat = RenreRia.GlobalCommon.ObscuredFloat;
-using ObscuredFloatEx = RenreRia.GlobalCommon.ObscuredFloatEx;
 using RenreRia.GlobalCommon;
 using RenreRia.DressOrganization;
 
@@ -683,6 +679,7 @@ public class GameData
 		InvitationLoadRemainingTimes ();
 		LoadRemoveAdsState ();
 		LoadPuppyLimitation();
+		LoadSceneLimitation();
 		LoadConsumeCategoryRecord();
 		LoadIsFristRace ();
 
@@ -1259,6 +1256,10 @@ public class GameData
 		
 		
 		mSceneBgMusicResNamess.Add(GameSceneId.PaintGame, 
+			new GameBgMusicContentInfo[]{
+				new GameBgMusicContentInfo("BG_005", 1f),
+			});
+		mSceneBgMusicResNamess.Add(GameSceneId.Store, 
 			new GameBgMusicContentInfo[]{
 				new GameBgMusicContentInfo("BG_005", 1f),
 			});

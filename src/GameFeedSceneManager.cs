@@ -3,13 +3,8 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using iAnalytics.Standard;
-using RenreRia.AdOrganization;
-using RenreRia.UiCommon;
 using RenreRia.DressOrganization;
 using RenreRia.SceneManagement;
-using RenreRia.EventOrganization.EventStore;
-using RenreRia.UiCommon.TallenorButton;
 
 [AddComponentMenu("Game/Global/Scene Manager - Feed")]
 public class GameFeedSceneManager : GameStatusSceneManagerBase

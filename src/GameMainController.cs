@@ -513,6 +513,7 @@ public class GameMainController : MonoBehaviour, ITallenorSceneManagerController
 
         // RecordVersionIsChanged needs mData.Init to have run first.
         mPluginManager.InitLocalNotifications(mData.RecordVersionIsChanged);
+        TallenorAdRewardController.SharedController.InitAdReward();
 
         // get controllers
         mDressController = TallenorDressController.SharedController;		// 人物换装控制器
@@ -1754,7 +1755,7 @@ public class GameMainController : MonoBehaviour, ITallenorSceneManagerController
         bool canEntered = false;
 
         canEntered = true;
-        yield return StartCoroutine (GameSceneLockMask.CheckStoreLimit((bool pResult) =>
+        yield return StartCoroutine (CheckStoreLimit((bool pResult) =>
             {
                 if (pResult)
                 {

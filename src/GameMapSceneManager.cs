@@ -710,7 +710,7 @@ public class GameMapSceneManager : GameSceneManagerBase
                 break;
         }
 
-        if (preSceneId == GameSceneId.Unknown || preSceneId == GameSceneId.Main)
+        if (preSceneId == GameSceneId.Non || preSceneId == GameSceneId.Main)
             yield break;
 
         Vector3 targetScale = Vector3.one * 2f;

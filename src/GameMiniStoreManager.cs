@@ -435,7 +435,7 @@ public class GameMiniStoreManager : MonoBehaviour
 			{
 				WatchTVCallBack();
 			}else{
-				SochoSdk.PlayVideo(WatchTVCallBack);
+				CytarenSdk.PlayVideo(WatchTVCallBack);
 			}
 		}
 	}

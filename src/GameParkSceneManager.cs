@@ -4,9 +4,6 @@ using UnityEngine;
 using RenreRia.GlobalCommon;
 using RenreRia.SceneManagement;
 using RenreRia.DressOrganization;
-using GameConfigure;
-using FireBaseCallBackAPI;
-using BestHTTP;
 
 
 /// <summary>
@@ -420,7 +417,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
                 ParkToyItemType type = (ParkToyItemType)pTempType.selfItemType;
                 // Tapping the balloon toy only sets a flag. The balloon coroutine polls the flag
                 // and plays the pop.
-                if (type == ParkToyItemType.TapBalloon)
+                if (type == ParkToyItemType.Park_BalloonCheck)
                 {
                     pIsTappedBalloon = true;
                 }
@@ -1424,7 +1421,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
 	    pCompletedEvent.Add("Completed","Completed");
 	    TallenorAdRewardController.SharedController.ActivitiesNumberCount(mData.mSceneName[mGameMainController.CurSceneId]+"_Completed",pCompletedEvent);
 	
-        mData.GiftAdd();
+        mData.GiftAdd(1);
         // Clears temporary unlocks given by rewarded videos once the scene is completed.
         mData.ClearTempReleaseConsume(); 
 

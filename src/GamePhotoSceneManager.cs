@@ -7,8 +7,6 @@ using UnityEngine.UI;
 using RenreRia.GlobalCommon;
 using RenreRia.SceneManagement;
 using RenreRia.DressOrganization;
-using NBSDK;
-using NBSDK.CFG;
 public class GamePhotoSceneManager : GameSceneManagerBase {
 
 	public static Texture2D targetTextureFromMobile;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using TallenorPlay;
 
 public class GamePrompt : MonoBehaviour {
     public delegate void OnFeedPromptClicked();

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Obstacle_Bridge02 is 4, and the tutorial obstacles follow at 5..8.
+/// Obstacle_Bridge02 is 4, the tutorial obstacles follow at 5..8, and Obstacle_Window is 9.
 /// </summary>
 public enum GameRaceObstacleId
 {
@@ -14,5 +14,7 @@ public enum GameRaceObstacleId
     Obstacle_Tutorial_01 = 5,
     Obstacle_Tutorial_02 = 6,
     Obstacle_Tutorial_03 = 7,
-    Obstacle_Tutorial_04 = 8
+    Obstacle_Tutorial_04 = 8,
+
+    Obstacle_Window = 9
 }

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System;
 using RenreRia.GlobalCommon;
 using RenreRia.SceneManagement;
-using RenreRia.ScrapSpace;
 using RenreRia.DressOrganization;
 
 [AddComponentMenu("Game/Global/Scene Manager - Race")]
@@ -302,7 +301,7 @@ public class GameRaceSceneManager : GameSceneManagerBase
         // scene last.
         mPlayStatus = PlayStatus.Race_Start;
 
-        LaiDePanelGuideManager.Instance.SetContentEnum(ContentSceneEnum.RaceGame, this);
+        AlbeZoPanelGuideManager.Instance.SetContentEnum(ContentSceneEnum.RaceGame, this);
     }
 
     protected override void CleanContent()
@@ -655,7 +654,7 @@ public class GameRaceSceneManager : GameSceneManagerBase
             case GameButtonId.Race_Finish_Reset:
                 {
                     Debug.Log("chongxinbisai");
-                    SochoSdk.PlayVideo(WatchVideoResetGameCallBack);
+                    CytarenSdk.PlayVideo(WatchVideoResetGameCallBack);
                 }
                 break;
             case GameButtonId.Common_Map:
@@ -731,7 +730,7 @@ public class GameRaceSceneManager : GameSceneManagerBase
     /// </summary>
     private void showFinishPopup()
     {
-        SochoSdk.Instance.ShowInterstitial();
+        CytarenSdk.Instance.ShowInterstitial();
         mMaskObj.SetActive(true);
         PlayEffectAudio(GameAudioClipType.Race_ShowPopupAudio, false, false, 1f);
         mRaceFinishObj.SetActive(true);
@@ -844,7 +843,7 @@ public class GameRaceSceneManager : GameSceneManagerBase
     /// </summary>
     private void showPausePopup()
     {
-        SochoSdk.Instance.ShowInterstitial();
+        CytarenSdk.Instance.ShowInterstitial();
         if (mPause) return;
 
         // A countdown that is still running is cancelled. Resuming starts a fresh one.

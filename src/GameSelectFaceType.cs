@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// None is 0 and the faces are one-based, so Face1..Face4 equal 1..4.
+/// None is 0 and the faces are one-based, so Face1..Face4 equal 1..4; Game_SelectFaceType_Out, the default, is 5.
 /// </summary>
 public enum GameSelectFaceType
 {
@@ -10,4 +10,5 @@ public enum GameSelectFaceType
     Face2 = 2,
     Face3 = 3,
     Face4 = 4,
+    Game_SelectFaceType_Out = 5,
 }

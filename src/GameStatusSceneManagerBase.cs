@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using RenreRia.SceneManagement;
 using RenreRia.GlobalCommon;
-using RenreRia.ResourceManagement;
-using RenreRia.MaterialAnalysis;
 using RenreRia.DressOrganization;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;

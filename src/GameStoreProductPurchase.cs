@@ -3,8 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using TallenorPlay;
-using TallenorPlayer;
 
 using RenreRia.GlobalCommon;
 

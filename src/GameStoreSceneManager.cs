@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 
-using TallenorPlay;
-using TallenorPlayer;
 
 using RenreRia.GlobalCommon;
 using RenreRia.SceneManagement;
@@ -308,7 +306,7 @@ public class GameStoreSceneManager : GameSceneManagerBase
             {
                 if (bigGrid != null)
                 {
-                    productItemObj = middleGrid.gameObject.AddChild(uiDressStoreProductBigItemObjectPrefab);
+                    productItemObj = bigGrid.gameObject.AddChild(uiDressStoreProductBigItemObjectPrefab);
                 }
             }
             else if (productBundleId == clinicRoomBundleId 
@@ -317,7 +315,7 @@ public class GameStoreSceneManager : GameSceneManagerBase
             {
                 if (middleGrid != null)
                 {
-                    productItemObj = bigGrid.gameObject.AddChild(uiDressStoreProductSmallItemObjectPrefab);
+                    productItemObj = middleGrid.gameObject.AddChild(uiDressStoreProductSmallItemObjectPrefab);
                 }
             }
             else if (productBundleId == photoBundleId 

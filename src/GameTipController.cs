@@ -1,4 +1,3 @@
-using RenreRia.SmartLocalization;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

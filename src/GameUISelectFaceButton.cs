@@ -236,7 +236,7 @@ private void OnSpriteButtonClicked(TallenorUIWidget<TallenorUISpriteButtonData> 
             g_parameters.Add("Puppy", g_mPuppyName);
             TallenorAdRewardController.SharedController.ActivitiesNumberCount("Puppy_Unlocked_Clicked", g_parameters);
 
-            if (t_selecetedPuppy != (GameUISpriteIDButton)buttonIdentifier)
+            if (mCurSelectUISpriteIDButton != (GameUISpriteIDButton)buttonIdentifier)
             {
                 var t_curSlecetPuppy = mCurSelectUISpriteIDButton.gameObject.GetComponent<GameUISelectPuppySpriteButton>();
 

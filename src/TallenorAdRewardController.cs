@@ -182,6 +182,12 @@ public class TallenorAdRewardController : MonoBehaviour
 
 	public void ActivitiesNumberCount(string pEvent, Dictionary<string ,object> pPara)
 	{
+        analyticsService = PSDKMgr.Instance.GetAnalyticsService();
+
+        if (analyticsService == null)
+            return;
+
+        analyticsService.LogEvent(_targets, pEvent, pPara, false);
 	}
 
 	public void ActivitiesTimeCount(string pEvent, Dictionary<string, object> pPara)

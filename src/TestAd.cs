@@ -22,7 +22,7 @@ public class TestAd : MonoBehaviour
             "Assets/RenreRia/EmbeddedAdvertising/Test/index.json";
 
         // 初始化廣告
-        TallenorAdController.InitAd("file://" + jsonPath);
+        TallenorAppShelfIconController.InitAd("file://" + jsonPath);
     }
 	
     void Update ()
@@ -44,7 +44,7 @@ public class TestAd : MonoBehaviour
 
             if (ad != null)
             {
-                TallenorAdController.TouchAd();
+                TallenorAppShelfIconController.TouchAd();
             }
         }
     }

@@ -795,7 +795,7 @@ namespace RenreRia.DressOrganization
         /// <param name="pShowDressEffect"></param>
         /// <param name="pUpdateAnimation"></param>
         /// <param name="pAddBasicIfNeeded">是否自动添加不兼容基础项目</param>
-        public void UpdateStyleItems(bool pShowDressEffect, bool pUpdateAnimation, bool pAddBasicIfNeeded)
+        public void UpdateStyleItems(bool pShowDressEffect = false, bool pUpdateAnimation = false, bool pAddBasicIfNeeded = true)
         {
             // 首先，检查增加项目的兼容性，剔除不兼容项目
             CheckCompatibilityForWillAddedStyleItems(pAddBasicIfNeeded);
@@ -2057,7 +2057,7 @@ namespace RenreRia.DressOrganization
 
         // 将目标角色的Idle动画状态设置
         // pIsStoped：是否终止idle动画
-        public void StopCharacterIdleAnimation(bool pIsStoped)
+        public void StopCharacterIdleAnimation(bool pIsStoped = true)
         {
             if (mCharacterAnimPlayer == null)
             {

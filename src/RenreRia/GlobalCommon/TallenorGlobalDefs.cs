@@ -57,7 +57,7 @@ namespace RenreRia.GlobalCommon
 		/// <param name="pCamera">Camera.</param>
 		/// <param name="pScreenPos">Screen position.</param>
 		/// <param name="pZ">P z.</param>
-		public static Vector3 GetWorldPos(Camera pCamera, Vector2 pScreenPos, float pZ)
+		public static Vector3 GetWorldPos(Camera pCamera, Vector2 pScreenPos, float pZ = 0f)
 		{
 			Ray ray = pCamera.ScreenPointToRay(pScreenPos);
 			

@@ -72,7 +72,7 @@ namespace RenreRia.GlobalCommon
         /// Reset must come after SpecialAnimDatas is assigned, because it copies that list into the
         /// unplayed pool.
         /// </summary>
-        public TallenorRoleIdleAnimPlayerData(AnimSwitchMode pSwitchMode, float pSwitchProbability, TallenorRoleIdleAnimData pBasicAnimData, List<TallenorRoleIdleAnimData> pSpecialAnimDatas, TallenorRoleIdleAnimData pBasicToSpecialAnimData = null, TallenorRoleIdleAnimData pSpecialToBasicAnimData = null)
+        public TallenorRoleIdleAnimPlayerData(AnimSwitchMode pSwitchMode, float pSwitchProbability, TallenorRoleIdleAnimData pBasicAnimData, List<TallenorRoleIdleAnimData> pSpecialAnimDatas = null, TallenorRoleIdleAnimData pBasicToSpecialAnimData = null, TallenorRoleIdleAnimData pSpecialToBasicAnimData = null)
         {
 
             SwitchMode = pSwitchMode;

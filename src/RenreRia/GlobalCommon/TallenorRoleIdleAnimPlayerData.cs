@@ -6,7 +6,7 @@ namespace RenreRia.GlobalCommon
 {
     public class TallenorRoleIdleAnimAudioData
     {
-        public TallenorRoleIdleAnimAudioData(string pResName, bool pIsLoop)
+        public TallenorRoleIdleAnimAudioData(string pResName, bool pIsLoop = false)
         {
             AudioResourceName = pResName;
             AudioIsLoop = pIsLoop;
@@ -21,7 +21,7 @@ namespace RenreRia.GlobalCommon
     /// </summary>
     public class TallenorRoleIdleAnimData
     {
-        public TallenorRoleIdleAnimData(string pAnimName,TallenorRoleIdleAnimAudioData pAnimAudioData ,List<TallenorRoleIdleAnimAppendContentData> pAppendContents)
+        public TallenorRoleIdleAnimData(string pAnimName,TallenorRoleIdleAnimAudioData pAnimAudioData = null,List<TallenorRoleIdleAnimAppendContentData> pAppendContents = null)
         {
             AnimName = pAnimName;
             AnimAudioData = pAnimAudioData;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using TallenorUtils.GlobalHandlers;
 
 
 namespace RenreRia.GlobalCommon

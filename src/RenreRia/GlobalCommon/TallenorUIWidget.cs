@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using TallenorUtils.GlobalHandlers;
 
 
 namespace RenreRia.GlobalCommon

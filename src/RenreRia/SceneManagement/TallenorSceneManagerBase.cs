@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using TallenorPlay;
 using RenreRia.GlobalCommon;
-using TallenorSound;
 
 namespace RenreRia.SceneManagement {
 
@@ -90,15 +88,15 @@ namespace RenreRia.SceneManagement {
                     mSceneStatus = SceneStatus.SceneEnter;
                     mMainController.OnSceneWillEnter(this);
                     if (ContainElementCategory(mHidedSceneElementTypes, SceneElementType.Background)) {
-                        RemoveElementCategory(mHidedSceneElementTypes, SceneElementType.Background);
+                        RemoveElementCategory(ref mHidedSceneElementTypes, SceneElementType.Background);
                         StartCoroutine(BackgroundTransition(true));
                     }
                     if (ContainElementCategory(mHidedSceneElementTypes, SceneElementType.Content)) {
-                        RemoveElementCategory(mHidedSceneElementTypes, SceneElementType.Content);
+                        RemoveElementCategory(ref mHidedSceneElementTypes, SceneElementType.Content);
                         StartCoroutine(ContentTransition(true));
                     }
                     if (ContainElementCategory(mHidedSceneElementTypes, SceneElementType.UI)) {
-                        RemoveElementCategory(mHidedSceneElementTypes, SceneElementType.UI);
+                        RemoveElementCategory(ref mHidedSceneElementTypes, SceneElementType.UI);
                         StartCoroutine(UITransition(true));
                     }
                     break;
@@ -124,16 +122,16 @@ namespace RenreRia.SceneManagement {
                         // and only its UI is hidden.
                         if (!IsSceneRetained) {
                             if (ContainElementCategory(mShowedSceneElementTypes, SceneElementType.Background)) {
-                                RemoveElementCategory(mShowedSceneElementTypes, SceneElementType.Background);
+                                RemoveElementCategory(ref mShowedSceneElementTypes, SceneElementType.Background);
                                 StartCoroutine(BackgroundTransition(false));
                             }
                             if (ContainElementCategory(mShowedSceneElementTypes, SceneElementType.Content)) {
-                                RemoveElementCategory(mShowedSceneElementTypes, SceneElementType.Content);
+                                RemoveElementCategory(ref mShowedSceneElementTypes, SceneElementType.Content);
                                 StartCoroutine(ContentTransition(false));
                             }
                         }
                         if (ContainElementCategory(mShowedSceneElementTypes, SceneElementType.UI)) {
-                            RemoveElementCategory(mShowedSceneElementTypes, SceneElementType.UI);
+                            RemoveElementCategory(ref mShowedSceneElementTypes, SceneElementType.UI);
                             StartCoroutine(UITransition(false));
                         }
                     }
@@ -207,7 +205,7 @@ namespace RenreRia.SceneManagement {
             return ((pTypes & pSpecialCategory) == pSpecialCategory);
         }
 
-        protected void RemoveElementCategory(SceneElementType pTypes, SceneElementType pSpecialCategory) {
+        protected void RemoveElementCategory(ref SceneElementType pTypes, SceneElementType pSpecialCategory) {
             pTypes &= (~pSpecialCategory);
         }
 
@@ -373,7 +371,7 @@ namespace RenreRia.SceneManagement {
                 Destroy(mUiRootTrans.gameObject);
                 mUiRootTrans = null;
             }
-            RemoveElementCategory(mOwnedSceneElementTypes, SceneElementType.UI);
+            RemoveElementCategory(ref mOwnedSceneElementTypes, SceneElementType.UI);
         }
 
         protected virtual IEnumerator UITransition(bool pShow) {
@@ -400,7 +398,7 @@ namespace RenreRia.SceneManagement {
         }
 
         protected virtual void CleanContent() {
-            RemoveElementCategory(mOwnedSceneElementTypes, SceneElementType.Content);
+            RemoveElementCategory(ref mOwnedSceneElementTypes, SceneElementType.Content);
         }
 
         protected virtual IEnumerator ContentTransition(bool pShow) {
@@ -434,7 +432,7 @@ namespace RenreRia.SceneManagement {
             if (mBackgroundRootTrans != null) {
                 mBackgroundRootTrans.GetComponent<Collider>().enabled = false;
             }
-            RemoveElementCategory(mOwnedSceneElementTypes, SceneElementType.Background);
+            RemoveElementCategory(ref mOwnedSceneElementTypes, SceneElementType.Background);
         }
 
         protected virtual IEnumerator BackgroundTransition(bool pShow) {

@@ -1,0 +1,14 @@
+// Stand-in for NGUI: only the members this game calls.
+using UnityEngine;
+
+/// Tweens its object's local scale.
+public class TweenScale : UITweener
+{
+    public Vector3 from = Vector3.one;
+    public Vector3 to = Vector3.one;
+
+    protected override void OnUpdate(float factor)
+    {
+        transform.localScale = Vector3.Lerp(from, to, factor);
+    }
+}
