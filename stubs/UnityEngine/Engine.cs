@@ -185,11 +185,34 @@ namespace UnityEngine
                 }
             }
             Component c = (Component)Activator.CreateInstance(type, true);
+            FillSerializedFields(c);
             c.mGameObject = go;
             go.mComponents.Add(c);
             if (GetHooks(type).Any) sHooked.Add(c);
             if (runCallbacks) Refresh(c);
             return c;
+        }
+
+        /// <summary>As Unity's serializer does for a new component: a serialized field (public or
+        /// [SerializeField]) left null gets an empty array or list, or a new [Serializable] class
+        /// (built without a constructor where it has no parameterless one).</summary>
+        private static void FillSerializedFields(Component c)
+        {
+            for (Type t = c.GetType(); t != null && t != typeof(Component); t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(kDeclared))
+                {
+                    if (f.IsLiteral || f.IsInitOnly || f.IsNotSerialized || f.GetValue(c) != null) continue;
+                    if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) continue;
+                    Type ft = f.FieldType;
+                    if (ft.IsArray && ft.GetArrayRank() == 1) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
+                    else if (ft.IsClass && ft.IsSerializable && !ft.IsAbstract && !IsSystemType(ft) && !typeof(Object).IsAssignableFrom(ft)
+                             && !typeof(Delegate).IsAssignableFrom(ft))
+                        f.SetValue(c, ft.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(ft)
+                            : System.Runtime.Serialization.FormatterServices.GetUninitializedObject(ft));
+                }
+            }
         }
 
         private static List<Type> RequiredTypes(object attr)

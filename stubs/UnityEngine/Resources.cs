@@ -14,6 +14,9 @@ namespace UnityEngine
         /// <summary>Host side: makes an asset loadable at that path.</summary>
         public static void Register(string path, Object asset) { sAssets[path] = asset; }
 
+        /// <summary>Host side: every path the game asked for, in order.</summary>
+        public static readonly List<string> AskedPaths = new List<string>();
+
         public static Object Load(string path) { return Load(path, typeof(Object)); }
 
         public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
@@ -21,6 +24,7 @@ namespace UnityEngine
         public static Object Load(string path, Type systemTypeInstance)
         {
             if (path == null) return null;
+            AskedPaths.Add(path);
             Object asset;
             if (sAssets.TryGetValue(path, out asset) && asset)
             {
@@ -83,6 +87,7 @@ namespace UnityEngine
         internal static void ResetHost()
         {
             sAssets.Clear();
+            AskedPaths.Clear();
             sPlaceholders.Clear();
         }
     }
