@@ -38,6 +38,13 @@ namespace UnityEngine
             GUI.ResetHost();
         }
 
+        /// <summary>The device sends the app to the background (true) or back (false): every live
+        /// object gets OnApplicationPause, as Unity sends it.</summary>
+        public static void ApplicationPause(bool paused)
+        {
+            foreach (GameObject go in Engine.LiveObjects()) Engine.SendMessage(go, "OnApplicationPause", true, paused);
+        }
+
         /// <summary>A prefab asset: lives outside the scene, gets no messages until instantiated.</summary>
         public static GameObject NewPrefab(string name)
         {

@@ -19,4 +19,69 @@ public class StartTests
         Assert.Equal(int.MaxValue, GameData.SharedData.GetConsumeRemainingCount(GameConsumeCategory.DogFood));
         Assert.Empty(Frame.Exceptions);
     }
+
+    [Fact]
+    public void J06_TheMusicSwitchTurnsTheMusicOffAndOn()
+    {
+        GameMainController controller = Host.StartGame();
+        AudioSource music = controller.GetComponent<AudioSource>();
+        GameObject musicButton = GameObject.Find("Button - Music");
+        Assert.True(controller.MusicIsOn);
+        Assert.True(music.isPlaying);
+
+        Host.Click(musicButton);
+        Assert.False(controller.MusicIsOn);
+        Assert.False(music.isPlaying);
+        Assert.False(musicButton.GetComponent<GameUISwitchSpriteIDButton>().IsOn);
+
+        Host.Click(musicButton);
+        Assert.True(controller.MusicIsOn);
+        Assert.True(music.isPlaying);
+    }
+
+    [Fact]
+    public void J07_EachScenePlaysTheMusicGameDataNamesForIt()
+    {
+        GameMainController controller = Host.StartGame();
+        AudioSource music = controller.GetComponent<AudioSource>();
+
+        Assert.Equal(GameData.SharedData.BgMusicResourceBySceneID(GameSceneId.Main).BgMusicName, music.clip.name);
+        Assert.True(music.loop);
+        Assert.True(music.isPlaying);
+        // The store scene has its own entry, so starting it does not dereference a missing one.
+        Assert.NotNull(GameData.SharedData.BgMusicResourceBySceneID(GameSceneId.Store));
+    }
+
+    [Fact]
+    public void J08_TheBackKeyQuitsOnTheCoverPageButNotDuringASwitch()
+    {
+        Host.StartGame();
+        Input.SetKeyDown(KeyCode.Escape);
+        Frame.Step();
+        Assert.True(Application.QuitRequested);
+
+        Host.StartGame();
+        Host.Click(GameObject.Find("Button - Start"));
+        Input.SetKeyDown(KeyCode.Escape);
+        Frame.Step();
+        Assert.False(Application.QuitRequested);
+    }
+
+    [Fact]
+    public void J09_PausingSavesTheRecordAndResumingClearsNotifications()
+    {
+        Host.StartGame();
+        GameData.SharedData.GiftAdd(2);
+        if (System.IO.File.Exists(PlayerPrefs.FilePath))
+        {
+            System.IO.File.Delete(PlayerPrefs.FilePath);
+        }
+
+        Frame.ApplicationPause(true);
+        Assert.True(System.IO.File.Exists(PlayerPrefs.FilePath));
+        Assert.NotEmpty(GamePluginManager.ShareManager.LocalNotifications);
+
+        Frame.ApplicationPause(false);
+        Assert.Empty(GamePluginManager.ShareManager.LocalNotifications);
+    }
 }
