@@ -22,9 +22,14 @@ public static class MainScene
         mask.AddComponent<BoxCollider>();
         mask.AddComponent<TallenorUIScreenMask>().fadeCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
 
-        UIRoot = Tagged("UI Root (2D)", "UI_Root");
-        UIRoot.AddComponent<UIRoot>();
-        Child(UIRoot, "Camera").AddComponent<Camera>();
+        // NGUI's layout: the UI root holds the UI camera, and the scenes' UI goes under the camera.
+        GameObject uiRoot = new GameObject("UI Root (2D)");
+        uiRoot.AddComponent<UIRoot>();
+        uiRoot.layer = LayerMask.NameToLayer("UI");
+        uiRoot.transform.position = Vector3.up * 100f;  // the UI lies away from the 3D scene
+        UIRoot = Child(uiRoot, "Camera");
+        UIRoot.tag = "UI_Root";
+        UIRoot.AddComponent<Camera>().cullingMask = 1 << uiRoot.layer;
         GameGesturePanel gesturePanel = Child(UIRoot, "Panel - Gesture Icons").AddComponent<GameGesturePanel>();
         gesturePanel.gameObject.tag = "UIPanel_GestureIcon";
         gesturePanel.gestureTypes = new TallenorGestureType[0];
@@ -41,7 +46,7 @@ public static class MainScene
         Child(characterRoot, "Particle System - Suit Effect").AddComponent<ParticleSystem>();
 
         MainCamera = Tagged("Main Camera", "MainCamera");
-        MainCamera.AddComponent<Camera>();
+        MainCamera.AddComponent<Camera>().cullingMask = ~(1 << uiRoot.layer);
         MainCamera.transform.position = new Vector3(0f, 1f, -10f);
 
         new GameObject("Dress Controller").AddComponent<TallenorDressController>();
@@ -128,6 +133,7 @@ public static class MainScene
     public static GameObject Child(GameObject pParent, string pName)
     {
         GameObject child = new GameObject(pName);
+        child.layer = pParent.layer;
         child.transform.SetParent(pParent.transform, false);
         return child;
     }

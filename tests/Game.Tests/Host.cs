@@ -25,6 +25,7 @@ public static class Host
         UICamera.currentTouch = new UICamera.MouseOrTouch();
         UICamera.touchCount = 0;
         typeof(GameData).GetField("mSharedInstance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        typeof(GameUIStatusValueButton).GetField("sendStatusValue", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
     }
 
     /// <summary>Starts the game on the example's Main scene and runs until the cover page plays.</summary>
