@@ -341,19 +341,22 @@ internal class GamePhotoSceneBgController : MonoBehaviour
 
     public void SelectNextImage(bool bNext)
     {
-        mImageBackgroundIsMoving = true;
-        // Each call moves the target one pitch in its direction, so repeated calls add up before
-        // the scroll settles.
+        // A press steps the ring one tile and slides it into place as a swipe does (nothing ran
+        // a scroll toward a moved target, and the moving flag left set stopped every later
+        // align). Repeated presses add up before the slide settles.
         mImageBackgroundScrollTotalTime = 2;
         mImageBackgroundScrolledTime = 0;
         if (bNext)
         {
-            mImageBackgroundScrollTargetDistance += mImageBackgroundSpacingX;
+            mImageBackgroundScrolledDistance += mImageBackgroundSpacingX;
+            m_addIndex++;
         }
         else
         {
-            mImageBackgroundScrollTargetDistance -= mImageBackgroundSpacingX;
+            mImageBackgroundScrolledDistance -= mImageBackgroundSpacingX;
+            m_addIndex--;
         }
+        StartCoroutine(AutoAlignImageBackground());
     }
 
 

@@ -14,6 +14,8 @@ public class SelectCharacterDialog : MonoBehaviour
     /// </summary>
     public GameObject dialog;
 
+    private Vector3 mShownScale = Vector3.one;
+
     public bool visible
     {
         get;
@@ -28,27 +30,32 @@ public class SelectCharacterDialog : MonoBehaviour
     {
         if (dialog != null)
         {
-            dialog.SetActive(false);
+            mShownScale = dialog.transform.localScale;
         }
-        visible = false;
+        Hide();
     }
 
     public void Show()
     {
-        if (dialog != null)
-        {
-            dialog.SetActive(true);
-        }
-        visible = true;
+        SetShown(true);
     }
 
     public void Hide()
     {
+        SetShown(false);
+    }
+
+    /// <summary>
+    /// The panel is hidden by scale, not deactivated: GameManager finds the picture buttons at
+    /// its Start (FindObjectsOfType sees active objects only) to hear which one is chosen.
+    /// </summary>
+    private void SetShown(bool pShown)
+    {
         if (dialog != null)
         {
-            dialog.SetActive(false);
+            dialog.transform.localScale = pShown ? mShownScale : Vector3.zero;
         }
-        visible = false;
+        visible = pShown;
     }
 
     #endregion

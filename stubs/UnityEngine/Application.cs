@@ -35,6 +35,9 @@ namespace UnityEngine
         /// <summary>Host side: the authorizations the user has granted.</summary>
         public static readonly List<UserAuthorization> GrantedAuthorizations = new List<UserAuthorization>();
 
+        /// <summary>Host side: the authorizations the game asked the user for, in order.</summary>
+        public static readonly List<UserAuthorization> RequestedAuthorizations = new List<UserAuthorization>();
+
         static Application() { ResetHost(); }
 
         public static void Quit() { QuitRequested = true; }
@@ -43,7 +46,7 @@ namespace UnityEngine
 
         public static bool HasUserAuthorization(UserAuthorization mode) { return GrantedAuthorizations.Contains(mode); }
 
-        public static AsyncOperation RequestUserAuthorization(UserAuthorization mode) { return new AsyncOperation(); }
+        public static AsyncOperation RequestUserAuthorization(UserAuthorization mode) { RequestedAuthorizations.Add(mode); return new AsyncOperation(); }
 
         internal static void ResetHost()
         {
@@ -59,6 +62,7 @@ namespace UnityEngine
             QuitRequested = false;
             OpenedUrls.Clear();
             GrantedAuthorizations.Clear();
+            RequestedAuthorizations.Clear();
         }
     }
 }

@@ -13,6 +13,10 @@ namespace UnityEngine
         public float farClipPlane { get; set; } = 1000f;
         public int cullingMask { get; set; } = -1;
         public RenderTexture targetTexture { get; set; }
+        // An orthographic camera (set in its scene) sees orthographicSize world units above and
+        // below its centre at any depth.
+        public bool orthographic { get; set; }
+        public float orthographicSize { get; set; } = 5f;
 
         // The first enabled camera tagged "MainCamera".
         public static Camera main
@@ -51,7 +55,7 @@ namespace UnityEngine
         // Viewport (0..1) and depth to world.
         private Vector3 ViewportToWorld(float vx, float vy, float depth)
         {
-            float h = TanHalfFov * depth;
+            float h = orthographic ? orthographicSize : TanHalfFov * depth;
             Vector3 local = new Vector3((vx * 2f - 1f) * h * aspect, (vy * 2f - 1f) * h, depth);
             return transform.position + transform.rotation * local;
         }
@@ -64,7 +68,7 @@ namespace UnityEngine
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
             Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
-            float h = TanHalfFov * local.z;
+            float h = orthographic ? orthographicSize : TanHalfFov * local.z;
             float vx = (local.x / (h * aspect) + 1f) * 0.5f;
             float vy = (local.y / h + 1f) * 0.5f;
             return new Vector3(vx * pixelWidth, vy * pixelHeight, local.z);
@@ -79,7 +83,7 @@ namespace UnityEngine
         public Ray ViewportPointToRay(Vector3 position)
         {
             Vector3 near = ViewportToWorld(position.x, position.y, nearClipPlane);
-            return new Ray(near, near - transform.position);
+            return new Ray(near, orthographic ? transform.rotation * Vector3.forward : near - transform.position);
         }
 
         public Ray ScreenPointToRay(Vector3 position)
