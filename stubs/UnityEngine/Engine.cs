@@ -848,6 +848,8 @@ namespace UnityEngine
                 RunHook(h => h.Update);
                 ResumeCoroutines(false);
                 RunInvokes();
+                // As in Unity, what was added during Update starts before LateUpdate.
+                RunStarts();
                 RunHook(h => h.LateUpdate);
                 RunHook(h => h.OnGUI);
                 sInEndOfFrame = true;
