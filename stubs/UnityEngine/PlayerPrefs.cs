@@ -119,6 +119,14 @@ namespace UnityEngine
             return sb.ToString();
         }
 
+        /// <summary>Host side: the app runs again: what was only in memory is gone, and the next use
+        /// reads back the file Save wrote.</summary>
+        public static void Relaunch()
+        {
+            sValues.Clear();
+            sLoaded = false;
+        }
+
         internal static void ResetHost()
         {
             sValues.Clear();
