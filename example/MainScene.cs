@@ -29,7 +29,11 @@ public static class MainScene
         uiRoot.transform.position = Vector3.up * 100f;  // the UI lies away from the 3D scene
         UIRoot = Child(uiRoot, "Camera");
         UIRoot.tag = "UI_Root";
-        UIRoot.AddComponent<Camera>().cullingMask = 1 << uiRoot.layer;
+        // NGUI's UI camera is orthographic: half the 720 px screen high, one UI unit a pixel.
+        Camera uiCamera = UIRoot.AddComponent<Camera>();
+        uiCamera.cullingMask = 1 << uiRoot.layer;
+        uiCamera.orthographic = true;
+        uiCamera.orthographicSize = 360f;
         GameGesturePanel gesturePanel = Child(UIRoot, "Panel - Gesture Icons").AddComponent<GameGesturePanel>();
         gesturePanel.gameObject.tag = "UIPanel_GestureIcon";
         gesturePanel.gestureTypes = new TallenorGestureType[0];

@@ -675,7 +675,7 @@ public class GameMainController : MonoBehaviour, ITallenorSceneManagerController
 			string tSceneMangerAssetName = mSceneManagerDatas[mWillEnteredSceneId].managerNameInResources;
 			GameObject tSceneMangerPrefeb = Resources.Load<GameObject>(tSceneMangerAssetName);
 
-            GameObject tSceneManagerObj = TallenorGlobalDefs.AddChild(this.gameObject, tSceneMangerAssetName, tSceneMangerPrefeb);
+            GameObject tSceneManagerObj = tSceneMangerPrefeb == null ? null : TallenorGlobalDefs.AddChild(this.gameObject, tSceneMangerAssetName, tSceneMangerPrefeb);
 			
 			// If the prefab cannot be instantiated, mCurrSceneManager keeps its previous value
 			// (null during a switch), and the coroutine's wait for the will-enter callback does

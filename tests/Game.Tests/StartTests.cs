@@ -84,4 +84,40 @@ public class StartTests
         Frame.ApplicationPause(false);
         Assert.Empty(GamePluginManager.ShareManager.LocalNotifications);
     }
+
+    [Fact]
+    public void J03_ASwitchReplacesTheManagerAndReEnteringAnEarlierSceneTrimsThePath()
+    {
+        GameMainController controller = MapScene.StartOnMap();
+        Assert.Null(Object.FindObjectOfType<GameMainSceneManager>());
+        Assert.Equal(GameSceneId.Map, controller.CurSceneId);
+
+        // Main, Map, PaintGame; then Map again trims the path back to Main, Map.
+        Host.EnterScene(controller, GameSceneId.PaintGame);
+        Assert.Null(Object.FindObjectOfType<GameMapSceneManager>());
+        Host.EnterScene(controller, GameSceneId.Map);
+        StoreScene.RegisterStoreScene();
+        controller.EnterStore();
+        MainScene.StepUntil(() => controller.mCurrSceneManager is GameStoreSceneManager && controller.SceneSwitchTransitionFinished, 900);
+        Frame.Step(2);
+
+        // The store's back returns to the scene before it on the trimmed path.
+        Input.SetKeyDown(KeyCode.Escape);
+        MainScene.StepUntil(() => controller.mCurrSceneManager is GameMapSceneManager && controller.SceneSwitchTransitionFinished, 900);
+        Assert.Equal(GameSceneId.Map, controller.CurSceneId);
+        Assert.Empty(Frame.Exceptions);
+    }
+
+    [Fact]
+    public void J03_AMissingScenePrefabLeavesTheSwitchWithoutAManager()
+    {
+        GameMainController controller = Host.StartGame();
+        Host.Click(GameObject.Find("Button - Start"));
+        MainScene.StepUntil(() => Resources.AskedPaths.Contains("scene_manager_map"));
+        Frame.Step(10);
+
+        Assert.Null(controller.mCurrSceneManager);
+        Assert.False(controller.SceneSwitchTransitionFinished);
+        Assert.Empty(Frame.Exceptions);
+    }
 }

@@ -30,12 +30,6 @@ public static class MapScene
     /// <summary>Registers every prefab the map loads.</summary>
     public static void Register()
     {
-        // NGUI's UI camera is orthographic; the map measures its edges through it: half the
-        // 720 px screen high, one UI unit a pixel.
-        Camera uiCamera = MainScene.UIRoot.GetComponent<Camera>();
-        uiCamera.orthographic = true;
-        uiCamera.orthographicSize = 360f;
-
         GameMapSceneManager manager = Host.RegisterSceneManager<GameMapSceneManager>("scene_manager_map", MapUi());
         manager.mHomePopupPrefabName = HomePopup();
         Resources.Register("common_race_invitation", Invitation());
