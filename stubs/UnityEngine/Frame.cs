@@ -36,6 +36,7 @@ namespace UnityEngine
             Handheld.ResetHost();
             ScreenCapture.ResetHost();
             GUI.ResetHost();
+            Random.ResetHost();
         }
 
         /// <summary>The device sends the app to the background (true) or back (false): every live

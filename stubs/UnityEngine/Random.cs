@@ -21,6 +21,9 @@ namespace UnityEngine
         // 0..1, both ends inclusive.
         public static float value { get { return (float)Unit(); } }
 
+        // A new world draws the same numbers each time, so a run can be repeated.
+        internal static void ResetHost() { sRandom = new System.Random(0); }
+
         private static double Unit() { return sRandom.Next(0, int.MaxValue) / (double)(int.MaxValue - 1); }
     }
 }
