@@ -246,14 +246,6 @@ public static class CareScene
         return GameObject.Find("Label-StarValue").GetComponent<UILabel>().text;
     }
 
-    /// <summary>Starts the game; a star listener left by an earlier test's scene (a static event
-    /// the engine reset does not reach) is dropped first.</summary>
-    public static GameMainController StartGame()
-    {
-        typeof(GameUIStatusValueButton).GetField("sendStatusValue", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
-        return Host.StartGame();
-    }
-
     /// <summary>Buys a product as the store does: paid in billing, then the plugin's purchase.</summary>
     public static void Buy(GameMainController pController, GameStoreProductId pProduct)
     {
@@ -276,7 +268,7 @@ public class BathroomTests
 
     static GameMainController StartBought()
     {
-        GameMainController controller = CareScene.StartGame();
+        GameMainController controller = Host.StartGame();
         BathroomScene.Register();
         CareScene.Buy(controller, GameStoreProductId.SceneLimitation_Bath);
         return controller;
@@ -348,7 +340,7 @@ public class BathroomTests
     [Fact]
     public void J24_TheBathroomStaysLockedUntilBought()
     {
-        GameMainController controller = CareScene.StartGame();
+        GameMainController controller = Host.StartGame();
         BathroomScene.Register();
 
         Enter(controller);

@@ -265,7 +265,7 @@ public class ClinicTests
 {
     static GameMainController StartClinic(bool pBought)
     {
-        GameMainController controller = CareScene.StartGame();
+        GameMainController controller = Host.StartGame();
         ClinicScene.Register();
         if (pBought)
         {

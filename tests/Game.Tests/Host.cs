@@ -25,7 +25,9 @@ public static class Host
         UICamera.currentTouch = new UICamera.MouseOrTouch();
         UICamera.touchCount = 0;
         typeof(GameData).GetField("mSharedInstance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        // Static events the scenes' managers join; a world ended without callbacks leaves them joined.
         typeof(GameUIStatusValueButton).GetField("sendStatusValue", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        GameRaceObstacle.onTriggerPuppy = null;
     }
 
     /// <summary>Starts the game on the example's Main scene and runs until the cover page plays.</summary>

@@ -149,9 +149,6 @@ public static class RaceScene
     public static void EnterAndStart(bool pFirstRace = true)
     {
         GameMainController controller = Host.StartGame();
-        // The previous test's world ended without callbacks: its manager is still subscribed to
-        // the obstacles' static event.
-        GameRaceObstacle.onTriggerPuppy = null;
         if (!pFirstRace)
         {
             GameData.SharedData.IsFristEnterRace = 0;

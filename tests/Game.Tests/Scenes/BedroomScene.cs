@@ -14,7 +14,6 @@ public static class BedroomScene
     /// <summary>Registers the bedroom; returns the manager on the prefab (its inspector fields).</summary>
     public static GameBedroomSceneManager Register()
     {
-        RoomScene.ForgetEarlierRooms();
         GameObject ui = Frame.NewPrefab("UI Root - Bedroom");
         RoomScene.AddMoodBar(ui);
         RoomScene.AddTipController(ui);

@@ -19,7 +19,6 @@ public static class FeedScene
     /// <summary>Registers the kitchen; returns the manager on the prefab (its inspector fields).</summary>
     public static GameFeedSceneManager Register()
     {
-        RoomScene.ForgetEarlierRooms();
         GameObject ui = Frame.NewPrefab("UI Root - Feed");
         RoomScene.AddMoodBar(ui);
         RoomScene.AddTipController(ui);

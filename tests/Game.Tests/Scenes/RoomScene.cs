@@ -7,15 +7,6 @@ using UnityEngine;
 /// </summary>
 public static class RoomScene
 {
-    /// <summary>The world reset misses one static: the star event that each room's manager joins
-    /// in InitUI and leaves in CleanUI. A manager of an earlier test, gone without CleanUI,
-    /// would still be on it (and throw first), so it is emptied before a room is built.</summary>
-    public static void ForgetEarlierRooms()
-    {
-        typeof(GameUIStatusValueButton).GetField("sendStatusValue", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
-            .SetValue(null, null);
-    }
-
     /// <summary>The mood bar: tags Scene_StatusObj (slider with its icon), Scene_StatusIcon,
     /// Scene_StatusFG, the "Label-StarValue" label and the star parent Scene_Feed_StatusValueObjs.</summary>
     public static void AddMoodBar(GameObject pUi)
