@@ -332,11 +332,5 @@ namespace UnityEngine
         private Dictionary<string, bool> mBools = new Dictionary<string, bool>();
 
         public void SetBool(string name, bool value) { mBools[name] = value; }
-
-        public bool GetBool(string name)
-        {
-            bool b;
-            return mBools.TryGetValue(name, out b) && b;
-        }
     }
 }

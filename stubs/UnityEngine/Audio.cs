@@ -4,8 +4,7 @@ namespace UnityEngine
     public enum AudioRolloffMode
     {
         Logarithmic = 0,
-        Linear = 1,
-        Custom = 2
+        Linear = 1
     }
 
     // Nothing is heard: a clip is its length in seconds.
@@ -17,15 +16,6 @@ namespace UnityEngine
         internal AudioClip() { mLength = 1f; }
 
         public float length { get { return mLength; } }
-
-        // Host side as in Unity: a clip of lengthSamples samples at frequency Hz.
-        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
-        {
-            AudioClip clip = new AudioClip();
-            clip.name = name;
-            clip.mLength = frequency > 0 ? (float)lengthSamples / frequency : 0f;
-            return clip;
-        }
     }
 
     // Kept on the game clock: after Play the source plays for clip.length seconds of Time.time

@@ -8,9 +8,7 @@ namespace UnityEngine
 
         public Bounds(Vector3 center, Vector3 size) { mCenter = center; mExtents = size * 0.5f; }
 
-        public Vector3 center { get { return mCenter; } set { mCenter = value; } }
         public Vector3 size { get { return mExtents * 2f; } set { mExtents = value * 0.5f; } }
-        public Vector3 extents { get { return mExtents; } set { mExtents = value; } }
         public Vector3 min { get { return mCenter - mExtents; } }
         public Vector3 max { get { return mCenter + mExtents; } }
 

@@ -10,7 +10,6 @@ namespace UnityEngine
     {
         public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
         public int cullingMask { get; set; } = -1;
         public RenderTexture targetTexture { get; set; }
         // An orthographic camera (set in its scene) sees orthographicSize world units above and

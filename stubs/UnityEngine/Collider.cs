@@ -197,7 +197,6 @@ namespace UnityEngine
 
     public enum ForceMode
     {
-        Force = 0,
         Impulse = 1,
         VelocityChange = 2,
         Acceleration = 5
@@ -210,8 +209,6 @@ namespace UnityEngine
         public bool useGravity { get; set; } = true;
         public float mass { get; set; } = 1f;
         public Vector3 velocity { get; set; }
-
-        public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
 
         public void AddForce(Vector3 force, ForceMode mode)
         {

@@ -3,11 +3,11 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
+    public enum TouchPhase { Began = 0, Moved = 1, Ended = 3 }
 
-    public enum DeviceOrientation { Unknown = 0, Portrait = 1, LandscapeLeft = 3, LandscapeRight = 4 }
+    public enum DeviceOrientation { Unknown = 0, LandscapeRight = 4 }
 
-    public enum KeyCode { None = 0, Escape = 27, B = 98, Q = 113, R = 114, V = 118, W = 119, RightArrow = 275, LeftArrow = 276 }
+    public enum KeyCode { Escape = 27, B = 98, Q = 113, R = 114, V = 118, W = 119, RightArrow = 275, LeftArrow = 276 }
 
     /// <summary>One finger on the screen.</summary>
     public struct Touch

@@ -52,12 +52,6 @@ namespace UnityEngine
 
         public void SetColor(string name, Color value) { mColors[name] = value; }
 
-        public float GetFloat(string name)
-        {
-            float f;
-            return mFloats.TryGetValue(name, out f) ? f : 0f;
-        }
-
         public void SetFloat(string name, float value) { mFloats[name] = value; }
 
         public Texture GetTexture(string name)
@@ -68,11 +62,6 @@ namespace UnityEngine
 
         public void SetTexture(string name, Texture value) { mTextures[name] = value; }
 
-        public Vector4 GetVector(string name)
-        {
-            Vector4 v;
-            return mVectors.TryGetValue(name, out v) ? v : new Vector4(0f, 0f, 0f, 0f);
-        }
 
         public void SetVector(string name, Vector4 value) { mVectors[name] = value; }
     }

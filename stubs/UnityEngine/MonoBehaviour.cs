@@ -21,8 +21,6 @@ namespace UnityEngine
             return Engine.StartCoroutineByName(this, methodName, true, value);
         }
 
-        public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, routine, null, null); }
-
         public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, null, routine, null); }
 
         public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, null, null, methodName); }

@@ -10,24 +10,18 @@ namespace UnityEngine
 
         public Rect(float x, float y, float width, float height) { mX = x; mY = y; mWidth = width; mHeight = height; }
 
-        public float x { get { return mX; } set { mX = value; } }
-        public float y { get { return mY; } set { mY = value; } }
         public float width { get { return mWidth; } set { mWidth = value; } }
         public float height { get { return mHeight; } set { mHeight = value; } }
         public float xMin { get { return System.Math.Min(mX, mX + mWidth); } }
         public float xMax { get { return System.Math.Max(mX, mX + mWidth); } }
         public float yMin { get { return System.Math.Min(mY, mY + mHeight); } }
         public float yMax { get { return System.Math.Max(mY, mY + mHeight); } }
-        public Vector2 center { get { return new Vector2(mX + mWidth / 2f, mY + mHeight / 2f); } }
-        public Vector2 size { get { return new Vector2(mWidth, mHeight); } }
 
         // The max edges are open, as in Unity.
         public bool Contains(Vector2 point)
         {
             return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
         }
-
-        public bool Contains(Vector3 point) { return Contains(new Vector2(point.x, point.y)); }
 
         public override string ToString()
         {

@@ -24,13 +24,6 @@ namespace UnityEngine.SceneManagement
         /// <summary>Host side: every scene the game loaded, in order.</summary>
         public static readonly List<string> LoadedScenes = new List<string>();
 
-        /// <summary>Host side: the scene that is active (the one the host started in, or the last loaded).</summary>
-        public static string ActiveSceneName
-        {
-            get { return sActiveScene; }
-            set { sActiveScene = value; }
-        }
-
         static SceneManager() { ResetHost(); }
 
         public static Scene GetActiveScene() { return new Scene(sActiveScene); }

@@ -2,7 +2,7 @@
 
 namespace UnityEngine
 {
-    public enum ScreenOrientation { Unknown = 0, Portrait = 1, LandscapeLeft = 3, LandscapeRight = 4 }
+    public enum ScreenOrientation { Unknown = 0, LandscapeRight = 4 }
 
     /// <summary>The screen: fixed values a host may set.</summary>
     public sealed class Screen

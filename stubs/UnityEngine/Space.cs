@@ -2,5 +2,5 @@
 
 namespace UnityEngine
 {
-    public enum Space { World = 0, Self = 1 }
+    public enum Space { World = 0 }
 }

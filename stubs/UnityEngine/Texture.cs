@@ -3,16 +3,13 @@ namespace UnityEngine
 {
     public enum TextureWrapMode
     {
-        Repeat = 0,
-        Clamp = 1
+        Repeat = 0
     }
 
     public enum TextureFormat
     {
-        Alpha8 = 1,
         RGB24 = 3,
-        RGBA32 = 4,
-        ARGB32 = 5
+        RGBA32 = 4
     }
 
     // Nothing is drawn: a texture is its size and settings. Art nobody registered is a blank

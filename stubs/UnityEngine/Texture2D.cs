@@ -25,8 +25,6 @@ namespace UnityEngine
             }
         }
 
-        public TextureFormat format { get { return mFormat; } }
-
         private bool HasAlpha { get { return mFormat != TextureFormat.RGB24; } }
 
         // Coordinates outside the texture are clamped to its edge.

@@ -55,8 +55,6 @@ namespace UnityEngine
         public string error { get { return mError; } }
         public override bool keepWaiting { get { return false; } }
 
-        public byte[] bytes { get { return mBytes ?? new byte[0]; } }
-
         public string text
         {
             get

@@ -60,7 +60,5 @@ namespace UnityEngine
         internal AsyncOperation() { }
 
         public bool isDone { get { return true; } }
-
-        public float progress { get { return 1f; } }
     }
 }

@@ -44,16 +44,6 @@ namespace TabTale.Plugins.PSDK
 
         // === Host side ===
 
-        /// <summary>The names of the events logged with LogEvent, in order.</summary>
-        public static List<string> EventNames()
-        {
-            var names = new List<string>();
-            foreach (Entry e in Logged)
-                if (e.Kind == "log")
-                    names.Add(e.Name);
-            return names;
-        }
-
         public static void Reset()
         {
             Logged.Clear();
