@@ -159,27 +159,5 @@ public class UIEvents : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// Cleans the picture on show once the player confirms.
-    /// </summary>
-    public void CleanButtonEvent()
-    {
-        GameManager pGameManager = FindObjectOfType<GameManager>();
-        if (pGameManager == null)
-        {
-            return;
-        }
-
-        ConfirmDialog pConfirmDialog = FindObjectOfType<ConfirmDialog>();
-        if (pConfirmDialog != null)
-        {
-            pConfirmDialog.Show(pGameManager.CleanCurrentCharacterScreen);
-        }
-        else
-        {
-            pGameManager.CleanCurrentCharacterScreen();
-        }
-    }
-
     #endregion
 }
