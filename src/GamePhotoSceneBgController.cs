@@ -341,9 +341,8 @@ internal class GamePhotoSceneBgController : MonoBehaviour
 
     public void SelectNextImage(bool bNext)
     {
-        // A press steps the ring one tile and slides it into place as a swipe does (nothing ran
-        // a scroll toward a moved target, and the moving flag left set stopped every later
-        // align). Repeated presses add up before the slide settles.
+        // A press steps the ring one tile and slides it into place, as a swipe does; repeated
+        // presses add up before the slide settles.
         mImageBackgroundScrollTotalTime = 2;
         mImageBackgroundScrolledTime = 0;
         if (bNext)
