@@ -31,8 +31,8 @@ public static class BathroomScene
 
         GameBathroomSceneManager manager = Host.RegisterSceneManager<GameBathroomSceneManager>("scene_manager_bathroom", BuildUI());
         GameObject scene = manager.gameObject;
-        manager.StatusItemObjName = CareScene.StarPrefab();
-        manager.BubblePromptPrefab = CareScene.PromptPrefab();
+        manager.StatusItemObjName = RoomScene.StarPrefab();
+        manager.BubblePromptPrefab = RoomScene.PromptPrefab();
         manager.mPuppyPrefab = PuppyPrefab();
         manager.mShakeWaterParticlePerfab = Particle(Frame.NewPrefab("Particle - Shake Water"));
         manager.mShampooParticlePerfab = Frame.NewPrefab("Particle - Shampoo");
@@ -96,14 +96,13 @@ public static class BathroomScene
         camera.tag = "UI_Root";
         camera.AddComponent<Camera>();
 
-        CareScene.StatusBar(frame);
+        RoomScene.AddMoodBar(frame);
         MainScene.Child(frame, "Bath_Sprite_ToolShield");
         MainScene.Child(frame, "Center");
         MainScene.Child(frame, "UI - Sprite Button (Id) - Home");
         MainScene.Child(frame, "BathroomUI - Sprite Button (Id) - Checklist").AddComponent<Animation>();
         Particle(MainScene.Child(MainScene.Child(frame, "BigCompleteParticles"), "Particle"));
         Particle(MainScene.Child(MainScene.Child(frame, "SmallCompleteParticles"), "Particle"));
-        MainScene.Child(frame, "Prompt Panel").tag = "UIPanel_FeedPrompt";
 
         GameUIBathroomCheckListData checkList = MainScene.Child(frame, "Check List").AddComponent<GameUIBathroomCheckListData>();
         checkList.targetProgressSlider = MainScene.Child(checkList.gameObject, "Slider").AddComponent<UISlider>();
@@ -175,44 +174,6 @@ public static class BathroomScene
 /// <summary>What every care room's UI holds: the status bar, its star, the gift and the prompt.</summary>
 public static class CareScene
 {
-    public static void StatusBar(GameObject pFrame)
-    {
-        GameObject bar = MainScene.Child(pFrame, "Status Bar");
-        bar.tag = "Scene_StatusObj";
-        bar.AddComponent<UISlider>();
-        GameObject icon = MainScene.Child(bar, "UI - Sprite - StatusIcon");
-        icon.tag = "Scene_StatusIcon";
-        GameObject fg = MainScene.Child(bar, "Status FG");
-        fg.tag = "Scene_StatusFG";
-        fg.AddComponent<UITexture>();
-        MainScene.Child(bar, "Label-StarValue").AddComponent<UILabel>();
-        MainScene.Child(pFrame, "Star Slots").tag = "Scene_Feed_StatusValueObjs";
-    }
-
-    public static GameObject StarPrefab()
-    {
-        GameObject star = Frame.NewPrefab("Star");
-        GameUIStatusValueButton button = star.AddComponent<GameUIStatusValueButton>();
-        button.shineParticle = BathroomScene.Particle(MainScene.Child(star, "Shine")).GetComponent<ParticleSystem>();
-        button.mStatusValueSpr = MainScene.Child(star, "Sprite");
-        button.mStatusValueSpr.AddComponent<BoxCollider>();
-        button.mPath = Frame.NewPrefab("Star Path");
-        button.mStrengthStarEffectPerfab = Frame.NewPrefab("Star Effect");
-        button.mStrengthStarEffectPerfab.AddComponent<GameStrengthStarEffect>().pLabel = MainScene.Child(button.mStrengthStarEffectPerfab, "Label");
-        button.mStrengthStarEffectPerfab.GetComponent<GameStrengthStarEffect>().pLabel.AddComponent<UILabel>();
-        return star;
-    }
-
-    public static GameObject PromptPrefab()
-    {
-        GameObject prompt = Frame.NewPrefab("Bubble Prompt");
-        prompt.AddComponent<AudioSource>();
-        GamePrompt gamePrompt = prompt.AddComponent<GamePrompt>();
-        gamePrompt.categorySprite = MainScene.Child(prompt, "Category").AddComponent<UISprite>();
-        MainScene.Child(gamePrompt.categorySprite.gameObject, "Sprite").AddComponent<UISprite>();
-        return prompt;
-    }
-
     public static GameObject GiftPrefab()
     {
         GameObject gift = Frame.NewPrefab("Gift");

@@ -45,8 +45,8 @@ public static class ClinicScene
         Resources.Register("common_scene_lock_mask", mask);
 
         GameClinicSceneManager manager = Host.RegisterSceneManager<GameClinicSceneManager>("scene_manager_clinic", BuildUI());
-        manager.StatusItemObjName = CareScene.StarPrefab();
-        manager.BubblePromptPrefab = CareScene.PromptPrefab();
+        manager.StatusItemObjName = RoomScene.StarPrefab();
+        manager.BubblePromptPrefab = RoomScene.PromptPrefab();
         manager.mGetGiftPrefab = CareScene.GiftPrefab();
         manager.mFireWorkPrefab = Frame.NewPrefab("Firework");
         manager.mPuppyDollPrefab = DollPrefab();
@@ -85,8 +85,7 @@ public static class ClinicScene
         GameObject ui = Frame.NewPrefab("UI Root - Clinic");
         GameObject panel = MainScene.Child(ui, "Panel - Clinic");
         panel.transform.localScale = Vector3.one * PixelSize;
-        CareScene.StatusBar(panel);
-        MainScene.Child(panel, "Prompt Panel").tag = "UIPanel_FeedPrompt";
+        RoomScene.AddMoodBar(panel);
         MainScene.Child(panel, "UI - Sprite Button (Id) - Map");
         MainScene.Child(panel, "Panel_Center_gift");
         MainScene.Child(MainScene.Child(panel, "FingerTip"), "Finger").AddComponent<UITexture>();

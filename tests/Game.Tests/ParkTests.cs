@@ -188,7 +188,7 @@ public static class ParkScene
         BuildLevel();
 
         GameObject ui = Frame.NewPrefab("UI Root - Park");
-        StatusBar(ui);
+        RoomScene.AddMoodBar(ui);
         GameObject foods = MainScene.Child(ui, "UI - Obj - Foods");
         foods.transform.localPosition = new Vector3(0f, 0f, 1f);      // in front of the UI camera
         DragToy(foods, "Balloon", GameItemId.Park_Balloon, GameConsumeCategory.Balloon);
@@ -201,16 +201,15 @@ public static class ParkScene
         MainScene.Child(ui, "FingerTip").AddComponent<UITexture>();
         MainScene.Child(ui, "Anchor (Center)");
         MainScene.Child(ui, "Panel_Gift_parent");
-        MainScene.Child(ui, "Prompt Panel").tag = "UIPanel_FeedPrompt";
         MainScene.Button<GameUISpriteIDButton>(ui, "UI - Sprite Button (Id) - Map").buttonId = GameButtonId.Common_Map;
         MainScene.Button<GameUISpriteIDButton>(ui, "UI - Sprite Button (Id) - Paint").buttonId = GameButtonId.Map_PaintGame;
 
         GameParkSceneManager manager = Host.RegisterSceneManager<GameParkSceneManager>("scene_manager_park", ui);
         manager.SceneLevelName = "Park";
-        manager.StatusItemObjName = StarPrefab();
+        manager.StatusItemObjName = RoomScene.StarPrefab();
         manager.mGetGiftPrefab = GiftPrefab();
         manager.mFireWorkPrefab = Frame.NewPrefab("Firework");
-        manager.BubblePromptPrefab = PromptPrefab();
+        manager.BubblePromptPrefab = RoomScene.PromptPrefab();
         RegisterLockMask();
         Resources.Register("common_mini_store", Frame.NewPrefab("common_mini_store"));
         return manager;
@@ -272,22 +271,6 @@ public static class ParkScene
         return child;
     }
 
-    static void StatusBar(GameObject pUi)
-    {
-        GameObject status = MainScene.Child(pUi, "Status");
-        status.tag = "Scene_StatusObj";
-        status.AddComponent<UISlider>();
-        MainScene.Child(status, "UI - Sprite - StatusIcon").AddComponent<UISprite>();
-        GameObject icon = MainScene.Child(pUi, "Status Icon");
-        icon.tag = "Scene_StatusIcon";
-        icon.transform.localPosition = new Vector3(0f, 300f, 0f);
-        GameObject fg = MainScene.Child(pUi, "Status FG");
-        fg.tag = "Scene_StatusFG";
-        fg.AddComponent<UITexture>();
-        MainScene.Child(pUi, "Label-StarValue").AddComponent<UILabel>();
-        MainScene.Child(pUi, "Stars").tag = "Scene_Feed_StatusValueObjs";
-    }
-
     static void DragToy(GameObject pParent, string pName, GameItemId pItemId, GameConsumeCategory pCategory)
     {
         GameObject toy = MainScene.Child(pParent, pName);
@@ -306,21 +289,6 @@ public static class ParkScene
         toy.AddComponent<GameUnlockItemController>();
     }
 
-    static GameObject StarPrefab()
-    {
-        GameObject star = Frame.NewPrefab("Star");
-        GameUIStatusValueButton button = star.AddComponent<GameUIStatusValueButton>();
-        button.shineParticle = MainScene.Child(star, "Shine").AddComponent<ParticleSystem>();
-        button.mStatusValueSpr = MainScene.Child(star, "Sprite");
-        button.mStatusValueSpr.AddComponent<UISprite>();
-        button.mPath = Frame.NewPrefab("Star Path");
-        GameObject effect = Frame.NewPrefab("Star Effect");
-        effect.AddComponent<GameStrengthStarEffect>().pLabel = MainScene.Child(effect, "Label");
-        effect.transform.Find("Label").gameObject.AddComponent<UILabel>();
-        button.mStrengthStarEffectPerfab = effect;
-        return star;
-    }
-
     static GameObject GiftPrefab()
     {
         GameObject gift = Frame.NewPrefab("Gift");
@@ -333,15 +301,6 @@ public static class ParkScene
         effect.label = MainScene.Child(gift, "Label").AddComponent<UILabel>();
         MainScene.Button<GameUISpriteIDButton>(gift, "Button - Gift").buttonId = GameButtonId.Common_Close;
         return gift;
-    }
-
-    static GameObject PromptPrefab()
-    {
-        GameObject prompt = Frame.NewPrefab("Prompt");
-        GamePrompt gamePrompt = prompt.AddComponent<GamePrompt>();
-        gamePrompt.categorySprite = MainScene.Child(prompt, "Category").AddComponent<UISprite>();
-        MainScene.Child(gamePrompt.categorySprite.gameObject, "Sprite").AddComponent<UISprite>();
-        return prompt;
     }
 
     public static GameObject Toy(string pName)
