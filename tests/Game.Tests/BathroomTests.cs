@@ -171,7 +171,7 @@ public static class BathroomScene
     }
 }
 
-/// <summary>What every care room's UI holds: the status bar, its star, the gift and the prompt.</summary>
+/// <summary>What the care rooms share beyond the rooms' mood bar: the gift, collecting stars, buying the room.</summary>
 public static class CareScene
 {
     public static GameObject GiftPrefab()
