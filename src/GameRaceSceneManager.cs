@@ -302,6 +302,8 @@ public class GameRaceSceneManager : GameSceneManagerBase
         mPlayStatus = PlayStatus.Race_Start;
 
         AlbeZoPanelGuideManager.Instance.SetContentEnum(ContentSceneEnum.RaceGame, this);
+
+        StartCoroutine(StartRace());
     }
 
     protected override void CleanContent()

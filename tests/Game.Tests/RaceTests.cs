@@ -144,8 +144,8 @@ public static class RaceScene
 {
     public static readonly Vector2 Centre = new Vector2(640f, 360f);
 
-    /// <summary>Enters the race from the cover page, starts it once the rivals stand on the road
-    /// and runs until it is in play.</summary>
+    /// <summary>Enters the race from the cover page and runs until the rivals stand on the road
+    /// and the race, started by the scene once they do, is in play.</summary>
     public static void EnterAndStart(bool pFirstRace = true)
     {
         GameMainController controller = Host.StartGame();
@@ -157,8 +157,6 @@ public static class RaceScene
         Host.EnterScene(controller, GameSceneId.Race, 1200);
         Transform road = GameObject.FindWithTag("Race_SpeedWay").transform;
         Assert.True(MainScene.StepUntil(() => road.childCount == 2, 60));
-        // Nothing in the scripts starts the race: the race level sends StartRace by name.
-        controller.mCurrSceneManager.gameObject.SendMessage("StartRace");
         Assert.True(MainScene.StepUntil(() => UiChild("UI - Sprite - Puppy - Order").activeSelf, 60));
     }
 
