@@ -38,6 +38,13 @@ public static class MainScene
         gesturePanel.gameObject.tag = "UIPanel_GestureIcon";
         gesturePanel.gestureTypes = new TallenorGestureType[0];
         gesturePanel.gestureIconTranses = new Transform[0];
+        // The more-apps shelf waits below the screen's edge until a scene slides it in.
+        GameObject appShelf = Child(UIRoot, "App Shelf");
+        appShelf.tag = "MoreApps_AppShelf";
+        appShelf.transform.localPosition = new Vector3(-62f, -100f, 0f);
+        GameObject moreApps = Child(appShelf, "Texture_MoreApp");
+        moreApps.AddComponent<UITexture>();
+        moreApps.AddComponent<BoxCollider>();
 
         SceneRoot = Tagged("Scene Root", "Scene_Root");
         GameObject content = Child(SceneRoot, "SceneContentRoot");
@@ -54,6 +61,14 @@ public static class MainScene
         MainCamera.transform.position = new Vector3(0f, 1f, -10f);
 
         new GameObject("Dress Controller").AddComponent<TallenorDressController>();
+
+        // The SdkManager, loading the big banner ahead; the banner is hidden until a scene shows it.
+        GameObject sdk = new GameObject("SdkManager");
+        SdkManager sdkManager = sdk.AddComponent<SdkManager>();
+        sdkManager.isLoadBigBanner = true;
+        sdkManager.bigBanner = Child(sdk, "Big Banner");
+        sdkManager.closeButton = Child(sdkManager.bigBanner, "Button - Close Banner");
+        sdkManager.bigBanner.SetActive(false);
 
         RegisterMainSceneManager();
         RegisterTransition();

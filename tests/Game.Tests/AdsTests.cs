@@ -87,6 +87,22 @@ public class AdsTests
         Assert.Empty(PsdkLocationManager.Shown);
     }
 
+    [Fact]
+    public void J36_TheCoversMoreAppsShelfSlidesInOnceItsAdIsReadyAndOpensIt()
+    {
+        Host.StartGame();
+        Transform shelf = GameObject.FindWithTag("MoreApps_AppShelf").transform;
+        Frame.Step(30);
+        Assert.Equal(-100f, shelf.localPosition.y);
+
+        PsdkLocationManager.MakeLocationReady("moreApps");
+        Frame.Step(30);
+        Assert.Equal(50f, shelf.localPosition.y, 1);
+        Host.Click(GameObject.Find("Texture_MoreApp"));
+        Assert.Equal(new[] { "moreApps" }, PsdkLocationManager.Shown);
+        Assert.Empty(Frame.Exceptions);
+    }
+
     static ProtocolController ConsentDialog()
     {
         Host.Reset();
@@ -138,15 +154,8 @@ public class AdsTests
     [Fact]
     public void J37_TheBigBannerReplacesTheSmallOneAndIsReloadedWhenClosed()
     {
-        Host.Reset();
-        GameObject sdk = new GameObject("SdkManager");
-        sdk.SetActive(false);
-        SdkManager manager = sdk.AddComponent<SdkManager>();
-        manager.bigBanner = MainScene.Child(sdk, "Big Banner");
-        manager.closeButton = MainScene.Child(sdk, "Button - Close");
-        manager.isLoadBigBanner = true;
-        sdk.SetActive(true);
-        Frame.Step();
+        Host.StartGame();
+        SdkManager manager = SdkManager.Instance;
         manager.ShowBanner(SmallBannerType.Top);
         Assert.Equal("Top", CytarenSdk.Instance.Banner);
 

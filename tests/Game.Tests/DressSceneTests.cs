@@ -128,7 +128,7 @@ public class DressSceneTests
 
 /// <summary>
 /// The Dress scene's part: the manager prefab "scene_manager_dress" with the UI its InitUI looks
-/// up, the shadow under the puppy, the SdkManager in the scene, the mini store prefab, and the
+/// up, the shadow under the puppy, the mini store prefab, and the
 /// dress art (icon atlases and the dress models) as asset bundles.
 /// </summary>
 public static class DressScene
@@ -155,7 +155,6 @@ public static class DressScene
 
     public static void Build()
     {
-        new GameObject("SdkManager").AddComponent<SdkManager>();
         MainScene.Child(MainScene.Puppy, "Shadow").AddComponent<TallenorSceneObjectShadow>();
 
         GameObject ui = Frame.NewPrefab("UI Root (2D) - Dress");

@@ -42,6 +42,17 @@ public class ParkTests
     }
 
     [Fact]
+    public void J26_TheMapButtonLeavesForTheMapAndShowsTheBigBanner()
+    {
+        ParkScene.Enter(1);
+
+        Host.Click(GameObject.Find("UI - Sprite Button (Id) - Map"));
+        Assert.True(MainScene.StepUntil(() => Resources.AskedPaths.Contains("scene_manager_map"), 120));
+        Assert.True(SdkManager.Instance.bigBanner.activeSelf);
+        Assert.True(CytarenSdk.Instance.BigNativeShown);
+    }
+
+    [Fact]
     public void J26_AToyDroppedOnThePuppyPlaysItAndAddsItsStars()
     {
         ParkScene.Enter(1);

@@ -193,7 +193,6 @@ public static class PhotoScene
 
     static void HoldMainSceneParts()
     {
-        new GameObject("SdkManager").AddComponent<SdkManager>();
         MainScene.SceneRoot.transform.Find("SceneContentRoot/Background Root").gameObject.tag = "Scene_Background_Root";
         GameObject characterRoot = MainScene.Puppy.transform.parent.gameObject;
         characterRoot.tag = "Scene_Character_Root";

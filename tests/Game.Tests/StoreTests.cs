@@ -190,17 +190,12 @@ public class StoreTests
 
 /// <summary>
 /// Resources "common_scene_lock_mask" with all its ways out: back to the map, to the store, and
-/// the unlock that opens the scene's mini store; and the Main scene's SdkManager, which leaving
-/// through the mask calls.
+/// the unlock that opens the scene's mini store.
 /// </summary>
 public static class LockMaskScene
 {
     public static void Register()
     {
-        if (Object.FindObjectOfType<SdkManager>() == null)
-        {
-            new GameObject("SdkManager").AddComponent<SdkManager>();
-        }
         GameObject mask = Frame.NewPrefab("common_scene_lock_mask");
         mask.AddComponent<GameSceneLockMask>();
         MainScene.Button<GameUISpriteIDButton>(mask, "Button - Map").buttonId = GameButtonId.Common_Map;
