@@ -56,7 +56,9 @@ public static class MainScene
         Child(Child(Child(Puppy, "puppy"), "puppy Pelvis"), GameData.SharedData.CharacterRootBoneName);
         Child(characterRoot, "Particle System - Suit Effect").AddComponent<ParticleSystem>();
 
-        MainCamera = Tagged("Main Camera", "MainCamera");
+        // The main camera lies under the scene root, which the game keeps across scene loads.
+        MainCamera = Child(SceneRoot, "Main Camera");
+        MainCamera.tag = "MainCamera";
         MainCamera.AddComponent<Camera>().cullingMask = ~(1 << uiRoot.layer);
         MainCamera.transform.position = new Vector3(0f, 1f, -10f);
 

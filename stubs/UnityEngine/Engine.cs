@@ -387,6 +387,17 @@ namespace UnityEngine
             if (c is MonoBehaviour) StopAllCoroutines((MonoBehaviour)c);
         }
 
+        /// <summary>A scene load: the root objects not kept with DontDestroyOnLoad (on the object or
+        /// one of its components) are destroyed with their children.</summary>
+        internal static void UnloadScene()
+        {
+            foreach (GameObject go in sObjects.ToArray())
+            {
+                if (go.mDestroyed || !go.InScene || go.mTransform.mParent != null || go.mDontDestroyOnLoad) continue;
+                if (!go.mComponents.Exists(c => c.mDontDestroyOnLoad)) DestroyGameObject(go);
+            }
+        }
+
         private static void ProcessDestroys()
         {
             bool found = true;
@@ -856,6 +867,7 @@ namespace UnityEngine
                 ResumeCoroutines(true);
                 sInEndOfFrame = false;
                 ProcessDestroys();
+                UnityEngine.SceneManagement.SceneManager.FinishLoad();
                 sHooked.RemoveAll(c => c.mDestroyed);
                 Input.EndFrame();
             }

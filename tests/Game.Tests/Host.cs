@@ -28,6 +28,10 @@ public static class Host
         // Static events the scenes' managers join; a world ended without callbacks leaves them joined.
         typeof(GameUIStatusValueButton).GetField("sendStatusValue", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         GameRaceObstacle.onTriggerPuppy = null;
+        // The painting's statics, which a test ended inside the painting leaves set.
+        Area.charactersDrawingContents.Clear();
+        Tool.selectedContentIndex = 0;
+        Character.currentCharacterIndex = 0;
     }
 
     /// <summary>Starts the game on the example's Main scene and runs until the cover page plays.</summary>

@@ -21,13 +21,13 @@ public class LeadInTests
     [Fact]
     public void J02_TheSplashDownloadsTheExpansionThenLoadsSceneOne()
     {
-        GameObject splash = SplashScene();
+        UITexture background = SplashScene().GetComponentInChildren<UITexture>();
         Frame.Step(10);
 
         Assert.Equal(1, GooglePlayDownloader.FetchCount);
         Assert.Equal(GamePluginManager.AppPublicKey, GooglePlayDownloader.PublicKey);
         Assert.Equal(new[] { "Main" }, SceneManager.LoadedScenes);
-        Assert.Equal(Screen.width, splash.GetComponentInChildren<UITexture>().width);
+        Assert.Equal(Screen.width, background.width);
         Assert.False(Application.QuitRequested);
         Assert.Empty(Frame.Exceptions);
     }

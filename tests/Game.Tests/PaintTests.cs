@@ -111,6 +111,26 @@ public class PaintTests
     }
 
     [Fact]
+    public void J31_LeavingThePaintingAndComingBackFromTheMapStartsOnFreshPictures()
+    {
+        GameMainController controller = PaintScene.Enter(GameSceneId.Dress);
+        PaintScene.Stroke(new Vector2(600, 300), new Vector2(640, 320), new Vector2(680, 340));
+        Assert.Equal(1, PaintScene.CurrentContents().childCount);
+
+        MapScene.Register();
+        PaintScene.HomeButton.onClick.Invoke();
+        MainScene.StepUntil(() => controller.mCurrSceneManager is GameMapSceneManager && controller.SceneSwitchTransitionFinished, 600);
+        Assert.Empty(Area.charactersDrawingContents);
+        Assert.Null(CharactersCanvas.instance);
+
+        Host.EnterScene(controller, GameSceneId.PaintGame, 600);
+        Assert.Equal(0, Character.currentCharacterIndex);
+        Assert.Equal(3, Area.charactersDrawingContents.Count);
+        Assert.Equal(0, PaintScene.CurrentContents().childCount);
+        Assert.Empty(Frame.Exceptions);
+    }
+
+    [Fact]
     public void J31_ArrivingFromTheMapShowsThePicturePicker()
     {
         PaintScene.Enter(GameSceneId.Non);
@@ -149,26 +169,15 @@ public static class PaintScene
     {
         GameMainController controller = Host.StartGame();
         Host.RegisterSceneManager<GamePaintGameSceneManager>("scene_manager_paintgame", Frame.NewPrefab("UI Root - PaintGame"));
+        SceneManager.Layouts["PaintGame"] = Build;
         GameData.SharedData.targetSceneIdToPainting = pFrom;
-
-        controller.mCurrSceneManager.EnterGameScene(GameSceneId.PaintGame);
-        MainScene.StepUntil(() => SceneManager.LoadedScenes.Contains("PaintGame"), 600);
-        Build();
-        MainScene.StepUntil(() => controller.mCurrSceneManager is GamePaintGameSceneManager && controller.SceneSwitchTransitionFinished, 600);
-        Frame.Step(2);
+        Host.EnterScene(controller, GameSceneId.PaintGame, 600);
         return controller;
     }
 
     /// <summary>The "PaintGame" scene's objects; each is woken in the order the scene needs.</summary>
     static void Build()
     {
-        // The painting's statics as a fresh start of the app has them.
-        Area.charactersDrawingContents.Clear();
-        CharactersCanvas.instance = null;
-        DrawCanvas.instance = null;
-        Tool.selectedContentIndex = 0;
-        Character.currentCharacterIndex = 0;
-
         GameObject cameraObject = Sleeping("PaintCamera");
         Camera = cameraObject.AddComponent<Camera>();
         Camera.orthographic = true;

@@ -1,6 +1,7 @@
 using RenreRia.GlobalCommon;
 using TabTale.Plugins.PSDK;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>J26 play with the puppy in the park, J28 tap or stroke the puppy (park).</summary>
@@ -235,9 +236,9 @@ public static class ParkScene
         Resources.Register("common_scene_lock_mask", mask);
     }
 
-    /// <summary>The Park level: the toys the puppy plays with, the finish particles; and on the
-    /// Main scene's objects what the park uses of them (the UI camera, the puppy's collider, its
-    /// shadow and clips).</summary>
+    /// <summary>On the Main scene's objects what the park uses of them (the UI camera, the puppy's
+    /// collider, its shadow and clips); and the Park level, laid out when it loads: the toys the
+    /// puppy plays with, the finish particles.</summary>
     static void BuildLevel()
     {
         if (MainScene.UIRoot.GetComponent<Camera>() == null)
@@ -254,7 +255,11 @@ public static class ParkScene
         {
             animation.AddClip(new AnimationClip { length = 2f }, clip);
         }
+        SceneManager.Layouts["Park"] = LayOutLevel;
+    }
 
+    static void LayOutLevel()
+    {
         GameObject level = new GameObject("Park Level");
         MainScene.Child(level, "FinishedParticle").AddComponent<ParticleSystem>();
         GameObject toys = MainScene.Child(level, "Toys");

@@ -112,6 +112,22 @@ public class RaceTests
     }
 
     [Fact]
+    public void J27_ARaceRunAgainAfterAVideoStartsWithOnlyItsOwnRivals()
+    {
+        RaceScene.EnterAndStart(false);
+        GameUIRaceFinishePopup popup = RaceScene.CrossFinish();
+        RaceScene.WaitForTheButtons(popup);
+        CytarenSdk.MakeVideoReady();
+        Host.Click(popup.mFinalResetObj);
+
+        Assert.True(MainScene.StepUntil(() => SceneManager.LoadedScenes.FindAll(s => s == "RaceLevel").Count == 2, 1200));
+        Assert.True(MainScene.StepUntil(() => RaceScene.Road.childCount == 2, 600));
+        Frame.Step(30);
+        Assert.Equal(2, RaceScene.Road.childCount);
+        Assert.Empty(Frame.Exceptions);
+    }
+
+    [Fact]
     public void J27_ARaceLostAfterTrippingOverAHurdlePaysAGiftPer50Bones_TheBackKeyWaitsForTheCount()
     {
         RaceScene.EnterAndStart(false);
@@ -144,6 +160,9 @@ public static class RaceScene
 {
     public static readonly Vector2 Centre = new Vector2(640f, 360f);
 
+    /// <summary>The curved road of the race level loaded last.</summary>
+    public static Transform Road;
+
     /// <summary>Enters the race from the cover page and runs until the rivals stand on the road
     /// and the race, started by the scene once they do, is in play.</summary>
     public static void EnterAndStart(bool pFirstRace = true)
@@ -155,8 +174,7 @@ public static class RaceScene
         }
         Register();
         Host.EnterScene(controller, GameSceneId.Race, 1200);
-        Transform road = GameObject.FindWithTag("Race_SpeedWay").transform;
-        Assert.True(MainScene.StepUntil(() => road.childCount == 2, 60));
+        Assert.True(MainScene.StepUntil(() => Road.childCount == 2, 60));
         Assert.True(MainScene.StepUntil(() => UiChild("UI - Sprite - Puppy - Order").activeSelf, 60));
     }
 
@@ -167,13 +185,7 @@ public static class RaceScene
         MainScene.Puppy.transform.parent.gameObject.AddComponent<CapsuleCollider>();
         MainScene.Child(MainScene.Puppy, "Shadow").AddComponent<TallenorSceneObjectShadow>();
         Clips(MainScene.Puppy.GetComponent<Animation>());
-
-        GameObject road = new GameObject("Road");
-        road.tag = "Race_SpeedWay";
-        road.AddComponent<RaceCurvedTool>();
-        new GameObject("Sky").tag = "Race_Sky";
-        CameraAnchor("Race_CameraStart");
-        CameraAnchor("Race_CameraEnd");
+        SceneManager.Layouts["RaceLevel"] = LayOutLevel;
 
         GameObject ui = Frame.NewPrefab("UI Root - Race");
         foreach (string name in new[] { "TopTip - Obj", "BottomTip - Obj", "LeftTip - Obj", "RightTip - Obj", "UI - Texture - Mask",
@@ -193,6 +205,18 @@ public static class RaceScene
         manager.mPopupRaceReadyGOPrefab = ReadyGOPrefab();
         manager.mFireWorkPrefab = Frame.NewPrefab("Firework");
         manager.mCongratulationPrefab = Frame.NewPrefab("Congratulation");
+    }
+
+    /// <summary>The race level: the curved road, the sky and the camera anchors.</summary>
+    static void LayOutLevel()
+    {
+        GameObject road = new GameObject("Road");
+        road.tag = "Race_SpeedWay";
+        road.AddComponent<RaceCurvedTool>();
+        Road = road.transform;
+        new GameObject("Sky").tag = "Race_Sky";
+        CameraAnchor("Race_CameraStart");
+        CameraAnchor("Race_CameraEnd");
     }
 
     /// <summary>Blank art for every dress-up item of the catalogue (the rivals' random dresses).</summary>

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 /// <summary>
 /// The bedroom as the game loads it: Resources "scene_manager_bedroom" (GameBedroomSceneManager
@@ -43,6 +44,17 @@ public static class BedroomScene
             "Take 001", 0.2f, "Take 002", 0.2f, "Take 003", 0.2f, "Take 004", 0.2f, "Take 005", 0.2f);
         manager.mBedRoomBlanketsItemObj = RoomScene.AnimatedPrefab("bedroom_quilt", "bedroom_quilt_001", 0.5f, "bedroom_quilt_0010", 0.5f);
 
+        SceneManager.Layouts["Bedroom"] = LayOutLevel;
+        RoomScene.PuppyCollider();
+        RoomScene.AddClips(MainScene.Puppy.GetComponent<Animation>(),
+            "lieby", 0.2f, "lie", 0.2f, "lie_sleep", 0.5f, "sleep", 1f, "sleep_lie", 0.5f, "sleepwake", 0.5f,
+            "bear", 0.5f, "sleepnipple", 0.2f, "sleepnipple0", 0.2f, "lie_click", 0.3f);
+        return manager;
+    }
+
+    /// <summary>The Unity scene "Bedroom": the drop targets, the table lamp, the finish particle.</summary>
+    static void LayOutLevel()
+    {
         // Drop targets: raycast one by one by the manager, out of the way of scene-wide raycasts.
         RoomScene.SceneCollider("Collision_Puppy_Obj", PuppyTarget, new Vector3(0.4f, 0.4f, 0.4f)).layer = 2;
         RoomScene.SceneCollider("Collision_Radio_Obj", RadioPlace, new Vector3(0.3f, 0.3f, 0.3f)).layer = 2;
@@ -52,11 +64,6 @@ public static class BedroomScene
         lamp.AddComponent<MeshRenderer>();
         lamp.AddComponent<BedroomIampLight>().mLight = MainScene.Child(lamp, "Light");
         new GameObject("FinishedParticle").AddComponent<ParticleSystem>();
-        RoomScene.PuppyCollider();
-        RoomScene.AddClips(MainScene.Puppy.GetComponent<Animation>(),
-            "lieby", 0.2f, "lie", 0.2f, "lie_sleep", 0.5f, "sleep", 1f, "sleep_lie", 0.5f, "sleepwake", 0.5f,
-            "bear", 0.5f, "sleepnipple", 0.2f, "sleepnipple0", 0.2f, "lie_click", 0.3f);
-        return manager;
     }
 
     /// <summary>The gift shown when the room is done (GameGiftEffect with a button to close it).</summary>

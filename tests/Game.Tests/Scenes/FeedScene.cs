@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 /// <summary>
 /// The kitchen as the game loads it: Resources "scene_manager_feed" (GameFeedSceneManager with its
@@ -48,8 +49,12 @@ public static class FeedScene
         manager.mFeedMilkContainerObj = RoomScene.AnimatedPrefab("feed_milk_container", "feed_milk_001", 0.3f);
         manager.mFeedMilkItemObj = RoomScene.AnimatedPrefab("feed_milk_item", "feed_milk_003", 0.3f, "feed_milk_0030", 0.3f);
 
-        RoomScene.SceneCollider("feed_bowl_001", BowlPosition, new Vector3(0.3f, 0.2f, 0.3f));
-        new GameObject("FinishedParticle").AddComponent<ParticleSystem>();
+        // The Unity scene "Feed": the bowl and the finish particle.
+        SceneManager.Layouts["Feed"] = () =>
+        {
+            RoomScene.SceneCollider("feed_bowl_001", BowlPosition, new Vector3(0.3f, 0.2f, 0.3f));
+            new GameObject("FinishedParticle").AddComponent<ParticleSystem>();
+        };
         RoomScene.PuppyCollider();
         RoomScene.AddClips(MainScene.Puppy.GetComponent<Animation>(),
             "eatby", 1f, "eatlook", 0.5f, "drink", 0.5f, "eat_click", 0.3f);
