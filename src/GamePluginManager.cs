@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
+using Prime31;
 using RenreRia.GlobalCommon;
 using TabTale.Plugins.PSDK;
 
@@ -64,10 +65,6 @@ public class GamePluginManager : MonoBehaviour
 
     // local notifications
     private bool mLocalNotificationsEnabled;
-    private List<LocalNotificationData> mLocalNotifications = new List<LocalNotificationData>();
-
-    // alerts
-    private List<AlertViewData> mAlertViews = new List<AlertViewData>();
     #endregion
 
     #region UNITY_MB_METHODS
@@ -200,48 +197,36 @@ public class GamePluginManager : MonoBehaviour
 
     #region Alert View
     /// <summary>
-    /// A native alert. There is no dialog here: the alert is recorded and, one frame later,
-    /// answered with its first button, which is the cancel button. pFinishedAction gets true
-    /// when the first (cancel) button was chosen.
+    /// A native alert (Etcetera); it stays up until the player answers it. Of two buttons the
+    /// first, the cancel button, is Android's negative one. pFinishedAction gets true when the
+    /// first (cancel) button was chosen or the alert was cancelled.
     /// </summary>
     public IEnumerator AlertViewShow(string pTitle, string pMessage, string pFirstButton, string pSecondButton = null, Action<bool> pFinishedAction = null)
     {
-        AlertViewData alertView = new AlertViewData(pTitle, pMessage, pFirstButton, pSecondButton);
-        mAlertViews.Add(alertView);
-        Debug.Log("GamePluginManager->AlertViewShow: [" + pTitle + "] " + pMessage);
+        string chosenButton = null;
+        Action<string> onClicked = button => chosenButton = button;
+        Action onCancelled = () => chosenButton = pFirstButton;
+        EtceteraAndroidManager.alertButtonClickedEvent += onClicked;
+        EtceteraAndroidManager.alertCancelledEvent += onCancelled;
+        if (pSecondButton == null)
+        {
+            EtceteraAndroid.showAlert(pTitle, pMessage, pFirstButton);
+        }
+        else
+        {
+            EtceteraAndroid.showAlert(pTitle, pMessage, pSecondButton, pFirstButton);
+        }
 
-        yield return null;
+        while (chosenButton == null)
+        {
+            yield return null;
+        }
 
-        alertView.ChosenButton = pFirstButton;
+        EtceteraAndroidManager.alertButtonClickedEvent -= onClicked;
+        EtceteraAndroidManager.alertCancelledEvent -= onCancelled;
         if (pFinishedAction != null)
         {
-            pFinishedAction(true);
-        }
-    }
-
-    /// <summary>
-    /// Host side: the alerts shown, oldest first.
-    /// </summary>
-    public List<AlertViewData> AlertViews
-    {
-        get { return mAlertViews; }
-    }
-
-    public class AlertViewData
-    {
-        public string Title;
-        public string Message;
-        public string FirstButton;
-        public string SecondButton;
-        public string ChosenButton;
-
-        public AlertViewData(string pTitle, string pMessage, string pFirstButton, string pSecondButton)
-        {
-            Title = pTitle;
-            Message = pMessage;
-            FirstButton = pFirstButton;
-            SecondButton = pSecondButton;
-            ChosenButton = null;
+            pFinishedAction(chosenButton == pFirstButton);
         }
     }
     #endregion
@@ -267,11 +252,12 @@ public class GamePluginManager : MonoBehaviour
 
     public void CleanLocalNotifications()
     {
-        mLocalNotifications.Clear();
+        EtceteraAndroid.cancelAllNotifications();
     }
 
     /// <summary>
-    /// Nothing is sent; the reminders are only kept. Scheduling twice keeps one set.
+    /// The device shows each reminder on its day, the message as its title and ticker.
+    /// Scheduling twice keeps one set.
     /// </summary>
     private void ScheduleLocalNotifications()
     {
@@ -279,31 +265,11 @@ public class GamePluginManager : MonoBehaviour
         {
             return;
         }
-        mLocalNotifications.Clear();
-        DateTime now = DateTime.Now;
+        CleanLocalNotifications();
+        string message = Localization.Get(mLocalNotificationMessage);
         foreach (int days in mLocalNotificationDays)
         {
-            mLocalNotifications.Add(new LocalNotificationData(now.AddDays(days), Localization.Get(mLocalNotificationMessage)));
-        }
-    }
-
-    /// <summary>
-    /// Host side: the reminders scheduled and not cleaned.
-    /// </summary>
-    public List<LocalNotificationData> LocalNotifications
-    {
-        get { return mLocalNotifications; }
-    }
-
-    public class LocalNotificationData
-    {
-        public DateTime FireDate;
-        public string Message;
-
-        public LocalNotificationData(DateTime pFireDate, string pMessage)
-        {
-            FireDate = pFireDate;
-            Message = pMessage;
+            EtceteraAndroid.scheduleNotification(days * 24L * 60 * 60, message, string.Empty, message, string.Empty);
         }
     }
     #endregion

@@ -79,10 +79,10 @@ public class StartTests
 
         Frame.ApplicationPause(true);
         Assert.True(System.IO.File.Exists(PlayerPrefs.FilePath));
-        Assert.NotEmpty(GamePluginManager.ShareManager.LocalNotifications);
+        Assert.Equal(3, Prime31.EtceteraAndroid.ScheduledNotifications.Count);
 
         Frame.ApplicationPause(false);
-        Assert.Empty(GamePluginManager.ShareManager.LocalNotifications);
+        Assert.Empty(Prime31.EtceteraAndroid.ScheduledNotifications);
     }
 
     [Fact]

@@ -164,10 +164,8 @@ public class StoreTests
         Assert.False(RenreRia.DressOrganization.TallenorDressAssetManager.SharedManager.DressModelPackIsLocked("model_dress_002"));
         Assert.False(StoreScene.Product(GameStoreProductId.SceneLimitation_Park).priceLabel.enabled);
 
-        int alerts = GamePluginManager.ShareManager.AlertViews.Count;
         StoreScene.Buy(GameStoreProductId.Unlock_Puppies);
-        Assert.Equal(alerts + 1, GamePluginManager.ShareManager.AlertViews.Count);
-        Assert.Equal("txt_prompt_info_store_unlocked", GamePluginManager.ShareManager.AlertViews.Last().Message);
+        Assert.Equal(new[] { "txt_prompt_info_store_unlocked" }, Prime31.EtceteraAndroid.ShownAlerts);
         Assert.Equal(0, CytarenSdk.VideosPlayed);
         Assert.Empty(Frame.Exceptions);
     }
@@ -234,6 +232,24 @@ public class LockMaskTests
         StoreScene.Buy(GameStoreProductId.SceneLimitation_Park);
         Frame.Step(5);
         Assert.True(GameData.SharedData.IsSceneAllowEnter(GameSceneId.Park));
+        Assert.Null(Object.FindObjectOfType<GameMiniStoreManager>());
+        Assert.Null(Object.FindObjectOfType<GameSceneLockMask>());
+        Assert.Equal(GameSceneId.Park, controller.CurSceneId);
+        Assert.Empty(Frame.Exceptions);
+    }
+
+    [Fact]
+    public void J34_AnOwnedSceneInTheMiniStoreSaysSoAndEntersOnlyOnceThePlayerAnswers()
+    {
+        GameMainController controller = EnterLockedPark();
+        GameData.SharedData.PurchaseStoreProduct(StoreScene.Id(GameStoreProductId.SceneLimitation_Park));
+        Host.Click(StoreScene.Product(GameStoreProductId.SceneLimitation_Park).gameObject);
+        Frame.Step(60);
+        Assert.Equal(new[] { "txt_prompt_info_store_unlocked" }, Prime31.EtceteraAndroid.ShownAlerts);
+        Assert.NotNull(Object.FindObjectOfType<GameMiniStoreManager>());
+
+        Prime31.EtceteraAndroidManager.PressAlertButton("txt_prompt_button_ok");
+        Frame.Step(5);
         Assert.Null(Object.FindObjectOfType<GameMiniStoreManager>());
         Assert.Null(Object.FindObjectOfType<GameSceneLockMask>());
         Assert.Equal(GameSceneId.Park, controller.CurSceneId);
