@@ -804,6 +804,7 @@ public class GameFeedSceneManager : GameStatusSceneManagerBase
     /// </summary>
     IEnumerator PlayStar(GameItemId pItem) 
     {
+        GameUIDragDropItem tFedItem = mCurSelectItem;
         int itemCount = GetStarCount(pItem );
 
         while (itemCount > 0) 
@@ -815,9 +816,8 @@ public class GameFeedSceneManager : GameStatusSceneManagerBase
             yield return new WaitForSeconds(.4f);
         }
 
-        // Refills the budget only for the item now in mCurSelectItem. If another item was fed
-        // during the 0.4 s waits, that other item gets the refill instead.
-        initStarCount(mCurSelectItem);
+        // Refills the budget of the item fed, even if another item is selected by now.
+        initStarCount(tFedItem);
     }
 
 	void UpdateGiftCount ()
@@ -1185,6 +1185,7 @@ public class GameFeedSceneManager : GameStatusSceneManagerBase
                     // overlap. PlayTapAnimation clears it after 1 s.
                     if (!mIsDrag && !isPlayTapingAnimation)
                     {
+                        mCharacterAnimPlayerController.StopLoopAnimAndAudio();
                         mIsDrag = true;
                         isPlayTapingAnimation = true;
                         StartCoroutine(PlayTapAnimation());

@@ -75,6 +75,25 @@ public class FeedTests
     }
 
     [Fact]
+    public void J20_FoodFedAgainGivesItsFullStarsThoughAnotherWasDroppedDuringItsStars()
+    {
+        GameFeedSceneManager manager;
+        FeedScene.Enter(out manager);
+
+        RoomScene.Drag(FeedScene.Item("DogFood"), FeedScene.BowlPosition);
+        MainScene.StepUntil(() => Object.FindObjectsOfType<GameUIStatusValueButton>().Length > 0, 90);
+        RoomScene.Drag(FeedScene.Item("Milk"), FeedScene.BowlPosition);
+        Frame.Step(120);
+        RoomScene.CollectStars();
+        int before = int.Parse(RoomScene.MoodLabel.Split('/')[0]);
+        RoomScene.Drag(FeedScene.Item("DogFood"), FeedScene.BowlPosition);
+        Frame.Step(120);
+        RoomScene.CollectStars();
+
+        Assert.Equal(before + 20 + "/100", RoomScene.MoodLabel);
+    }
+
+    [Fact]
     public void J21_TheGiftButtonSpendsAGiftAndAddsTheFoodItShows()
     {
         GameFeedSceneManager manager;
@@ -155,6 +174,18 @@ public class FeedTests
         Frame.Step(20);
         Assert.True(puppy.IsPlaying("eatby"));
         Assert.Empty(Frame.Exceptions);
+    }
+
+    [Fact]
+    public void J28_TheIdleLoopDoesNotCutThePuppysTapReactionShort()
+    {
+        GameFeedSceneManager manager;
+        GameMainController controller = FeedScene.Enter(out manager);
+
+        RoomScene.Tap(controller, GameObject.FindWithTag("Scene_Character_Root").transform.position);
+        Frame.Step(3);
+
+        Assert.True(MainScene.Puppy.GetComponent<Animation>().IsPlaying("eat_click"));
     }
 
     [Fact]

@@ -48,6 +48,8 @@ public static class FeedScene
         manager.mGetGiftPrefab = GiftPrefab();
         manager.mFeedMilkContainerObj = RoomScene.AnimatedPrefab("feed_milk_container", "feed_milk_001", 0.3f);
         manager.mFeedMilkItemObj = RoomScene.AnimatedPrefab("feed_milk_item", "feed_milk_003", 0.3f, "feed_milk_0030", 0.3f);
+        manager.mFeedDogFoodContainerObj = RoomScene.AnimatedPrefab("feed_dogfood_container", "feed_dogfood_001", 0.3f);
+        manager.mFeedDogFoodItemObj = RoomScene.AnimatedPrefab("feed_dogfood_item", "feed_dogfood_002", 0.3f, "feed_dogfood_0020", 0.3f);
 
         // The Unity scene "Feed": the bowl and the finish particle.
         SceneManager.Layouts["Feed"] = () =>
@@ -57,7 +59,7 @@ public static class FeedScene
         };
         RoomScene.PuppyCollider();
         RoomScene.AddClips(MainScene.Puppy.GetComponent<Animation>(),
-            "eatby", 1f, "eatlook", 0.5f, "drink", 0.5f, "eat_click", 0.3f);
+            "eatby", 1f, "eatlook", 0.5f, "drink", 0.5f, "eat01", 0.5f, "eat_click", 0.3f);
         return manager;
     }
 
