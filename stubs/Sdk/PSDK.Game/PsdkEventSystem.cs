@@ -6,8 +6,8 @@ using UnityEngine;
 namespace TabTale.Plugins.PSDK
 {
     /// <summary>
-    /// The PSDK's event hub, reached through PsdkSingleton&lt;PsdkEventSystem&gt;.Instance. Kept in
-    /// src/ because it names AppLifeCycleResumeState (TTEnums.cs). The handlers are plain public
+    /// The PSDK's event hub, reached through PsdkSingleton&lt;PsdkEventSystem&gt;.Instance. Built with
+    /// the game because it names AppLifeCycleResumeState (TTEnums.cs). The handlers are plain public
     /// delegates, so a host may also raise one itself (e.g. onResumeEvent).
     /// </summary>
     public class PsdkEventSystem : MonoBehaviour

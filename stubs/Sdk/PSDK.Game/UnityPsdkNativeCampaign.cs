@@ -4,7 +4,7 @@ using UnityEngine;
 namespace TabTale.Plugins.PSDK
 {
     /// <summary>
-    /// The editor's native campaign: no campaign is ever ready or shown. Kept in src/ because it
+    /// The editor's native campaign: no campaign is ever ready or shown. Built with the game because it
     /// implements the internal IPsdkNativeCampaignInternal.
     /// </summary>
     public class UnityPsdkNativeCampaign : IPsdkNativeCampaignInternal

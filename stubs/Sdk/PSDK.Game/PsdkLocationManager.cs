@@ -6,7 +6,7 @@ namespace TabTale.Plugins.PSDK
     /// <summary>
     /// No location (interstitial, session start, more apps) is ready until the host calls
     /// MakeLocationReady. Show uses it up: onShownEvent at once, onClosedEvent on the next frame.
-    /// Kept in src/ because it raises PsdkEventSystem events.
+    /// Built with the game because it raises PsdkEventSystem events.
     /// </summary>
     public class PsdkLocationManager : IPsdkLocationManagerService
     {

@@ -3,7 +3,7 @@ namespace TabTale.Plugins.PSDK
 {
     /// <summary>
     /// The iPhone native campaign: with no native side here it answers as the editor one does
-    /// (nothing ready, nothing shown). Kept in src/ with UnityPsdkNativeCampaign.
+    /// (nothing ready, nothing shown). Built with the game, as UnityPsdkNativeCampaign is.
     /// </summary>
     public class IPhonePsdkNativeCampaign : UnityPsdkNativeCampaign
     {

@@ -1,4 +1,4 @@
-// Stand-in for Boomlagoon JSON: only the members this game calls (here, beside the JSONValueType that came with the game).
+// Stand-in for Boomlagoon JSON: only the members this game calls.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -4,7 +4,7 @@ namespace TabTale.Plugins.PSDK
     /// <summary>
     /// No rewarded ad is ready until the host calls MakeAdReady. ShowAd uses that ad up: it
     /// raises onRewardedAdWillShowEvent at once and onRewardedAdDidClosedWithResultEvent
-    /// (RewardResult) on the next frame. Kept in src/ because it raises PsdkEventSystem events.
+    /// (RewardResult) on the next frame. Built with the game because it raises PsdkEventSystem events.
     /// </summary>
     public class PsdkRewardedAds : IPsdkRewardedAds
     {

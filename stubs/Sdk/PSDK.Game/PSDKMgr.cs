@@ -3,7 +3,7 @@ namespace TabTale.Plugins.PSDK
 {
     /// <summary>
     /// Hands out the PSDK services. Setup always succeeds; there is no AppsFlyer service (null).
-    /// Kept in src/ because GetAppsFlyerService names IPsdkAppsFlyer (IPsdkAppsFlyer.cs).
+    /// Built with the game because GetAppsFlyerService names IPsdkAppsFlyer (IPsdkAppsFlyer.cs).
     /// </summary>
     public class PSDKMgr
     {
