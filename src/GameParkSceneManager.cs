@@ -1645,10 +1645,11 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
 
     /// <summary>
     /// Sends one star to the status icon every 0.4 s, from a start at (0, 300), until the toy's
-    /// budget returns 0. Then it restores the budget for the currently selected item.
+    /// budget returns 0. Then it restores the budget of the toy played.
     /// </summary>
     IEnumerator PlayStar(GameItemId pItem)
     {        
+        GameUIDragDropItem tPlayedItem = mCurSelectItem;
         int itemCount = GetStarCount(pItem);
         while (itemCount > 0)
         {
@@ -1657,7 +1658,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
             itemCount = GetStarCount(pItem);
             yield return new WaitForSeconds(0.4f);
         }     
-        initStarCount(mCurSelectItem);
+        initStarCount(tPlayedItem);
         yield break;
     }
 

@@ -76,6 +76,28 @@ public class ParkTests
     }
 
     [Fact]
+    public void J26_AToyPlayedAgainPaysItsStarsThoughAnotherWasPressedDuringThem()
+    {
+        ParkScene.Enter(1);
+        GameObject balloon = ParkScene.Toy("Balloon");
+        UILabel bar = GameObject.Find("Label-StarValue").GetComponent<UILabel>();
+
+        ParkScene.DropOnPuppy(balloon);
+        MainScene.StepUntil(() => Object.FindObjectsOfType<GameUIStatusValueButton>().Length > 0, 250);
+        ParkScene.HoldWaterGun(ParkScene.Toy("WaterGun"), 5);     // under a second: pays nothing
+        Frame.Step(60);
+        ParkScene.TapAllStars();
+        MainScene.StepUntil(() => bar.text == "10/100", 60);
+
+        ParkScene.DropOnPuppy(balloon);
+        Frame.Step(250);
+        ParkScene.TapAllStars();
+        MainScene.StepUntil(() => bar.text == "20/100", 60);
+
+        Assert.Equal("20/100", bar.text);
+    }
+
+    [Fact]
     public void J26_ALockedToyIsRefusedAndOffersTheVideoOrTheMiniStore()
     {
         ParkScene.Enter(1);
