@@ -64,12 +64,14 @@ public static class MainScene
 
         new GameObject("Dress Controller").AddComponent<TallenorDressController>();
 
-        // The SdkManager, loading the big banner ahead; the banner is hidden until a scene shows it.
+        // The SdkManager, loading the big banner ahead; the banner is hidden until a scene shows it,
+        // and its close button closes it.
         GameObject sdk = new GameObject("SdkManager");
         SdkManager sdkManager = sdk.AddComponent<SdkManager>();
         sdkManager.isLoadBigBanner = true;
         sdkManager.bigBanner = Child(sdk, "Big Banner");
         sdkManager.closeButton = Child(sdkManager.bigBanner, "Button - Close Banner");
+        sdkManager.closeButton.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(sdkManager.OnClickCloseBigbanner);
         sdkManager.bigBanner.SetActive(false);
 
         RegisterMainSceneManager();

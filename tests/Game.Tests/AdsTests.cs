@@ -166,7 +166,7 @@ public class AdsTests
         Frame.Step(95);
         Assert.True(manager.closeButton.activeSelf);
 
-        manager.OnClickCloseBigbanner();
+        manager.closeButton.GetComponent<Button>().onClick.Invoke();
         Assert.False(manager.bigBanner.activeSelf);
         Assert.False(CytarenSdk.Instance.BigNativeShown);
         Assert.True(CytarenSdk.Instance.BigNativeLoaded);
