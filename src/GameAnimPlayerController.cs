@@ -21,6 +21,8 @@ public class GameAnimPlayerController : MonoBehaviour
 
 	private bool mIsLoopList = true;
 	private bool mIsNeedLoop;
+	private bool mIsAutoPlaying;
+	private Coroutine mListAnimsCoroutine;
 
 	private AnimListPlayMode mPlayMode;
 	private int mPlayAniNum = 0;
@@ -41,11 +43,11 @@ public class GameAnimPlayerController : MonoBehaviour
 	//初始化角色动画组件
 	public void InitAnimationCompoment(Transform pTargetTrans = null)
 	{
-		// With no target, mData stays unset, so every method that reads animation data will throw
-		// until it is assigned another way.
+		// Both branches load the shared animation data.
 		if (pTargetTrans == null)
 		{
 			mCharacterAnimation = GetComponent<Animation>();
+			mData = GameData.SharedData;
 			Debug.LogWarning("XXX");
 		}
 		else
@@ -65,9 +67,13 @@ public class GameAnimPlayerController : MonoBehaviour
 		}
 		// The coroutines were started by string name, so only StopCoroutine with the same string
 		// can stop them; renaming a method silently breaks this.
-		StopCoroutine("AutoPlayAnims");
+		if (!mIsAutoPlaying)
+		{
+			StopCoroutine("AutoPlayAnims");
+		}
 		StopCoroutine("PlayLoopAnimAndAudio");
 		StopCoroutine("PlayLoopAnimListAndAudio");
+		StopListAnims();
 
 		GameSceneSimpleAnimData tAnimData = mData.GameSceneAnimDatas(pCharacterAnimType);
 		string tempName = tAnimData.TargetAnimName;
@@ -110,6 +116,7 @@ public class GameAnimPlayerController : MonoBehaviour
 		StopCoroutine("AutoPlayAnims");
 		StopCoroutine("PlayLoopAnimAndAudio");
 		StopCoroutine("PlayLoopAnimListAndAudio");
+		StopListAnims();
 
 		mCharacterAnimation[pTargetname].wrapMode = pWrapMode;
 		mCharacterAnimation.CrossFade(pTargetname, 0.1f);
@@ -158,6 +165,7 @@ public class GameAnimPlayerController : MonoBehaviour
 		StopCoroutine("AutoPlayAnims");
 		StopCoroutine("PlayLoopAnimAndAudio");
 		StopCoroutine("PlayLoopAnimListAndAudio");
+		StopListAnims();
 
 		StartCoroutine("PlayLoopAnimListAndAudio", pCharacterAnimTypes);
 	}
@@ -202,6 +210,7 @@ public class GameAnimPlayerController : MonoBehaviour
 		StopCoroutine("AutoPlayAnims");
 		StopCoroutine("PlayLoopAnimAndAudio");
 		StopCoroutine("PlayLoopAnimListAndAudio");
+		StopListAnims();
 
 		StartCoroutine("PlayLoopAnimAndAudio", pCharacterAnimType);
 	}
@@ -265,9 +274,11 @@ public class GameAnimPlayerController : MonoBehaviour
 
 		if (mData.GameSceneAnimDatas(pEndType) != null)
 		{
-			// Calling PlayCharacterAnim here stops the AutoPlayAnims coroutine by name, which may
-			// end this coroutine before the list code below runs.
+			// The flag keeps PlayCharacterAnim from stopping the AutoPlayAnims coroutine by name,
+			// so the list code below still runs.
+			mIsAutoPlaying = true;
 			PlayCharacterAnim(pEndType, WrapMode.Loop);
+			mIsAutoPlaying = false;
 		}
 
 		List<GameSceneSimpleAnimData> pTempList = mData.GameScenePlayerAnimDatas(pEndType);
@@ -360,12 +371,13 @@ public class GameAnimPlayerController : MonoBehaviour
 	//播放从动画队列到动画队列的 总动画 开始在从队列中随机播放动画
 	public void PlayCharacterAnimListToList(GameCharacterAnimType pFirstList, GameCharacterAnimType pEndList)
 	{
-		// mIsNeedLoop is the only stop signal for PlayListAnims and the RandomList and
-		// OneByOneCycle modes; StopCharacterAnim clears it.
+		// mIsNeedLoop is the stop signal for PlayListAnims and the RandomList and OneByOneCycle
+		// modes; StopCharacterAnim clears it.
 		mIsNeedLoop = true;
-		// Started with an IEnumerator rather than a name, so the StopCoroutine calls that use
-		// strings cannot stop it.
-		StartCoroutine(PlayListAnims(pFirstList, pEndList));
+		// Started with an IEnumerator rather than a name, so it is stopped through its stored
+		// handle rather than by string.
+		StopListAnims();
+		mListAnimsCoroutine = StartCoroutine(PlayListAnims(pFirstList, pEndList));
 	}
 
 	IEnumerator PlayListAnims(GameCharacterAnimType pFirstListAnim, GameCharacterAnimType pEndListAnim)
@@ -414,6 +426,8 @@ public class GameAnimPlayerController : MonoBehaviour
 	{
 		List<GameSceneSimpleAnimData> pTempList = mData.GameScenePlayerAnimDatas(pAnimList);
 		mPlayMode = pPlayMode;
+		mIsNeedLoop = true;
+		StopListAnims();
 
 		StopCoroutine("PlaySingleListAnims");
 
@@ -424,6 +438,8 @@ public class GameAnimPlayerController : MonoBehaviour
 	public void PlayAnimationList(List<GameSceneSimpleAnimData> pTempList, AnimListPlayMode pPlayMode)
 	{
 		mPlayMode = pPlayMode;
+		mIsNeedLoop = true;
+		StopListAnims();
 
 		StopCoroutine("PlaySingleListAnims");
 
@@ -455,8 +471,7 @@ public class GameAnimPlayerController : MonoBehaviour
 				break;
 			case AnimListPlayMode.OneByOneCycle:
 				int pCurIndex = 0;
-				// These modes run only while mIsNeedLoop is true; if it was never set, they exit
-				// at once.
+				// These modes run only while mIsNeedLoop is true; PlayAnimationList sets it.
 				while (mIsNeedLoop)
 				{
 					//获取动画的实际长度，（默认结束时间的延迟时间）
@@ -569,6 +584,14 @@ public class GameAnimPlayerController : MonoBehaviour
 	#endregion
 
 	#region GameAnimPlayerControllerTools
+
+	private void StopListAnims()
+	{
+		if (mListAnimsCoroutine != null)
+		{
+			StopCoroutine(mListAnimsCoroutine);
+		}
+	}
 
 	private void SetListCurAnim()
 	{
