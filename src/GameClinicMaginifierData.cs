@@ -10,6 +10,7 @@ public class GameClinicMaginifierData : MonoBehaviour
     private RenderTexture pDefaultTexture;
     public bool IsMagnifierOpen { get; set; }
     private int mTexWide, mTexHeigh;
+    private Texture2D mMagTexture;
     private float mTime;
 
     private void Start()
@@ -61,6 +62,11 @@ public class GameClinicMaginifierData : MonoBehaviour
         // Apply uploads the read pixels to the GPU; without it the texture shows stale content.
         pTexture.Apply();
 
+        if (mMagTexture != null)
+        {
+            Destroy(mMagTexture);
+        }
+        mMagTexture = pTexture;
         targetMagDefaultTex.mainTexture = pTexture;
     }
 }
