@@ -1369,6 +1369,10 @@ public class GameDressSceneManager : GameSceneManagerBase
 		else
 		{
 			mCurrDressUICategoryStepIndex--;
+			while(mCurrDressUICategoryStepIndex >= 0 && !mDressUICategoryStepDatas[mCurrDressUICategoryStepIndex].HasAvailableIconItemData)
+			{
+				mCurrDressUICategoryStepIndex--;
+			}
 			if(mCurrDressUICategoryStepIndex < 0)
 			{
 				mGameMainController.WillSwitchNextScene(GameSceneId.Map);
@@ -1377,9 +1381,8 @@ public class GameDressSceneManager : GameSceneManagerBase
 			}
 		}
 		
-		// Going back reuses the step data built on the way forward. The first available category
-		// becomes current, so a step reached here must have at least one category, or this index
-		// fails.
+		// Going back reuses the step data built on the way forward, passing over the steps that
+		// were skipped for having no icons. The first available category becomes current.
 		List<TallenorUIDressCategoryData> uiCategoryDatas = mDressUICategoryStepDatas[mCurrDressUICategoryStepIndex].AvailableUICategoryDatas;
 		mCurrUICategoryData = uiCategoryDatas[0];
 		mCurrSelectedCategoryButton = null;
