@@ -74,6 +74,7 @@ public class GameGesturePanel : MonoBehaviour {
 	/// icons at 110 land at x = 0, 110 and 220.
 	/// </summary>
 	private void ResetGestureIconPositions() {
+		StopAllCoroutines();
 		Vector3 tCurrentPosition = Vector3.zero;
 		foreach (Transform trans in gestureIconTranses) {
 			if (trans.gameObject.activeInHierarchy) {
