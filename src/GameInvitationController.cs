@@ -74,6 +74,7 @@ public class GameInvitationController : MonoBehaviour {
 			mRemainingTimeLabel.gameObject.transform.Find("Sprite").gameObject.SetActive(false);
 		} else {
 			if (mRemainingTimeLabel != null) {
+				mRemainingTimeLabel.gameObject.SetActive(true);
 				mRemainingTimeLabel.gameObject.transform.Find("Sprite").gameObject.SetActive(true);
 			}
 			mIsShouldShowRemainingTime = true;

@@ -212,6 +212,22 @@ public class MapTests
     }
 
     [Fact]
+    public void J16_OnceTheInvitationsRunOutTheMapCountsDownToMidnight()
+    {
+        MapScene.StartOnMap();
+        Frame.Step(30 * 3);                                             // the new day's invitation
+        UILabel countdown = GameObject.Find("InvatationPrefab(Clone)").transform.Find("Label_Invitation_Time").GetComponent<UILabel>();
+        Assert.False(countdown.gameObject.activeSelf);
+
+        GameData.SharedData.InvitationAddRemainingTimes(-GameData.SharedData.InvitationRemainingTimes);
+        Frame.Step(2);
+
+        Assert.True(countdown.gameObject.activeSelf);
+        Assert.Matches(@"^\d\d:\d\d:\d\d$", countdown.text);
+        Assert.Empty(Frame.Exceptions);
+    }
+
+    [Fact]
     public void J16_TheInvitationBlocksTheMapAndItsGoEntersThePark()
     {
         GameMainController controller = MapScene.StartOnMap();
