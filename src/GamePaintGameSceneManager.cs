@@ -196,11 +196,11 @@ public class GamePaintGameSceneManager : GameSceneManagerBase
             return true;
         }
 
-        // The capture sees the back event first but does not consume it; the painting game and
-        // then the switch to the map follow.
+        // While a capture is open, it receives the back event and back is consumed here.
         if(mGameScreenshotCapture != null)
         {
             mGameScreenshotCapture.ProcessBackEvent();
+            return true;
         }
 
         GameManager gameManager = FindObjectOfType<GameManager>();

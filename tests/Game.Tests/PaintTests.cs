@@ -111,6 +111,22 @@ public class PaintTests
     }
 
     [Fact]
+    public void J31_BackWhileThePictureIsSavedClosesTheCaptureAndStaysInThePainting()
+    {
+        GameMainController controller = PaintScene.Enter(GameSceneId.Dress);
+        PhotoScene.RegisterCapture();
+        PaintScene.Manager.SavePicButtonClick();
+        Frame.Step(30);
+
+        Input.SetKeyDown(KeyCode.Escape);
+        Frame.Step(60);
+
+        Assert.IsType<GamePaintGameSceneManager>(controller.mCurrSceneManager);
+        Assert.DoesNotContain("scene_manager_map", Resources.AskedPaths);
+        Assert.Empty(Frame.Exceptions);
+    }
+
+    [Fact]
     public void J31_LeavingThePaintingAndComingBackFromTheMapStartsOnFreshPictures()
     {
         GameMainController controller = PaintScene.Enter(GameSceneId.Dress);

@@ -235,7 +235,12 @@ public static class PhotoScene
         lockMask.AddComponent<GameSceneLockMask>();
         MainScene.Button<GameUISpriteIDButton>(lockMask, "Button - Map").buttonId = GameButtonId.Common_Map;
         Resources.Register("common_scene_lock_mask", lockMask);
+        RegisterCapture();
+    }
 
+    /// <summary>"common_screenshot_capture": the flash, its sound and the preview popup.</summary>
+    public static void RegisterCapture()
+    {
         GameObject capture = Frame.NewPrefab("common_screenshot_capture");
         capture.AddComponent<AudioSource>();
         capture.AddComponent<Animation>().AddClip(new AnimationClip { name = "ScreenshotCapture_Flash", length = 0.2f }, "ScreenshotCapture_Flash");
