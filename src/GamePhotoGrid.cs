@@ -29,11 +29,18 @@ public class GamePhotoGrid : MonoBehaviour
         this.mLineLeft.height = Screen.height * uiRoot.manualHeight / Screen.height;
         this.mLineRight.height = Screen.height * uiRoot.manualHeight / Screen.height;
 
-        Vector3 linePosition = this.mLineLeft.transform.position;
+        Vector3 linePosition = this.mLineLeft.transform.localPosition;
         linePosition.x = -(float)(Screen.width * uiRoot.manualHeight / Screen.height) / 6f;
+        this.mLineLeft.transform.localPosition = linePosition;
+        linePosition = this.mLineRight.transform.localPosition;
         linePosition.x = Screen.width * uiRoot.manualHeight / Screen.height / 6;
+        this.mLineRight.transform.localPosition = linePosition;
+        linePosition = this.mLineBottom.transform.localPosition;
         linePosition.y = -(float)(Screen.height * uiRoot.manualHeight / Screen.height) / 6f;
+        this.mLineBottom.transform.localPosition = linePosition;
+        linePosition = this.mLineTop.transform.localPosition;
         linePosition.y = Screen.height * uiRoot.manualHeight / Screen.height / 6;
+        this.mLineTop.transform.localPosition = linePosition;
     }
 
     private void Update()
