@@ -62,7 +62,7 @@ internal class GamePhotoSceneBgController : MonoBehaviour
         }
 
         // A random index is used only when no priority name was picked. If a priority name matches
-        // no key, targetBackgroundAssetDataNode stays null.
+        // no key, the first entry of the ring is used instead.
         if (targetBackgroundName == null)
         {
             randomIndex = UnityEngine.Random.Range(0, bundleCache.Count);
@@ -94,6 +94,10 @@ internal class GamePhotoSceneBgController : MonoBehaviour
             }
         }
 
+        if (targetBackgroundAssetDataNode == null)
+        {
+            targetBackgroundAssetDataNode = mImageBackgroundAssetDatas.First;
+        }
         SceneImageBackground targetSceneBackground = GenerateImageBackground(sceneBackgroundObjectPrefab, targetBackgroundAssetDataNode, 0, true);
         mCurrImageBackgroundNode = new LinkedListNode<SceneImageBackground>(targetSceneBackground);
         mShowedImageBackgrounds = new LinkedList<SceneImageBackground>();
@@ -488,6 +492,13 @@ internal class GamePhotoSceneBgController : MonoBehaviour
             // Clearing the flag makes the next open store the picture afresh.
             isSaveTexBeforeOpenCamera = false;
             isOpenCamera = true;
+            StopCoroutine("OpenCamera");
+            if (webCamTexture != null)
+            {
+                webCamTexture.Stop();
+                GameObject.Destroy(webCamTexture);
+                webCamTexture = null;
+            }
             cameraTexObject.GetComponent<UITexture>().mainTexture = cameraTexture;
         }
     }
@@ -506,6 +517,7 @@ internal class GamePhotoSceneBgController : MonoBehaviour
             if (webCamTexture != null)
             {
                 webCamTexture.Stop();
+                GameObject.Destroy(webCamTexture);
             }
             int count = 0;
             // This polls every frame with no limit until at least one device appears. The count
@@ -963,8 +975,11 @@ internal class GamePhotoSceneBgController : MonoBehaviour
         // The tile ring is reordered before the slide starts, so the step counter is cleared here.
         if (m_addIndex != 0)
         {
-            AutoAddTexture();
-            m_addIndex = 0;
+            while (m_addIndex != 0)
+            {
+                AutoAddTexture();
+                m_addIndex += m_addIndex > 0 ? -1 : 1;
+            }
             m_bPlaySound = true;
         }
         else
