@@ -598,6 +598,7 @@ public class GameRaceSceneManager : GameSceneManagerBase
             // While the popup is still counting gifts, the back key does not close it.
             if (!mRaceFinishObj.GetComponent<GameUIRaceFinishePopup>().mIsAddGiftNum)
             {
+                mData.GiftAdd(mRaceFinishObj.GetComponent<GameUIRaceFinishePopup>().mGifeNum);
                 hideFinishPopup();
                 return true;
             }
@@ -951,6 +952,7 @@ public class GameRaceSceneManager : GameSceneManagerBase
                         showReadyGOPopup(false);
                     }
                     break;
+                case PlayStatus.None:
                 case PlayStatus.Race_Start:
                     {
                         Time.timeScale = 1f;

@@ -128,9 +128,10 @@ public class RaceTests
     }
 
     [Fact]
-    public void J27_ARaceLostAfterTrippingOverAHurdlePaysAGiftPer50Bones_TheBackKeyWaitsForTheCount()
+    public void J27_ARaceLostAfterTrippingOverAHurdlePaysAGiftPer50Bones_TheBackKeyWaitsForTheCountThenPaysIt()
     {
         RaceScene.EnterAndStart(false);
+        int gifts = GameData.SharedData.GiftCount;
         RaceScene.Trigger(GameRaceObstacleId.Obstacle_Bone, 60);
         RaceScene.Trigger(GameRaceObstacleId.Obstacle_Hurdles);         // the puppy trips, the rivals run on
         Frame.Step(45);
@@ -147,6 +148,10 @@ public class RaceTests
         Assert.Equal("50", popup.BoneUnitObj.text);
         Assert.Equal(1, popup.mGifeNum);
         Assert.Empty(Frame.Exceptions);
+
+        Input.SetKeyDown(KeyCode.Escape);                               // after the count, back closes it as OK does
+        Assert.True(MainScene.StepUntil(() => Resources.AskedPaths.Contains("scene_manager_map"), 120));
+        Assert.Equal(gifts + 1, GameData.SharedData.GiftCount);
     }
 }
 
