@@ -488,7 +488,7 @@ public class GameStatusSceneManagerBase : GameSceneManagerBase
 
         // Every slot is taken here. A random occupied star is finished and flagged IsRemoved, so
         // its later report cannot remove the replacement stored under the same key.
-        isPointer = Random.Range(0, 5);
+        isPointer = Random.Range(0, 5) % mData.StatusValueObjsPos.Length;
         mStatusValueObjs[mData.StatusValueObjsPos[isPointer]].showFinishAni(true);
         // This flag is what AddStatusValue receives as pIsRemoved. Without it, the old star's
         // callback would remove the new entry.
