@@ -143,7 +143,7 @@ public class GameUIBathroomCheckListData : MonoBehaviour
             {
                 // The existing mask's collider is enabled again because hiding the list turns it
                 // off.
-                grayTexture.GetComponent<RenreRia.GlobalCommon.TallenorUIScreenMask>().StartFadeMask(new Color(1.0f, 1.0f, 1.0f,0.0f), 1.0f);
+                grayTexture.GetComponent<RenreRia.GlobalCommon.TallenorUIScreenMask>().StartFadeMask(new Color(0f, 0f, 0f, 0.5f), 1.0f);
 
                 grayTexture.GetComponent<BoxCollider>().enabled = true;
             }
