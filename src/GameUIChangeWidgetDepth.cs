@@ -19,7 +19,7 @@ public class GameUIChangeWidgetDepth : MonoBehaviour {
         // restored to its starting depth.
         if (targetUIWidgets.Length == 0)
         {
-            targetUIWidgets = new UISprite[1];
+            targetUIWidgets = new UIWidget[1];
             targetUIWidgets[0] = transform.GetComponent<UIWidget>();
 
             targetUIDepths = new int[1];
