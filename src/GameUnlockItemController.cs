@@ -66,7 +66,7 @@ public class GameUnlockItemController : MonoBehaviour {
       effectObj.transform.localScale = Vector3.one;
     }
 
-    ParticleSystem unlockEffect = gameObject.GetComponentInChildren<ParticleSystem>();
+    ParticleSystem unlockEffect = effectObj != null ? effectObj.GetComponentInChildren<ParticleSystem>() : null;
     if (unlockEffect == null) {
       Debug.LogWarning("GameUnlockStyleItemController->DressShowUnlockEffect: unlock effect object not be set, will not show any effect.");
       yield break;
