@@ -208,6 +208,7 @@ namespace RenreRia.DressOrganization
             {
                 // 保存原角色记录
                 DressCharacterData currCharacterData = mDressCharacterDatas[mCharacterTrans];
+                currCharacterData.currSkinItemData = mCurrSkinItemData;
                 currCharacterData.willSwitchedSkinItemData = mWillSwitchedSkinItemData;
                 // 清除引用
                 mCharacterAnimPlayer = null;
@@ -299,7 +300,10 @@ namespace RenreRia.DressOrganization
             mCharacterTrans = null;
 
             // 重新设置原角色
-            SetDressCharacter(residentCharacterTrans, null);
+            if (residentCharacterTrans != pCharacterTrans)
+            {
+                SetDressCharacter(residentCharacterTrans, null);
+            }
         }
 
         /// <summary>
@@ -1206,8 +1210,8 @@ namespace RenreRia.DressOrganization
                         }
                         // 清除不必要材质球对象；注意：附属物件的模型无法独立存在，也必须随着主体物件的模型同时消除
                         currBundleData.UnuseMaterial(mtlInfo.shaderName);
-                        currBundleData.UnuseModel(itemData.linkedAssetItemInfo.name);
                     }
+                    currBundleData.UnuseModel(itemData.linkedAssetItemInfo.name);
                     // 清除不必要对类目包对象
                     pWillCleanedBundleDatas.Add(currBundleData);
                     Debug.Log("[Style Update] remove dress item (main): [" + key + "] " + itemData.linkedModelItemInfo.name);
@@ -1360,10 +1364,10 @@ namespace RenreRia.DressOrganization
                             SkinnedMeshRenderer targetedRenderer = mDressedSytleItemLinkedRenderers[currMainAdditionalItemMap.OneContent];
                             StyleItemUpdateMaterialInfo(targetedRenderer.material, mtlInfo, currSkinName, itemData.linkedModelPackBundleData);
                             // 处理演员表（添加附属项目绑定对象）
-                            mDressedSytleItemLinkedRenderers.Add(pairData.Key, targetedRenderer);
+                            mDressedSytleItemLinkedRenderers[pairData.Key] = targetedRenderer;
                             // 更新关系映射
                             currMainAdditionalItemMap.AddNContent(pairData.Key);
-                            mCurrStyleItemDatas.Add(pairData.Key, itemData);
+                            mCurrStyleItemDatas[pairData.Key] = itemData;
                             Debug.Log("[Style Update] add dress item (additional): [" + pairData.Key + "] " + itemData.linkedModelItemInfo.name);
                         }
                     }
@@ -1374,6 +1378,10 @@ namespace RenreRia.DressOrganization
             foreach (KeyValuePair<string, TallenorDressStyleCategoryItemData> pairData in mWillAddedStyleItemDatas)
             {
                 TallenorDressStyleCategoryItemData itemData = pairData.Value;
+                if (!mCurrStyleItemDatas.ContainsKey(pairData.Key))
+                {
+                    continue;
+                }
                 // 可变整个角色变换范围
                 // 角色只会处于单一缩放状态，可以简单获取
                 DressUpdateItemPositionOffset(itemData, mCharacterTrans.lossyScale.x);
@@ -1406,9 +1414,6 @@ namespace RenreRia.DressOrganization
                     // 清除不必要对类目包对象
                     pWillCleanedBundleDatas.Add(itemData.linkedModelPackBundleData);
 
-                    // 去除映射关系
-                    mCurrMainAdditionalItemMaps.Remove(attrakedKeyItemMapName);
-
                     // 重置 UI 项目
                     if (itemData.linkedUiIconItem != null)
                     {
@@ -1424,6 +1429,9 @@ namespace RenreRia.DressOrganization
                     mCurrStyleItemDatas.Remove(additionalKeyItemName);
                     Debug.Log("[Style Update] remove unused additional dress item: [" + additionalKeyItemName + "] " + itemData.linkedModelItemInfo.name);
                 }
+
+                // 去除映射关系
+                mCurrMainAdditionalItemMaps.Remove(attrakedKeyItemMapName);
             }
         }
 
