@@ -251,8 +251,8 @@ namespace RenreRia.EmbeddedAdvertising
 
 		private void StartDownloadNextImage()
 		{
-			// With a main app, its icon is fetched only once and the loop then idles in LoopDelay.
-			if (mMainAppData != null && mMainAppData == mCurrAppData)
+			// With a main app, its icon is fetched until it displays once and the loop then idles in LoopDelay.
+			if (mMainAppData != null && mMainAppData == mCurrAppData && mCurrImage != null)
 				return;
 
 			mCurrAppDataIndex = (mCurrAppDataIndex + 1) % mIndexData.AppDatas.Count;
