@@ -254,11 +254,6 @@ namespace RenreRia.GlobalCommon
                     // take the basic side. At 0 the basic side is almost certain.
                     if (Random.value > SwitchProbability)
                     {
-                        if (SpecialToBasicAnimData != null)
-                        {
-                            mStatus = PlayStatus.SpecialToBasic;
-                            return SpecialToBasicAnimData;
-                        }
                         if (BasicAnimData != null)
                         {
                             mStatus = PlayStatus.Basic;
