@@ -251,7 +251,7 @@ namespace RenreRia.GlobalCommon
         {
             // Returns at once if the same animation is already current, so the running one is not
             // restarted.
-            if (mCurrAnimData.AnimName == pAnimData.AnimName)
+            if (mCurrAnimData != null && mCurrAnimData.AnimName == pAnimData.AnimName)
             {
                 yield break;
             }
@@ -268,7 +268,7 @@ namespace RenreRia.GlobalCommon
                 if (clip != null)
                 {
                     //switch target animation immediately.
-                    clip.wrapMode = WrapMode.Loop;
+                    clip.wrapMode = WrapMode.Once;
                     target.TargetAnim.CrossFade(pAnimData.AnimName, 0.1f);
 
                     // mCurrAnimData has already been replaced, so this stops pAnimData's own
