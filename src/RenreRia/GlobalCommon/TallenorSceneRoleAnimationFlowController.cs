@@ -93,7 +93,7 @@ namespace RenreRia.GlobalCommon
             for (int i = 0; i < mAnimFlowRoles.Length; ++i)
             {
                 var roleAnim = mAnimFlowRoles[i].RoleAnimation;
-                if (roleAnim.isPlaying && !string.IsNullOrEmpty(mCurrRoleAnimNames[i]))
+                if (roleAnim.isPlaying && i < mCurrRoleAnimNames.Length && !string.IsNullOrEmpty(mCurrRoleAnimNames[i]))
                 {
                     roleAnim[mCurrRoleAnimNames[i]].speed = animSpeed;
                 }
@@ -228,6 +228,7 @@ namespace RenreRia.GlobalCommon
         
         private IEnumerator AnimFlowPlayRoleAnimations(Animation[] pRoleAnims, GameObject pFocusFollower, TallenorSceneRoleAnimClipInfo[] pAnimInfos, bool pEasingOnStart, bool pEasingOnEnd)
         {
+            int clipIndex = mCurrAnimFlowClipIndex;
             for (int i = 0; i < pAnimInfos.Length; ++i)
             {
                 mCurrRoleAnimNames = pAnimInfos[i].Animations;
@@ -235,7 +236,7 @@ namespace RenreRia.GlobalCommon
 
                 for (int j = 0; j < pRoleAnims.Length; ++j)
                 {
-                    if (!string.IsNullOrEmpty(mCurrRoleAnimNames[j]))
+                    if (j < mCurrRoleAnimNames.Length && !string.IsNullOrEmpty(mCurrRoleAnimNames[j]))
                     {
                         if(!pRoleAnims[j].gameObject.activeSelf)
                         {
@@ -245,7 +246,8 @@ namespace RenreRia.GlobalCommon
                         pRoleAnims[j].Play(mCurrRoleAnimNames[j]);
                     }
                 }
-                AnimFlowLaunchFollower(pFocusFollower, pAnimInfos[i].FocusFollowInfo, animLength, null, "OnAnimFlowFocusFollowCompleted");
+                AnimFlowLaunchFollower(pFocusFollower, pAnimInfos[i].FocusFollowInfo, animLength, null,
+                    (i == pAnimInfos.Length - 1) ? "OnAnimFlowFocusFollowCompleted" : null);
 
                 float time = 0;
 
@@ -258,7 +260,7 @@ namespace RenreRia.GlobalCommon
                 {
                     yield return new WaitForEndOfFrame();
 
-                    if(!mAnimFlowIsRunning)
+                    if(!mAnimFlowIsRunning || clipIndex != mCurrAnimFlowClipIndex)
                     {
                         yield break;
                     }
@@ -281,7 +283,7 @@ namespace RenreRia.GlobalCommon
                 { 
                     for (int j = 0; j < pRoleAnims.Length; ++j)
                     {
-                        if (!string.IsNullOrEmpty(mCurrRoleAnimNames[j]))
+                        if (j < mCurrRoleAnimNames.Length && !string.IsNullOrEmpty(mCurrRoleAnimNames[j]))
                         {
                             pRoleAnims[j].Stop(mCurrRoleAnimNames[j]);
                         }
@@ -313,7 +315,7 @@ namespace RenreRia.GlobalCommon
 
             mAnimFlowIsRunning = false;
 
-            if (mCamera != null && mCameraOriginParent != null)
+            if (mCamera != null)
             {
                 mCamera.transform.parent = mCameraOriginParent;
             }
