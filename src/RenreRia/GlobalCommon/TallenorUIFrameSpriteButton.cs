@@ -58,7 +58,10 @@ namespace RenreRia.GlobalCommon
 					FrameTarget.depth = value;
 					// The content sprite draws one step above the frame, e.g. depth 5 puts the
 					// content at 6.
-					Target.depth = value+1;
+					if(Target != null)
+					{
+						Target.depth = value+1;
+					}
 				}
 			}
 		}
