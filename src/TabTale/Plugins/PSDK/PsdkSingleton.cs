@@ -72,7 +72,7 @@ namespace TabTale.Plugins.PSDK
             // A later copy destroys its own GameObject so the first instance stays.
             // DestroyImmediate runs OnDestroy at once, which sets the quitting flag, so it is
             // cleared again.
-            if (_instance)
+            if (_instance && _instance != this)
             {
                 // Immediately destroy new Singleton.
                 DestroyImmediate(gameObject);
