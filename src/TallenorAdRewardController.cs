@@ -299,6 +299,8 @@ public class TallenorAdRewardController : MonoBehaviour
         ResetRvAdsStatus();
         if (!_rewardedAdsService.ShowAd())
         {
+            isRvAdsClosed = true;
+            mResultNotified = true;
             return;
         }
     }
