@@ -5,7 +5,7 @@ using TabTale.Plugins.PSDK;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 6 (J10 save and reload progress through GameData) and issue 4 (the game's Umeng JSON).</summary>
+/// <summary>J10 save and reload progress through GameData, and the game's Umeng JSON.</summary>
 public class DataTests
 {
     /// <summary>The next run of the game: a new GameData loading its record from the same
@@ -96,7 +96,7 @@ public class DataTests
         Frame.Step(3);
     }
 
-    /// <summary>Issue 4: the game's Umeng JSONObject, built by parsing a text, gives back its keys
+    /// <summary>The game's Umeng JSONObject, built by parsing a text, gives back its keys
     /// and writes the same JSON.</summary>
     [Fact]
     public void UmengJsonObjectParsesAndSerializesBack()

@@ -2,7 +2,7 @@ using RenreRia.DressOrganization;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 5: the dress core through the real classes, on the puppy of the Main scene.</summary>
+/// <summary>The dress core through the real classes, on the puppy of the Main scene.</summary>
 public class DressTests
 {
     static readonly string[] DressupCategories = { "suit", "glass", "dress", "choker", "ornaments", "headgear", "shoes", "outfits" };

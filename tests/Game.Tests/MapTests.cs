@@ -2,7 +2,7 @@ using RenreRia.SceneManagement;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 8: leaving the cover and the map (J04, J05, J11-J17, J39).</summary>
+/// <summary>Leaving the cover and the map (J04, J05, J11-J17, J39).</summary>
 public class MapTests
 {
     [Fact]

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>J27 run a race (issue 15).</summary>
+/// <summary>J27 run a race.</summary>
 public class RaceTests
 {
     [Fact]

@@ -3,7 +3,7 @@ using RenreRia.GlobalCommon;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 3: the UI base every scene's buttons and panels rest on.</summary>
+/// <summary>The UI base every scene's buttons and panels rest on.</summary>
 public class UiBaseTests
 {
     /// <summary>An id button pressed through its NGUI messages reports the click, with its id, to
