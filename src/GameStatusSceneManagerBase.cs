@@ -233,8 +233,7 @@ public class GameStatusSceneManagerBase : GameSceneManagerBase
             if(!isPlayStatusValueSound)
             {
                 isPlayStatusValueSound = true;
-                AudioClip soctClip = Resources.Load("1.05", typeof(AudioClip)) as AudioClip;
-                NGUITools.PlaySound(soctClip);
+                NGUITools.PlaySound(Resources.Load("1.05", typeof(AudioClip)) as AudioClip);
             }
 			if (GameObject.Find ("LightEffect") != null) {
 				foreach (Transform item in GameObject.Find ("LightEffect").transform) {
@@ -311,7 +310,7 @@ public class GameStatusSceneManagerBase : GameSceneManagerBase
 
     protected virtual GameObject InstantiateItemObj(GameObject pObj, Vector3 pPosition)
     {
-        GameObject tObj = GameObject.Instantiate(pObj) as GameObject;
+        GameObject tObj = GameObject.Instantiate(pObj);
         tObj.transform.localPosition = TallenorGlobalDefs.GetWorldPos(mMainCamera, pPosition);
 
         return tObj;
@@ -450,8 +449,8 @@ public class GameStatusSceneManagerBase : GameSceneManagerBase
     //单次显示吸星星动画
     protected IEnumerator ItemStatusSingleFinished(Vector3 pInitPos, Vector3 pEndPos, int starValue)
     {
-        int isPointer = 0;
-        GameObject go = (GameObject)Instantiate(StatusItemObjName);
+        int slotIndex = 0;
+        GameObject go = Instantiate(StatusItemObjName);
         go.transform.parent = GameObject.FindWithTag("Scene_Feed_StatusValueObjs").transform ;
         go.transform.localScale = Vector3.one;
         //出现时候的位置随机在5个之中取一个
@@ -461,15 +460,15 @@ public class GameStatusSceneManagerBase : GameSceneManagerBase
             {
                 // Random.Range with ints excludes the upper bound, so the index is 0..4. The
                 // modulo keeps it inside a shorter position array.
-                isPointer = Random.Range(0, 5);
-            } while (mStatusValueObjs.ContainsKey(mData.StatusValueObjsPos[isPointer % mData.StatusValueObjsPos.Length]));
+                slotIndex = Random.Range(0, mData.StatusValueObjsPos.Length);
+            } while (mStatusValueObjs.ContainsKey(mData.StatusValueObjsPos[slotIndex % mData.StatusValueObjsPos.Length]));
 
             GameUIStatusValueButton tSatusButton = go.GetComponent<GameUIStatusValueButton>();
             // The visible position is the slot plus up to ±30 on x. The dictionary key stays the
             // exact slot vector, so lookups still match.
-            Vector3 tPos = mData.StatusValueObjsPos[isPointer % mData.StatusValueObjsPos.Length] + new Vector3(Random.Range(-30f, 30f), 0, 0);
-            tSatusButton.init(pInitPos, mData.StatusValueObjsPos[isPointer % mData.StatusValueObjsPos.Length], tPos, pEndPos, starValue);
-            mStatusValueObjs.Add(mData.StatusValueObjsPos[isPointer %
+            Vector3 tPos = mData.StatusValueObjsPos[slotIndex % mData.StatusValueObjsPos.Length] + new Vector3(Random.Range(-30f, 30f), 0, 0);
+            tSatusButton.init(pInitPos, mData.StatusValueObjsPos[slotIndex % mData.StatusValueObjsPos.Length], tPos, pEndPos, starValue);
+            mStatusValueObjs.Add(mData.StatusValueObjsPos[slotIndex %
                                                           mData.StatusValueObjsPos.Length], tSatusButton);
             yield break;
         } else if (mData.StatusValueObjsPos.Length - mStatusValueObjs.Count == 1) {
@@ -488,17 +487,17 @@ public class GameStatusSceneManagerBase : GameSceneManagerBase
 
         // Every slot is taken here. A random occupied star is finished and flagged IsRemoved, so
         // its later report cannot remove the replacement stored under the same key.
-        isPointer = Random.Range(0, 5) % mData.StatusValueObjsPos.Length;
-        mStatusValueObjs[mData.StatusValueObjsPos[isPointer]].showFinishAni(true);
+        slotIndex = Random.Range(0, mData.StatusValueObjsPos.Length);
+        mStatusValueObjs[mData.StatusValueObjsPos[slotIndex]].showFinishAni(true);
         // This flag is what AddStatusValue receives as pIsRemoved. Without it, the old star's
         // callback would remove the new entry.
-        mStatusValueObjs[mData.StatusValueObjsPos[isPointer]].IsRemoved = true;
-        mStatusValueObjs.Remove(mData.StatusValueObjsPos[isPointer]);
+        mStatusValueObjs[mData.StatusValueObjsPos[slotIndex]].IsRemoved = true;
+        mStatusValueObjs.Remove(mData.StatusValueObjsPos[slotIndex]);
 
         GameUIStatusValueButton tStatusButton = go.GetComponent<GameUIStatusValueButton>();
-        Vector3 tNewPos = mData.StatusValueObjsPos[isPointer % mData.StatusValueObjsPos.Length] + new Vector3(Random.Range(-30f, 30f), 0, 0);
-        tStatusButton.init(pInitPos, mData.StatusValueObjsPos[isPointer % mData.StatusValueObjsPos.Length], tNewPos, pEndPos, starValue);
-        mStatusValueObjs.Add(mData.StatusValueObjsPos[isPointer %
+        Vector3 tNewPos = mData.StatusValueObjsPos[slotIndex % mData.StatusValueObjsPos.Length] + new Vector3(Random.Range(-30f, 30f), 0, 0);
+        tStatusButton.init(pInitPos, mData.StatusValueObjsPos[slotIndex % mData.StatusValueObjsPos.Length], tNewPos, pEndPos, starValue);
+        mStatusValueObjs.Add(mData.StatusValueObjsPos[slotIndex %
                                                       mData.StatusValueObjsPos.Length], tStatusButton);
         yield return new WaitForEndOfFrame();
     }   
@@ -712,9 +711,9 @@ public class GameStatusSceneManagerBase : GameSceneManagerBase
         //实例化提醒相关的 GameObject
         if (mGamePrompt == null)
         {
-            GameObject tBubblePromptPrefab = TallenorGlobalDefs.AddChild(mUiPromptPanel, null, BubblePromptPrefab);
-            mGamePrompt = tBubblePromptPrefab;
-            AudioSource tAudio = tBubblePromptPrefab.GetComponent<AudioSource>();
+            GameObject tBubblePrompt = TallenorGlobalDefs.AddChild(mUiPromptPanel, null, BubblePromptPrefab);
+            mGamePrompt = tBubblePrompt;
+            AudioSource tAudio = tBubblePrompt.GetComponent<AudioSource>();
             if (tAudio != null)
             {
                 // The bubble's own audio follows the music setting.
