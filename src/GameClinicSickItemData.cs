@@ -48,9 +48,9 @@ public class GameClinicSickItemData : MonoBehaviour {
 	{
 		// Projects the target from the main camera to screen space, then back through the UI
 		// camera; z is zeroed so the mark sits on the UI plane.
-		Vector3 tWorldPos = Camera.main.WorldToScreenPoint(mTargetGetPosTrans.position);
-		tWorldPos.z = 0f;
-		transform.position = mUICamera.ScreenToWorldPoint(tWorldPos);
+		Vector3 tScreenPos = Camera.main.WorldToScreenPoint(mTargetGetPosTrans.position);
+		tScreenPos.z = 0f;
+		transform.position = mUICamera.ScreenToWorldPoint(tScreenPos);
 	}
 	
 	private void RandomSpriteType()
