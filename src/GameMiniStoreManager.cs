@@ -224,7 +224,7 @@ public class GameMiniStoreManager : MonoBehaviour
 		TallenorStoreProductItemData		unlockAllItem = null;
 		TallenorStoreProductItemData		singleItem = null;
 
-		string							targetUAAndroidID = GamePluginManager.ShareManager.StoreProductBundleIdentifier(GameStoreProductId.Unlock_All);
+		string							unlockAllBundleId = GamePluginManager.ShareManager.StoreProductBundleIdentifier(GameStoreProductId.Unlock_All);
 		string							targetSingleID = GamePluginManager.ShareManager.StoreProductBundleIdentifier(singleStoreProductId);
 
 		List<TallenorStoreProductItemData>	dataList = GameData.SharedData.StoreProductDatas;
@@ -233,7 +233,7 @@ public class GameMiniStoreManager : MonoBehaviour
 		for (int i = 0; i < dataList.Count; i++)
 		{
 			TallenorStoreProductItemData	tmpData = dataList[i];
-			if (tmpData.BundleId == targetUAAndroidID)
+			if (tmpData.BundleId == unlockAllBundleId)
 			{
 				unlockAllItem = tmpData;
 			}
@@ -446,11 +446,11 @@ public class GameMiniStoreManager : MonoBehaviour
 	/// </summary>
 	private void WatchTVCallBack()
 	{
-		GameObject		gameObject	= Instantiate(storeProductPurchaseObjectPrefab) as GameObject;
+		GameObject		purchaseObj	= Instantiate(storeProductPurchaseObjectPrefab);
 
-		if (gameObject != null)
+		if (purchaseObj != null)
 		{
-			mGameStoreProductPurchase	= gameObject.GetComponent<GameStoreProductPurchase>();
+			mGameStoreProductPurchase	= purchaseObj.GetComponent<GameStoreProductPurchase>();
 			mGameStoreProductPurchase.onProcessFinished += OnStoreProductProductProcessFinished;
 			mCurProductItemData			= gameUIStoreProductSpriteButton.StoreProductData;
 			// Clicks and presses are ignored until OnStoreProductProductProcessFinished returns
@@ -470,12 +470,12 @@ public class GameMiniStoreManager : MonoBehaviour
 
 		pButton.Pressed				= pIsDown;
 
-		string							targetUAAndroidID = GamePluginManager.ShareManager.StoreProductBundleIdentifier(GameStoreProductId.Unlock_All);
+		string							unlockAllBundleId = GamePluginManager.ShareManager.StoreProductBundleIdentifier(GameStoreProductId.Unlock_All);
 
 		GameUIStoreProductSpriteButton	tmpButton = (GameUIStoreProductSpriteButton)pButton;
 
 		// Only the unlock-all button pauses its scale tween while held and resumes it on release.
-		if (tmpButton.StoreProductData.BundleId == targetUAAndroidID)
+		if (tmpButton.StoreProductData.BundleId == unlockAllBundleId)
 		{
 			TweenScale					scaleTweener = pButton.gameObject.GetComponent<TweenScale>();
 			if (scaleTweener != null)
