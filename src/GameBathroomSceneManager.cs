@@ -200,7 +200,7 @@ public class GameBathroomSceneManager : GameStatusSceneManagerBase {
 	}
 	//Clean the content of this scene
 	protected override void CleanContent () {
-        ((CapsuleCollider)mCharacterTrans.parent.GetComponent<CapsuleCollider>()).enabled = true;
+        mCharacterTrans.parent.GetComponent<CapsuleCollider>().enabled = true;
         
 		if(mTempPuppyRole != null) {
 		
@@ -232,9 +232,9 @@ public class GameBathroomSceneManager : GameStatusSceneManagerBase {
 		makeupTarget=null;
         UnityEngine.Object.Destroy(mEmitController);
 		mEmitController=null;
-		// Also destroys the emitter's GameObject found in the scene; line 237 only removed the
-		// component.
-		UnityEngine.Object.Destroy(((BathroomBubbleEmitController)(UnityEngine.Object.FindObjectOfType<BathroomBubbleEmitController>())).gameObject);
+		// Also destroys the emitter's GameObject found in the scene; the Destroy(mEmitController)
+		// above only removed the component.
+		UnityEngine.Object.Destroy(UnityEngine.Object.FindObjectOfType<BathroomBubbleEmitController>().gameObject);
 		mFireWorkPrefab=null;
 
 		base.CleanContent();
@@ -245,10 +245,8 @@ public class GameBathroomSceneManager : GameStatusSceneManagerBase {
 		
 		GameUISpriteIDButton[] pButtons = mUiRootTrans.GetComponentsInChildren<GameUISpriteIDButton>();
 		foreach(GameUISpriteIDButton btn in pButtons) {
-			GameUISpriteIDButton _btn = btn;
-			_btn.onWidgetClicked += OnSpriteButtonClicked;
-			GameUISpriteIDButton _btn2 = btn;
-			_btn2.onWidgetPressed += OnSpriteButtonPressed;
+			btn.onWidgetClicked += OnSpriteButtonClicked;
+			btn.onWidgetPressed += OnSpriteButtonPressed;
 			
 			//Init the scene icon which will be shown in the bottom left of screen.
 			if(btn.buttonId == GameButtonId.Common_Scene_Bathroom) {	
@@ -259,11 +257,9 @@ public class GameBathroomSceneManager : GameStatusSceneManagerBase {
 		
 		GameUIDragDropItem[] pItems = mUiRootTrans.GetComponentsInChildren<GameUIDragDropItem>();
 		foreach(GameUIDragDropItem item in pItems) {
-			GameUIDragDropItem _item = item;
-
-			_item.onDragDorpItemStart += OnItemDragDorpStart;
-		    _item.onDragDorpItem += OnItemDragDorp;
-            _item.onDragDorpItemRelease += OnItemDragDorpRelease;
+			item.onDragDorpItemStart += OnItemDragDorpStart;
+		    item.onDragDorpItem += OnItemDragDorp;
+            item.onDragDorpItemRelease += OnItemDragDorpRelease;
 			
 			UIEventListener.Get(item.gameObject).onPress=OnItemPressed;
 		}
@@ -308,18 +304,15 @@ public class GameBathroomSceneManager : GameStatusSceneManagerBase {
 	protected override void CleanUI () {
 		GameUISpriteIDButton[] pButtons = mUiRootTrans.GetComponentsInChildren<GameUISpriteIDButton>();
 		foreach(GameUISpriteIDButton btn in pButtons) {
-			GameUISpriteIDButton _btn = btn;
-			_btn.onWidgetClicked -= OnSpriteButtonClicked;
-			GameUISpriteIDButton _btn2 = btn;
-			_btn2.onWidgetPressed -= OnSpriteButtonPressed;
+			btn.onWidgetClicked -= OnSpriteButtonClicked;
+			btn.onWidgetPressed -= OnSpriteButtonPressed;
 		}
 
 		GameUIDragDropItem[] pItems = mUiRootTrans.GetComponentsInChildren<GameUIDragDropItem>();
 		foreach(GameUIDragDropItem item in pItems) {
-			GameUIDragDropItem _item = item;			
-			_item.onDragDorpItemStart -= OnItemDragDorpStart;
-			_item.onDragDorpItem -= OnItemDragDorp;
-            _item.onDragDorpItemRelease -= OnItemDragDorpRelease;
+			item.onDragDorpItemStart -= OnItemDragDorpStart;
+			item.onDragDorpItem -= OnItemDragDorp;
+            item.onDragDorpItemRelease -= OnItemDragDorpRelease;
 		}
 		mUIToolShieldObj=null;
 		mBathroomCheckListData=null;
@@ -337,11 +330,11 @@ public class GameBathroomSceneManager : GameStatusSceneManagerBase {
 	//Create character in the scene
 	IEnumerator CreatCharacter() {
 
-		((CapsuleCollider)mCharacterTrans.parent.GetComponent<CapsuleCollider>()).enabled = false;
+		mCharacterTrans.parent.GetComponent<CapsuleCollider>().enabled = false;
 		yield return new WaitForEndOfFrame();
         // The puppy stands in for the hidden scene character; CleanContent restores the dress
         // target and destroys it.
-        mTempPuppyRole = UnityEngine.Object.Instantiate(mPuppyPrefab, mCharacterTrans.position, mCharacterTrans.rotation) as GameObject;
+        mTempPuppyRole = UnityEngine.Object.Instantiate(mPuppyPrefab, mCharacterTrans.position, mCharacterTrans.rotation);
 			mTempPuppyRole.name = "puppy";
 			mTempPuppyRole.transform.parent = mCharacterTrans.parent;
 			mCharacterTrans.gameObject.SetActive(false);
@@ -375,9 +368,9 @@ public class GameBathroomSceneManager : GameStatusSceneManagerBase {
 				}
 			}
 			SkinnedMeshRenderer pBodyMeshRender = makeupTarget.GetComponent<SkinnedMeshRenderer>();
-			Material pFirstMaterial = UnityEngine.Object.Instantiate(pBodyMeshRender.material) as Material;
-			mWaterMaterial = (Material)UnityEngine.Object.Instantiate(waterMaterialResName);
-			mStainMaterial = (Material)UnityEngine.Object.Instantiate(stainMaterialResName);
+			Material pFirstMaterial = UnityEngine.Object.Instantiate(pBodyMeshRender.material);
+			mWaterMaterial = UnityEngine.Object.Instantiate(waterMaterialResName);
+			mStainMaterial = UnityEngine.Object.Instantiate(stainMaterialResName);
 			pBodyMeshRender.materials = new Material[3];
 			Material[] pTempMaterials = pBodyMeshRender.materials;
 			// Slot 2 keeps a copy of the body's original material, so the coat draws beneath the
@@ -522,27 +515,27 @@ public class GameBathroomSceneManager : GameStatusSceneManagerBase {
 			{
 				// The lather is created parked below the scene at y = -100 and moved onto each hit
 				// point; on release it is parked again.
-				mShampooParticle=GameObject.Instantiate(this.mShampooParticlePerfab,new Vector3(0,-100,0),this.mShampooParticlePerfab.transform.localRotation) as GameObject;
+				mShampooParticle=GameObject.Instantiate(this.mShampooParticlePerfab,new Vector3(0,-100,0),this.mShampooParticlePerfab.transform.localRotation);
 			}
 			
 			break;
 		case GameItemId.Bathroom_Showers:
-			((GameUIDragDropItem)(pItem)).GetComponentInChildren<UISprite>().spriteName="puppy_bath_btn_shower_s";
+			pItem.GetComponentInChildren<UISprite>().spriteName="puppy_bath_btn_shower_s";
             if (mShakeWaterParticle == null)
             {
-				mShakeWaterParticle = GameObject.Instantiate(this.mShakeWaterParticlePerfab, new Vector3(0, 0.01f, 0), this.mShakeWaterParticlePerfab.transform.localRotation) as GameObject;
+				mShakeWaterParticle = GameObject.Instantiate(this.mShakeWaterParticlePerfab, new Vector3(0, 0.01f, 0), this.mShakeWaterParticlePerfab.transform.localRotation);
             }
             PlayTargetEffectAudio(GameAudioClipType.Shower_ShowerWorkAudio, true, false);
 			break;
 		}
 		if(pItem.mItemId==GameItemId.Bathroom_Showers)
 		{
-			((GameUIDragDropItem)(pItem)).GetComponentInChildren<UISprite>().depth=targetUIDepths;
-			((GameUIDragDropItem)(pItem)).GetComponent<UIWidget>().depth=targetUIDepths;
+			pItem.GetComponentInChildren<UISprite>().depth=targetUIDepths;
+			pItem.GetComponent<UIWidget>().depth=targetUIDepths;
 			
 		}
 		else {
-			((GameUIDragDropItem)(pItem)).GetComponent<UISprite>().depth=targetUIDepths;
+			pItem.GetComponent<UISprite>().depth=targetUIDepths;
 		}
 
 	}
@@ -593,7 +586,7 @@ public class GameBathroomSceneManager : GameStatusSceneManagerBase {
 			
 			break;
 		case GameItemId.Bathroom_Showers:
-			((GameUIDragDropItem)(pItem)).GetComponentInChildren<UISprite>().spriteName="puppy_bath_btn_shower";
+			pItem.GetComponentInChildren<UISprite>().spriteName="puppy_bath_btn_shower";
 			waterParticle.GetComponent<ParticleSystem>().Stop();
 			mShakeWaterParticle.GetComponent<ParticleSystem>().Stop();
 		
@@ -616,7 +609,7 @@ public class GameBathroomSceneManager : GameStatusSceneManagerBase {
 			PlayTargetEffectAudio(GameAudioClipType.Shower_TowelWorkAudio, true, true);
 			break;
 		case GameItemId.Bathroom_Perfume:
-			((GameUIDragDropItem)(pItem)).GetComponentInChildren<ParticleSystem>().Stop();
+			pItem.GetComponentInChildren<ParticleSystem>().Stop();
 			if(showerAllToolCompleteNum<5)
 			{
 				if(this.mCurAnimName!=mData.mCharaterStandby.AnimName)
@@ -629,11 +622,11 @@ public class GameBathroomSceneManager : GameStatusSceneManagerBase {
 		}
 		if(pItem.mItemId==GameItemId.Bathroom_Showers)
 		{
-			((GameUIDragDropItem)(pItem)).GetComponentInChildren<UISprite>().depth=resumeUIDepths;
-			((GameUIDragDropItem)(pItem)).GetComponent<UIWidget>().depth=resumeUIDepths;			
+			pItem.GetComponentInChildren<UISprite>().depth=resumeUIDepths;
+			pItem.GetComponent<UIWidget>().depth=resumeUIDepths;			
 		}
 		else {
-			((GameUIDragDropItem)(pItem)).GetComponent<UISprite>().depth=resumeUIDepths;
+			pItem.GetComponent<UISprite>().depth=resumeUIDepths;
 		}
 
 		if(pItem.mItemId==GameItemId.Bathroom_Brush)
@@ -903,7 +896,7 @@ public class GameBathroomSceneManager : GameStatusSceneManagerBase {
 							// Perfume puffs come at random intervals of 0.5 to 0.8 s.
 							mEffectDuration=Time.time+UnityEngine.Random.Range(0.5f,0.8f);
 							
-							((GameUIDragDropItem)pItem).GetComponentInChildren<ParticleSystem>().Play();
+							pItem.GetComponentInChildren<ParticleSystem>().Play();
 							PlayTargetEffectAudio(GameAudioClipType.Shower_PerfumeWorkAudio, false, false);
 						}
 						
@@ -916,7 +909,7 @@ public class GameBathroomSceneManager : GameStatusSceneManagerBase {
 	
 	}
 	private GameObject InstantiateItemObj(GameObject pObj) {
-		GameObject pItemObj = UnityEngine.Object.Instantiate(pObj) as GameObject;
+		GameObject pItemObj = UnityEngine.Object.Instantiate(pObj);
 		
 		pItemObj.transform.localPosition = TallenorGlobalDefs.GetWorldPos(mMainCamera, UICamera.currentTouch.pos, 0f);
 		return pItemObj;
@@ -1033,7 +1026,7 @@ public class GameBathroomSceneManager : GameStatusSceneManagerBase {
 		mBathroomCheckListData.ActiveCureStepFinishedObj(pToolType);
 		// Five tools make up a full bath, so each finished tool adds 0.2 to the checklist bar; for
 		// example, after 3 tools the bar shows 3/5 = 0.6.
-		float currentPercent=(float)(showerAllToolCompleteNum/5.0f);
+		float currentPercent=showerAllToolCompleteNum/5.0f;
 		mBathroomCheckListData.SetCureProgressValue(currentPercent);
 	}
 	public void GetBathToolHitDataMessage(GameUIDragDropItem pTargetType,Vector3 pNormalVec,Vector3 pHitPos)
@@ -1580,11 +1573,11 @@ public class GameBathroomSceneManager : GameStatusSceneManagerBase {
 		Ray pRay = mMainCamera.ScreenPointToRay(Input.mousePosition);
 		RaycastHit pHit;
 		if (Physics.Raycast(pRay, out pHit)) {
-            GameObjectLookAtMainCamera _game = pHit.transform.GetComponent<GameObjectLookAtMainCamera>();
-            if (_game != null)
+            GameObjectLookAtMainCamera tLookAtCamera = pHit.transform.GetComponent<GameObjectLookAtMainCamera>();
+            if (tLookAtCamera != null)
             {
 				PlayTargetEffectAudio(GameAudioClipType.Shower_TapBubbleAudio, false, false);
-				_game.GetTapMessage();
+				tLookAtCamera.GetTapMessage();
 			}
 			if(pHit.transform.name=="character_body_001")
 			{
