@@ -63,7 +63,7 @@ public class GameFeedSceneManager : GameStatusSceneManagerBase
 
     private GameAnimPlayerController mCharacterAnimPlayerController;
 
-    private GameConsumeCategory tempType;
+    private GameConsumeCategory mGiftFoodCategory;
 
     public GameObject mFireWorkPrefab;
     private ParticleSystem mFinishedParitlce;
@@ -109,7 +109,7 @@ public class GameFeedSceneManager : GameStatusSceneManagerBase
         GameObject mFeedBowl = GameObject.Find("feed_bowl_001");
         mFeedBowlCollider = mFeedBowl.GetComponent<Collider>();
         //init character animation player controller
-        mCharacterAnimPlayerController = mCharacterTrans.gameObject.AddComponent<GameAnimPlayerController>() as GameAnimPlayerController;
+        mCharacterAnimPlayerController = mCharacterTrans.gameObject.AddComponent<GameAnimPlayerController>();
         mCharacterAnimPlayerController.InitAnimationCompoment(mCharacterTrans);
         mCharacterAnimPlayerController.PlayCharacterAnimLoop(GameCharacterAnimType.FeedEatby);
 
@@ -142,9 +142,8 @@ public class GameFeedSceneManager : GameStatusSceneManagerBase
         GameUISpriteIDButton[] allIdButtonCompoment = mUiRootTrans.GetComponentsInChildren<GameUISpriteIDButton>();
         foreach (GameUISpriteIDButton idButton in allIdButtonCompoment)
         {
-            GameUISpriteIDButton tIdButton = idButton;
-            tIdButton.onWidgetClicked += new Action<TallenorUIWidget<TallenorUISpriteButtonData>>(OnSpriteButtonClicked);
-            tIdButton.onWidgetPressed += new Action<TallenorUIWidget<TallenorUISpriteButtonData>, bool>(OnSpriteButtonPressed);
+            idButton.onWidgetClicked += new Action<TallenorUIWidget<TallenorUISpriteButtonData>>(OnSpriteButtonClicked);
+            idButton.onWidgetPressed += new Action<TallenorUIWidget<TallenorUISpriteButtonData>, bool>(OnSpriteButtonPressed);
 
             if (idButton.buttonId == GameButtonId.Common_Scene_Feed)
             {
@@ -164,17 +163,16 @@ public class GameFeedSceneManager : GameStatusSceneManagerBase
         GameUIDragDropItem[] allDragItemCompoment = mUiRootTrans.GetComponentsInChildren<GameUIDragDropItem>();
         foreach (GameUIDragDropItem dragItemCompoment in allDragItemCompoment)
         {
-            GameUIDragDropItem tDragItemCompoment = dragItemCompoment;
-            tDragItemCompoment.onDragDorpItemStart += new Action<GameUIDragDropItem>(OnItemDragDorpStart);
-            tDragItemCompoment.onDragDorpItem += new Action<GameUIDragDropItem>(OnItemDragDorp);
-            tDragItemCompoment.onDragDorpItemRelease += new Action<GameUIDragDropItem>(OnItemDragDorpRelease);
+            dragItemCompoment.onDragDorpItemStart += new Action<GameUIDragDropItem>(OnItemDragDorpStart);
+            dragItemCompoment.onDragDorpItem += new Action<GameUIDragDropItem>(OnItemDragDorp);
+            dragItemCompoment.onDragDorpItemRelease += new Action<GameUIDragDropItem>(OnItemDragDorpRelease);
 
             UIEventListener.Get(dragItemCompoment.gameObject).onPress = OnItemPressed;
             
             GameNewFlagButton mGameNewFlagButton = dragItemCompoment.GetComponent<GameNewFlagButton>();
             if (mGameNewFlagButton != null)
             {
-                mGameNewFlagButton.InitFlag(newFlagPrefixString + tDragItemCompoment.mItemId);
+                mGameNewFlagButton.InitFlag(newFlagPrefixString + dragItemCompoment.mItemId);
             }
         }
 
@@ -198,18 +196,16 @@ public class GameFeedSceneManager : GameStatusSceneManagerBase
         GameUISpriteIDButton[] allIdButtonCompoment = mUiRootTrans.GetComponentsInChildren<GameUISpriteIDButton>();
         foreach (GameUISpriteIDButton idButton in allIdButtonCompoment)
         {
-            GameUISpriteIDButton tIdButton = idButton;
-            tIdButton.onWidgetClicked -= new Action<TallenorUIWidget<TallenorUISpriteButtonData>>(OnSpriteButtonClicked);
-            tIdButton.onWidgetPressed -= new Action<TallenorUIWidget<TallenorUISpriteButtonData>, bool>(OnSpriteButtonPressed);
+            idButton.onWidgetClicked -= new Action<TallenorUIWidget<TallenorUISpriteButtonData>>(OnSpriteButtonClicked);
+            idButton.onWidgetPressed -= new Action<TallenorUIWidget<TallenorUISpriteButtonData>, bool>(OnSpriteButtonPressed);
         }
 
         GameUIDragDropItem[] allDragItemCompoment = mUiRootTrans.GetComponentsInChildren<GameUIDragDropItem>();
         foreach (GameUIDragDropItem dragItemCompoment in allDragItemCompoment)
         {
-            GameUIDragDropItem tDragItemCompoment = dragItemCompoment;
-            tDragItemCompoment.onDragDorpItemStart -= new Action<GameUIDragDropItem>(OnItemDragDorpStart);
-            tDragItemCompoment.onDragDorpItem -= new Action<GameUIDragDropItem>(OnItemDragDorp);
-            tDragItemCompoment.onDragDorpItemRelease -= new Action<GameUIDragDropItem>(OnItemDragDorpRelease);
+            dragItemCompoment.onDragDorpItemStart -= new Action<GameUIDragDropItem>(OnItemDragDorpStart);
+            dragItemCompoment.onDragDorpItem -= new Action<GameUIDragDropItem>(OnItemDragDorp);
+            dragItemCompoment.onDragDorpItemRelease -= new Action<GameUIDragDropItem>(OnItemDragDorpRelease);
         }
         mUIToolShieldObj = null;
         // Saves the status value as the feed star count when the UI is torn down, truncated to an
@@ -267,8 +263,7 @@ public class GameFeedSceneManager : GameStatusSceneManagerBase
         RaycastHit hit;
         // Only the bowl collider is tested, within 100 units of the pointer ray. The item argument
         // is not used, so every food shares the same drop target.
-        bool mDropHit1 = mFeedBowlCollider.Raycast(touchRay, out hit, 100.0f);
-        return mDropHit1;
+        return mFeedBowlCollider.Raycast(touchRay, out hit, 100.0f);
     }
 
     protected void OnItemPressed(GameObject pObj, bool pIsPress)
@@ -861,9 +856,9 @@ public class GameFeedSceneManager : GameStatusSceneManagerBase
                     Destroy(mGiftTip);
                 }
                 StartCoroutine(mCurrentGift.transform.GetComponent<GameGiftEffect>().StartGiftDisappear());
-                // Passes tempType before the switch below overwrites it, so the old gift is
+                // Passes mGiftFoodCategory before the switch below overwrites it, so the old gift is
                 // credited with its own food type.
-                StartCoroutine(DelayAddGiftCount(mCurrentGift, tempType));
+                StartCoroutine(DelayAddGiftCount(mCurrentGift, mGiftFoodCategory));
                 yield return new WaitForEndOfFrame();
             }
             mData.GiftAdd(-1);
@@ -873,7 +868,7 @@ public class GameFeedSceneManager : GameStatusSceneManagerBase
             int randomCount = UnityEngine.Random.Range(1, 4);
 
 			GameObject pGiftParentObj = GameObject.Find("Anchor (Center)");
-			mCurrentGift = TallenorGlobalDefs.AddChild(pGiftParentObj, (string)null, mGetGiftPrefab) as GameObject;
+			mCurrentGift = TallenorGlobalDefs.AddChild(pGiftParentObj, (string)null, mGetGiftPrefab);
             mCurrentGift.transform.localPosition = Vector3.zero;
             PlayTargetEffectAudio(GameAudioClipType.common_GetGiftAudio);
             int randomType = UnityEngine.Random.Range(1, 9);
@@ -884,49 +879,49 @@ public class GameFeedSceneManager : GameStatusSceneManagerBase
             {
                 case 1:
                     isInFirstPage = true;
-                    tempType = GameConsumeCategory.DogFood;
+                    mGiftFoodCategory = GameConsumeCategory.DogFood;
                     name = "puppy_feed_btn_cookies";
         		    mCurrentGift.GetComponent<GameGiftEffect>().UiCategoryButtonTrans = GameObject.Find("UI - Sprite Button (Id) - Feed - DogFood").transform;
                     break;
                 case 2:
                     isInFirstPage = false;
-                    tempType = GameConsumeCategory.Milk;
+                    mGiftFoodCategory = GameConsumeCategory.Milk;
                     name = "puppy_feed_btn_milk";
         		    mCurrentGift.GetComponent<GameGiftEffect>().UiCategoryButtonTrans = GameObject.Find("UI - Sprite Button (Id) - Feed - Milk").transform;
                     break;
                 case 3:
                     isInFirstPage = false;
-                    tempType = GameConsumeCategory.Egg;
+                    mGiftFoodCategory = GameConsumeCategory.Egg;
                     name = "puppy_feed_btn_eggs";
         		    mCurrentGift.GetComponent<GameGiftEffect>().UiCategoryButtonTrans = GameObject.Find("UI - Sprite Button (Id) - Feed - Egg").transform;
                     break;
                 case 4:
                     isInFirstPage = false;
-                    tempType = GameConsumeCategory.Beef;
+                    mGiftFoodCategory = GameConsumeCategory.Beef;
                     name = "puppy_feed_btn_steak";
         		    mCurrentGift.GetComponent<GameGiftEffect>().UiCategoryButtonTrans = GameObject.Find("UI - Sprite Button (Id) - Feed - Beef").transform;
                     break;
                 case 5:
                     isInFirstPage = false;
-                    tempType = GameConsumeCategory.Sausage;
+                    mGiftFoodCategory = GameConsumeCategory.Sausage;
                     name = "puppy_feed_btn_sausage";
         		    mCurrentGift.GetComponent<GameGiftEffect>().UiCategoryButtonTrans = GameObject.Find("UI - Sprite Button (Id) - Feed - Sausage").transform;
                     break;
                 case 6:
                     isInFirstPage = true;
-                    tempType = GameConsumeCategory.Cake;
+                    mGiftFoodCategory = GameConsumeCategory.Cake;
                     name = "cake";
         		    mCurrentGift.GetComponent<GameGiftEffect>().UiCategoryButtonTrans = GameObject.Find("UI - Sprite Button (Id) - Feed - Cake").transform;
                     break;
                 case 7:
                     isInFirstPage = true;
-                    tempType = GameConsumeCategory.Icecream;
+                    mGiftFoodCategory = GameConsumeCategory.Icecream;
                     name = "icecream";
         		    mCurrentGift.GetComponent<GameGiftEffect>().UiCategoryButtonTrans = GameObject.Find("UI - Sprite Button (Id) - Feed - IceCream").transform;
                     break;
                 case 8:
                     isInFirstPage = true;
-                    tempType = GameConsumeCategory.Popsicle;
+                    mGiftFoodCategory = GameConsumeCategory.Popsicle;
                     name = "popside";
         		    mCurrentGift.GetComponent<GameGiftEffect>().UiCategoryButtonTrans = GameObject.Find("UI - Sprite Button (Id) - Feed - Popsicle").transform;
                     break;
@@ -965,7 +960,7 @@ public class GameFeedSceneManager : GameStatusSceneManagerBase
             {
                 // The amount is read back from the label text, for example "X3" becomes 3.
                 // Changing the label format breaks this parse.
-                GameData.SharedData.AddConsumeRemainingCount(tempType, int.Parse(mCurrentGift.GetComponent<GameGiftEffect>().label.text.Trim(new char[] { 'X' })));
+                GameData.SharedData.AddConsumeRemainingCount(mGiftFoodCategory, int.Parse(mCurrentGift.GetComponent<GameGiftEffect>().label.text.Trim(new char[] { 'X' })));
                 Destroy(mCurrentGift);
             }
             UpdateFeedButtonState();
@@ -1062,7 +1057,7 @@ public class GameFeedSceneManager : GameStatusSceneManagerBase
         }
 
 		GameObject pGiftParentObj = GameObject.Find("Anchor (Center)");
-		GameObject pFireWorkObj = TallenorGlobalDefs.AddChild(pGiftParentObj, (string)null, mFireWorkPrefab) as GameObject;
+		GameObject pFireWorkObj = TallenorGlobalDefs.AddChild(pGiftParentObj, (string)null, mFireWorkPrefab);
 		pFireWorkObj.transform.localPosition = Vector3.up * 100;
         PlayTargetEffectAudio(GameAudioClipType.FireWork_Audio);
         yield return new WaitForSeconds(2F);
