@@ -30,7 +30,7 @@ public class GameDialogController : MonoBehaviour {
 			mMainController = GameMainController.SharedController;
 		}
 		
-		UIEventListener.Get(buttonOkObj).onPress = OnHomeButtonClick;
+		UIEventListener.Get(buttonOkObj).onPress = OnOkButtonClick;
 		UIEventListener.Get(buttonCancleObj).onPress = OnCloseButtonClick;
 		
 		mData = GameData.SharedData;
@@ -50,7 +50,7 @@ public class GameDialogController : MonoBehaviour {
 		
 	
 	}
-    void OnHomeButtonClick(GameObject pObj,bool pIsDown)
+    void OnOkButtonClick(GameObject pObj,bool pIsDown)
 	{
 		// Acts on release only, so a press then release starts just one close.
 		if(!pIsDown)
