@@ -75,13 +75,13 @@ namespace RenreRia.GlobalCommon
 			float tCurveTargetValue = fadeCurve.Evaluate(tCurveLength);
 			float tCurveVar = tCurveTargetValue - fadeCurve.Evaluate(0);
 			float tAlphaVar = tTargetAlpha - tAlphaColor.a;
-			float i = 0;
-			while(i < pDuration)
+			float tElapsed = 0;
+			while(tElapsed < pDuration)
 			{
 				yield return new WaitForEndOfFrame();
 				// RealTime is NGUI's unscaled clock, so fades run while Time.timeScale is 0.
-				i += RealTime.deltaTime;
-				float tCurveValue = fadeCurve.Evaluate(i / pDuration * tCurveLength);
+				tElapsed += RealTime.deltaTime;
+				float tCurveValue = fadeCurve.Evaluate(tElapsed / pDuration * tCurveLength);
 				// Example: alpha 0 to 0.8 on a linear curve from 0 to 1. Halfway gives 0.8 - (1 -
 				// 0.5) / 1 * 0.8 = 0.4.
 				tAlphaColor.a = tTargetAlpha - (tCurveTargetValue - tCurveValue) / tCurveVar * tAlphaVar;
