@@ -7,7 +7,7 @@ public class GameClinicMaginifierData : MonoBehaviour
 
     private Camera mMainCamera, mUICamera;
     public bool isMagnifierOpen;
-    private RenderTexture pDefaultTexture;
+    private RenderTexture mCaptureRenderTexture;
     public bool IsMagnifierOpen { get; set; }
     private int mTexWide, mTexHeigh;
     private Texture2D mMagTexture;
@@ -48,17 +48,17 @@ public class GameClinicMaginifierData : MonoBehaviour
     {
         Texture2D pTexture = new Texture2D(mTexWide, mTexHeigh, TextureFormat.RGB24, false);
 
-        pDefaultTexture = new RenderTexture(mTexWide, mTexHeigh, 24);
-        mMainCamera.targetTexture = pDefaultTexture;
+        mCaptureRenderTexture = new RenderTexture(mTexWide, mTexHeigh, 24);
+        mMainCamera.targetTexture = mCaptureRenderTexture;
         mMainCamera.Render();
         // ReadPixels reads from the active render texture, so it must be set before the read and
         // cleared after.
-        RenderTexture.active = pDefaultTexture;
+        RenderTexture.active = mCaptureRenderTexture;
         pTexture.ReadPixels(new Rect(0, 0, mTexWide, mTexHeigh), 0, 0);
         mMainCamera.targetTexture = null;
         RenderTexture.active = null;
-        pDefaultTexture.Release();
-        Destroy(pDefaultTexture);
+        mCaptureRenderTexture.Release();
+        Destroy(mCaptureRenderTexture);
         // Apply uploads the read pixels to the GPU; without it the texture shows stale content.
         pTexture.Apply();
 
