@@ -31,7 +31,7 @@ public class CommonUtil
 
         GameObject tempGO = new GameObject("one shot audio");
         tempGO.transform.position = postion;
-        AudioSource tmpAudioSource = tempGO.AddComponent<AudioSource>() as AudioSource;
+        AudioSource tmpAudioSource = tempGO.AddComponent<AudioSource>();
         tmpAudioSource.clip = audioClip;
         tmpAudioSource.volume = volume;
         tmpAudioSource.loop = false;
