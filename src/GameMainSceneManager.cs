@@ -192,7 +192,7 @@ public class GameMainSceneManager : GameSceneManagerBase
 		if (puppyAnimPrefab == null) {
 			yield break;
 		}
-		GameObject pPuppyObj = GameObject.Instantiate (puppyAnimPrefab) as GameObject;
+		GameObject pPuppyObj = GameObject.Instantiate (puppyAnimPrefab);
 		Animation pAnimation = pPuppyObj.GetComponentInChildren<Animation> ();
 		if (pAnimation == null) {
 			yield break;
