@@ -13,7 +13,7 @@ public class GameRaceCreateObstacleModel : MonoBehaviour {
         // tutorial ones.
         if (GameData.SharedData.IsFristEnterRace == 1 && IsTutorialModel == true && mTutorialModel != null)
         {
-            mRaceModel = GameObject.Instantiate(mTutorialModel) as GameObject;
+            mRaceModel = GameObject.Instantiate(mTutorialModel);
             mRaceModel.transform.parent = this.transform;
             mRaceModel.transform.localPosition = Vector3.zero;
         }
@@ -31,7 +31,7 @@ public class GameRaceCreateObstacleModel : MonoBehaviour {
                     break;
                 }
             }
-            mRaceModel = GameObject.Instantiate(mRaceModels[modelIndex]) as GameObject;
+            mRaceModel = GameObject.Instantiate(mRaceModels[modelIndex]);
             mRaceModel.transform.parent = this.transform;
             mRaceModel.transform.localPosition = Vector3.zero;
         }
