@@ -197,7 +197,7 @@ public class GameStoreSceneManager : GameSceneManagerBase
                     break;
                 }
                     
-                GameObject  gameStoreProductPurchase = (GameObject)Instantiate(storeProductPurchaseObjectPrefab);
+                GameObject  gameStoreProductPurchase = Instantiate(storeProductPurchaseObjectPrefab);
                 if (gameStoreProductPurchase != null)
                 {
                     mGameStoreProductPurchase = gameStoreProductPurchase.GetComponent<GameStoreProductPurchase>();
@@ -429,7 +429,7 @@ public class GameStoreSceneManager : GameSceneManagerBase
     
     private void WatchTVCallBack()
     {
-        GameObject  gameStoreProductPurchase = (GameObject)Instantiate(storeProductPurchaseObjectPrefab);
+        GameObject  gameStoreProductPurchase = Instantiate(storeProductPurchaseObjectPrefab);
         if (gameStoreProductPurchase != null)
         {
             mGameStoreProductPurchase = gameStoreProductPurchase.GetComponent<GameStoreProductPurchase>();
