@@ -42,7 +42,7 @@ namespace TabTale.Plugins.PSDK
 
         public bool ShowLocation(string location, float xPosition, float yPosition, float width, float height, float angle)
         {
-            return (this._impl as IPsdkNativeCampaign).ShowLocation(location, xPosition, yPosition, width, height, angle);
+            return this._impl.ShowLocation(location, xPosition, yPosition, width, height, angle);
         }
 
         public bool HideLocation(string location)
@@ -60,7 +60,7 @@ namespace TabTale.Plugins.PSDK
 
         public bool ShowLocation(string location, RectTransform rectTransform, Camera camera)
         {
-            return (this._impl as IPsdkNativeCampaign).ShowLocation(location, rectTransform, camera);
+            return this._impl.ShowLocation(location, rectTransform, camera);
         }
 
         public Dictionary<string, object> GetVideoProperties(string location)
