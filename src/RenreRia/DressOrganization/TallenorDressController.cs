@@ -560,11 +560,11 @@ namespace RenreRia.DressOrganization
             mWillSwitchedSkinStyleItemDatas.Clear();
             if (mWillSwitchedSkinItemData != null)
             {
-                string currSkinName = mWillSwitchedSkinItemData.SkinItemInfo.name;
+                string willSwitchedSkinName = mWillSwitchedSkinItemData.SkinItemInfo.name;
                 // 搭配部件是否需要换肤，延时检测
                 foreach (KeyValuePair<string, TallenorDressStyleCategoryItemData> pairData in mCurrStyleItemDatas)
                 {
-                    if (pairData.Value.ContainSkin(currSkinName))
+                    if (pairData.Value.ContainSkin(willSwitchedSkinName))
                     {
                         mWillSwitchedSkinStyleItemDatas.Add(pairData.Key, pairData.Value);
                     }
@@ -738,14 +738,14 @@ namespace RenreRia.DressOrganization
                 float progressTotal = 0.0f;
                 string currSkinName = mCurrSkinItemData.SkinItemInfo.name;
                 // 全部初始化数据进度
-                foreach (TallenorDressStyleCategoryItemData pairData in mInitStyleItemDatas.Values)
+                foreach (TallenorDressStyleCategoryItemData itemData in mInitStyleItemDatas.Values)
                 {
-                    progressTotal += mAssetManager.StyleItemProgress(pairData, currSkinName);
+                    progressTotal += mAssetManager.StyleItemProgress(itemData, currSkinName);
                 }
                 // 全部增加数据进度
-                foreach (TallenorDressStyleCategoryItemData pairData in mWillAddedStyleItemDatas.Values)
+                foreach (TallenorDressStyleCategoryItemData itemData in mWillAddedStyleItemDatas.Values)
                 {
-                    progressTotal += mAssetManager.StyleItemProgress(pairData, currSkinName);
+                    progressTotal += mAssetManager.StyleItemProgress(itemData, currSkinName);
                 }
                 // Example: three items at 1.0, 0.5 and 0 give 1.5 / 3 = 0.5.
                 return progressTotal / (mInitStyleItemDatas.Count + mWillAddedStyleItemDatas.Count);
@@ -759,9 +759,9 @@ namespace RenreRia.DressOrganization
             {
                 bool isReady = true;
                 string willSwitchedSkinName = mWillSwitchedSkinItemData.SkinItemInfo.name;
-                foreach (TallenorDressStyleCategoryItemData pairData in mWillSwitchedSkinStyleItemDatas.Values)
+                foreach (TallenorDressStyleCategoryItemData itemData in mWillSwitchedSkinStyleItemDatas.Values)
                 {
-                    isReady &= mAssetManager.StyleItemIsReady(pairData, willSwitchedSkinName);
+                    isReady &= mAssetManager.StyleItemIsReady(itemData, willSwitchedSkinName);
                 }
                 return isReady;
             }
@@ -848,12 +848,12 @@ namespace RenreRia.DressOrganization
                 // 处理搭配的变化完成后启用卖萌效果
                 StartCoroutine(DressShowSuitEffect(linkedSuitDressed != null, 10.0f));
                 bool isSoundEnabled = linkedSuitDressed == null;
-                foreach (TallenorDressStyleCategoryItemData pairData in mWillAddedStyleItemDatas.Values)
+                foreach (TallenorDressStyleCategoryItemData itemData in mWillAddedStyleItemDatas.Values)
                 {
                     bool isRepeated = false;
-                    if (mAssetManager.ShouldShowDressedEffect(pairData.StyleItemInfo.category, out isRepeated))
+                    if (mAssetManager.ShouldShowDressedEffect(itemData.StyleItemInfo.category, out isRepeated))
                     {
-                        DressShowDressedEffect(pairData, !isRepeated ? 1.0f : 4.0f, isRepeated, isSoundEnabled);
+                        DressShowDressedEffect(itemData, !isRepeated ? 1.0f : 4.0f, isRepeated, isSoundEnabled);
                         // Only the first dressed effect plays a sound, and none does when a
                         // complete suit plays its own.
                         isSoundEnabled = false;
@@ -1266,7 +1266,7 @@ namespace RenreRia.DressOrganization
                     TallenorDressModelHolder currBundleModelData = currBundleData.UseModel(itemData.linkedAssetItemInfo.name);
                     // generate item model
                     // 克隆模型对象，以便不影响模板对象
-                    GameObject styleItemModelObject = Instantiate(currBundleModelData.model) as GameObject;
+                    GameObject styleItemModelObject = Instantiate(currBundleModelData.model);
                     // 模型组织（关系连接）
                     styleItemModelObject.name = itemData.linkedAssetItemInfo.name;
                     // 模型材质球组织
@@ -1811,7 +1811,7 @@ namespace RenreRia.DressOrganization
 				foreach (TallenorDressStyleCategoryItemData itemData in mCurrStyleItemDatas.Values)
 				{
 					TallenorDressStylePackInfo currPackInfo = (TallenorDressStylePackInfo)itemData.linkedIconPackBundleData.IconPackInfo;
-					TallenorDressStyleItemInfo styleItemInfo = (TallenorDressStyleItemInfo)itemData.StyleItemInfo;
+					TallenorDressStyleItemInfo styleItemInfo = itemData.StyleItemInfo;
 					TallenorDressGlobalCatetoryInfo dressCategoryconfig = mAssetManager.GetDressCategoryInfo(styleItemInfo.category);
 					if (dressCategoryconfig != null)
 					{
@@ -1829,24 +1829,24 @@ namespace RenreRia.DressOrganization
 						Debug.LogWarning("MainController->DressPriorityBackgroundNames: can NOT found weight for style pack [" + styleItemInfo.category + "].");
                     }
 				}
-				TallenorDressStylePackInfo industryPackInfo = null;
-				int industryScore = -1;
+				TallenorDressStylePackInfo topPackInfo = null;
+				int topScore = -1;
 				foreach (KeyValuePair<TallenorDressStylePackInfo, int> pairData in dressPackScores)
 				{
 					// Packs are ranked by the summed weight of their dressed categories; on a tie
 					// the pack met first in enumeration order is kept. No dressed item with a
 					// known category gives null.
-					if (pairData.Value > industryScore)
+					if (pairData.Value > topScore)
 					{
-						industryPackInfo = pairData.Key;
-						industryScore = pairData.Value;
+						topPackInfo = pairData.Key;
+						topScore = pairData.Value;
 					}
 				}
-				if (industryPackInfo == null)
+				if (topPackInfo == null)
 				{
 					return null;
 				}
-				return industryPackInfo.prioBgs;
+				return topPackInfo.prioBgs;
 			}
 		}
 
@@ -1879,7 +1879,7 @@ namespace RenreRia.DressOrganization
                 }
             }
             // 新建资源
-            GameObject lightEffectObject = Instantiate(DressLightEffectObjectPrefab) as GameObject;
+            GameObject lightEffectObject = Instantiate(DressLightEffectObjectPrefab);
             if (lightEffectObject != null)
             {
                 lightEffectObject.transform.parent = targetRenderer.transform;
