@@ -414,7 +414,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
             GameParkToyItemType pTempType = hit.transform.GetComponent<GameParkToyItemType>();
             if (pTempType != null)
             {
-                ParkToyItemType type = (ParkToyItemType)pTempType.selfItemType;
+                ParkToyItemType type = pTempType.selfItemType;
                 // Tapping the balloon toy only sets a flag. The balloon coroutine polls the flag
                 // and plays the pop.
                 if (type == ParkToyItemType.Park_BalloonCheck)
@@ -818,8 +818,8 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
         mCurSelectItem = pItem;
         // Converts the dragged UI item's position to screen space, then casts from the main
         // camera. The drop is tested where the item is drawn, not at the finger.
-        Vector3 pHit = mUICamera.WorldToScreenPoint(pItem.transform.position);
-        Ray pRay = mMainCamera.ScreenPointToRay(pHit);
+        Vector3 pScreenPos = mUICamera.WorldToScreenPoint(pItem.transform.position);
+        Ray pRay = mMainCamera.ScreenPointToRay(pScreenPos);
         switch (pItem.mItemId)
         {
             case GameItemId.Park_Balloon:
@@ -842,8 +842,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
                 Vector3 temppos= Camera.main.ScreenToWorldPoint(new Vector3(UICamera.currentTouch.pos.x, UICamera.currentTouch.pos.y, 1));
                 mParkToyController.GetTargetToyObj(pItem.mItemId).transform.position = temppos;
                 temppos.y =0;
-                Quaternion tempquaternion = Quaternion.LookRotation(Vector3.zero-temppos);
-                mParkToyController.GetTargetToyObj(pItem.mItemId).transform.rotation = tempquaternion;
+                mParkToyController.GetTargetToyObj(pItem.mItemId).transform.rotation = Quaternion.LookRotation(Vector3.zero-temppos);
                 mParkToyController.GetTargetToyObj(pItem.mItemId).transform.localEulerAngles -= Vector3.right * 10f;
                 break;
             case GameItemId.Park_PaperBox:
@@ -1647,15 +1646,15 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
     /// Sends one star to the status icon every 0.4 s, from a start at (0, 300), until the toy's
     /// budget returns 0. Then it restores the budget of the toy played.
     /// </summary>
-    IEnumerator PlayStar(GameItemId pItem)
+    IEnumerator PlayStar(GameItemId pItemId)
     {        
         GameUIDragDropItem tPlayedItem = mCurSelectItem;
-        int itemCount = GetStarCount(pItem);
-        while (itemCount > 0)
+        int starCount = GetStarCount(pItemId);
+        while (starCount > 0)
         {
 
-            StartCoroutine(ItemStatusSingleFinished(new Vector3(0, 300),GameObject.FindWithTag("Scene_StatusIcon").transform.position, itemCount));
-            itemCount = GetStarCount(pItem);
+            StartCoroutine(ItemStatusSingleFinished(new Vector3(0, 300),GameObject.FindWithTag("Scene_StatusIcon").transform.position, starCount));
+            starCount = GetStarCount(pItemId);
             yield return new WaitForSeconds(0.4f);
         }     
         initStarCount(tPlayedItem);
@@ -1712,9 +1711,9 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
             }
             else if(pFeedData.isLcokState)
             {
-                Dictionary<string,object> pN00AEvent = new Dictionary<string,object>();
-                pN00AEvent.Add(mData.mSceneName[GameSceneId.Bedroom],pFeedData.name);
-                TallenorAdRewardController.SharedController.ActivitiesNumberCount("Video_Item_Not_Available_Clicked",pN00AEvent);
+                Dictionary<string,object> pNotAvailableEvent = new Dictionary<string,object>();
+                pNotAvailableEvent.Add(mData.mSceneName[GameSceneId.Bedroom],pFeedData.name);
+                TallenorAdRewardController.SharedController.ActivitiesNumberCount("Video_Item_Not_Available_Clicked",pNotAvailableEvent);
                 
                 StartCoroutine(UpdateProductInfosAndShowMiniStore(GameStoreProductId.SceneLimitation_Park));
                 GameMainController.ActivitiesNumberCount("Got_to_Store","Source",mData.mSceneName[SceneId] +"_"+ pItem.name);
