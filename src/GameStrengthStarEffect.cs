@@ -33,10 +33,10 @@ public class GameStrengthStarEffect : MonoBehaviour
         // The fade starts 0.3s into the 0.5s move, so the two overlap.
         yield return new WaitForSeconds(0.3f);
 
-        var clickScale = pLabel.gameObject.AddComponent<TweenAlpha>();
-        clickScale.to = 0;
-        clickScale.duration = this.animDuration;
-        clickScale.Play(true);
+        var fadeTween = pLabel.gameObject.AddComponent<TweenAlpha>();
+        fadeTween.to = 0;
+        fadeTween.duration = this.animDuration;
+        fadeTween.Play(true);
 
         // Destroyed animDuration after the fade starts, about 0.8s after init.
         Destroy(this.gameObject, this.animDuration);
