@@ -753,7 +753,7 @@ public class GameManager : MonoBehaviour
                         continue;
                     }
 
-                    GameObject pToolContent = Instantiate(pTool.contents[i].gameObject, Vector3.zero, Quaternion.identity) as GameObject;
+                    GameObject pToolContent = Instantiate(pTool.contents[i].gameObject, Vector3.zero, Quaternion.identity);
                     pToolContent.name = pTool.contents[i].name;
                     pToolContent.transform.SetParent(toolContentsParent);
                     pToolContent.transform.localScale = Vector3.one;
@@ -808,7 +808,7 @@ public class GameManager : MonoBehaviour
                 }
                 for (int i = 0; i < datas.Count; i++)
                 {
-                    GameObject pToolContent = Instantiate(pTool.contents[0].gameObject, Vector3.zero, Quaternion.identity) as GameObject;
+                    GameObject pToolContent = Instantiate(pTool.contents[0].gameObject, Vector3.zero, Quaternion.identity);
                     pToolContent.name = datas[i].name;
                     pToolContent.transform.SetParent(toolContentsParent);
                     pToolContent.transform.localScale = Vector3.one;
@@ -946,9 +946,8 @@ public class GameManager : MonoBehaviour
 
         ChangeThicknessSizeColor();
 
-        RectTransform temp = toolContentsParent.GetComponent<RectTransform>();
         // The contents panel is moved 1000 units along x every time this runs.
-        temp.position += new Vector3(1000, 0, 0);
+        toolContentsParent.GetComponent<RectTransform>().position += new Vector3(1000, 0, 0);
     }
 
     #region Character Selection
