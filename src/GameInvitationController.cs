@@ -53,7 +53,7 @@ public class GameInvitationController : MonoBehaviour {
 			Debug.LogWarning("GameInvitationController -> invitation prefab is null !!!");
 			return;
 		}
-		mInvitationParentObj = (GameObject)Instantiate(_tmpInvitationObj,Vector3.zero,Quaternion.identity);
+		mInvitationParentObj = Instantiate(_tmpInvitationObj,Vector3.zero,Quaternion.identity);
 		mRemainingTimeLabel = GameObject.Find("Label_Invitation_Time").GetComponent<UILabel>();
 
 		mInvitationParentObj.transform.parent = GameObject.Find("Panel - Sprite Buttons").transform;

@@ -97,7 +97,7 @@ public class GameToysParentController : MonoBehaviour {
     {
         // Only the latest instance is remembered; calling this twice before DestroyBornedBalloon
         // leaves the earlier balloon in place.
-        mTempBalloonExpObj = Instantiate(balloonExpPrefab) as GameObject;
+        mTempBalloonExpObj = Instantiate(balloonExpPrefab);
         mTempBalloonExpObj.transform.parent = balloonExpBornParent.transform;
         // Fixed local pose under the spawn parent, set after parenting so the values are relative
         // to that parent.

@@ -164,7 +164,7 @@ public class GameUIBathroomCheckListData : MonoBehaviour
     /// </summary>
     private void GenreteGrayTexture()
     {
-        grayTexture = Instantiate(grayPerfab) as GameObject;
+        grayTexture = Instantiate(grayPerfab);
         // The enabled collider on the mask catches touches behind the open list.
         grayTexture.GetComponent<BoxCollider>().enabled = true;
         grayTexture.layer = LayerMask.NameToLayer("UI");

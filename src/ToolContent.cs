@@ -335,7 +335,7 @@ public class ToolContent : MonoBehaviour {
 					{
 						if (getFreeParticleEffect != null)
 						{
-							GameObject go = Instantiate(getFreeParticleEffect) as GameObject;
+							GameObject go = Instantiate(getFreeParticleEffect);
 							if (go != null) {
 								go.transform.SetParent (transform);
 								go.transform.localPosition = Vector3.back * 1f;
