@@ -17,7 +17,7 @@ public class GameUIPopupStoreProductContent : MonoBehaviour {
             {
                 // When not set in the inspector, the first UITexture found on this object or its
                 // children is used.
-                previewTexture = GetComponentInChildren<UITexture>() as UITexture;
+                previewTexture = GetComponentInChildren<UITexture>();
             }
             previewTexture.mainTexture = value;
             // Resizes the preview to the new texture's own pixel size.
@@ -33,7 +33,7 @@ public class GameUIPopupStoreProductContent : MonoBehaviour {
             {
                 // Same fallback for the title: the first UILabel found on this object or its
                 // children.
-                titleLabel = GetComponentInChildren<UILabel>() as UILabel;
+                titleLabel = GetComponentInChildren<UILabel>();
             }
             titleLabel.text = value;
         }
