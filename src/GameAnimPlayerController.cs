@@ -667,9 +667,7 @@ public class GameAnimPlayerController : MonoBehaviour
 	//设置获取音乐长度
 	public float GetTargetAudioClipLength()
 	{
-		float tempLength = 1f;
-
-		return tempLength;
+		return 1f;
 	}
 
 	//获取列表动画播放完成需要的时间
