@@ -172,8 +172,7 @@ namespace Umeng
 				{
 					while (enumerator.MoveNext())
 					{
-						KeyValuePair<string, JSONNode> N = enumerator.Current;
-						yield return N.Value;
+						yield return enumerator.Current.Value;
 					}
 				}
 				yield break;
@@ -186,8 +185,7 @@ namespace Umeng
 			{
 				while (enumerator.MoveNext())
 				{
-					KeyValuePair<string, JSONNode> N = enumerator.Current;
-					yield return N;
+					yield return enumerator.Current;
 				}
 			}
 			yield break;
@@ -207,10 +205,9 @@ namespace Umeng
 					{
 						text += ", ";
 					}
-					string str = text;
 					text = string.Concat(new string[]
 					{
-						str,
+						text,
 						"\"",
 						JSONNode.Escape(keyValuePair.Key),
 						"\":",
@@ -236,10 +233,9 @@ namespace Umeng
 					{
 						text += ", ";
 					}
-					string str = text;
 					text = string.Concat(new string[]
 					{
-						str,
+						text,
 						"\n",
 						aPrefix,
 						aIndent,
