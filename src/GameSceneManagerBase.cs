@@ -20,7 +20,7 @@ public abstract class GameSceneManagerBase : TallenorSceneManagerBase {
 
 	private GameMiniStoreManager  mMiniStoreManager;
 	private bool  mMiniStoreIsProcessing;
-	protected bool ks;
+	protected bool mStoreEntryIsChecking;
 
 	private GameStoreManager  mStoreManager;
 	private bool  mStoreIsProcessing;
@@ -45,7 +45,7 @@ public abstract class GameSceneManagerBase : TallenorSceneManagerBase {
 	protected override void Init() {
 		base.Init();
 		mRecordedActivitiesTimeCount = false;
-		ks = false;
+		mStoreEntryIsChecking = false;
 	}
 	
 	protected override void Clean() {
@@ -55,7 +55,7 @@ public abstract class GameSceneManagerBase : TallenorSceneManagerBase {
 	}
 	
 	protected virtual bool  AllowUITouch {
-		get { return !mSceneIsLocking && !ks; }
+		get { return !mSceneIsLocking && !mStoreEntryIsChecking; }
 	}
 	
 	protected override bool  AllowSceneTouch {
@@ -107,7 +107,7 @@ public abstract class GameSceneManagerBase : TallenorSceneManagerBase {
 	
 	///////////////////////////////////////////////////////////////////////////////////////////////
 	protected virtual bool ProcessButtonClick(IGameUIButtonIdentifier pButton) {
-		bool  lRevert = true;
+		bool  lProcessed = true;
 		
 		GameButtonId  lButtonId = pButton.ButtonId;
 		
@@ -135,12 +135,12 @@ public abstract class GameSceneManagerBase : TallenorSceneManagerBase {
             break;
 
 			default: {
-				lRevert = false;
+				lProcessed = false;
 			}			
 			break;
 		}
 		
-		return lRevert;
+		return lProcessed;
 	}
 	
 	protected virtual bool ProcessButtonPress(IGameUIButtonIdentifier pButton, bool pIsPressDown) {
@@ -590,9 +590,9 @@ public abstract class GameSceneManagerBase : TallenorSceneManagerBase {
 	
 	///////////////////////////////////////////////////////////////////////////////////////////////
 	public IEnumerator UpdateProductInfosAndShowMiniStore(GameStoreProductId pProductId = GameStoreProductId.Unlock_All, System.Action pFailureAction = null) {
-		ks = true;
+		mStoreEntryIsChecking = true;
 		bool canEntered = true;
-		ks = false;
+		mStoreEntryIsChecking = false;
 		if(canEntered) {
 		if(mMiniStoreIsProcessing) { yield break; }
 		mMiniStoreIsProcessing = true;
@@ -646,11 +646,11 @@ public abstract class GameSceneManagerBase : TallenorSceneManagerBase {
 	}
 	
 	public IEnumerator UpdateProductInfosAndEnterStore(System.Action pFailureAction = null) {
-		ks = true;
+		mStoreEntryIsChecking = true;
 		mGameMainController.ShowScreenMask(true);
 		bool canEntered = false;
 		canEntered = true;
-		ks = false;
+		mStoreEntryIsChecking = false;
 		
 		if (canEntered) {
 			mStoreIsProcessing = true;
