@@ -507,16 +507,16 @@ public class GameMapSceneManager : GameSceneManagerBase
     {
         bool processed = true;
 
-        string isLocked = "locked";
+        string lockState = "locked";
 
         switch (pButton.ButtonId)
         {
             case GameButtonId.Map_Store:             
                 if (GameData.SharedData.IsSceneAllowEnter(GameSceneId.Store))
                 {
-                    isLocked = "unlocked";
+                    lockState = "unlocked";
                 }
-                AddButtonActivitesNumberCount(GameData.SharedData.mSceneName[GameSceneId.Store], isLocked);
+                AddButtonActivitesNumberCount(GameData.SharedData.mSceneName[GameSceneId.Store], lockState);
 
                 StartCoroutine(UpdateProductInfosAndEnterStore());
 
@@ -526,17 +526,17 @@ public class GameMapSceneManager : GameSceneManagerBase
             case GameButtonId.Map_Dressup:
                 if (GameData.SharedData.IsSceneAllowEnter(GameSceneId.Dress))
                 {
-                    isLocked = "unlocked";
+                    lockState = "unlocked";
                 }
-                AddButtonActivitesNumberCount(GameData.SharedData.mSceneName[GameSceneId.Dress], isLocked);
+                AddButtonActivitesNumberCount(GameData.SharedData.mSceneName[GameSceneId.Dress], lockState);
                 StartCoroutine(TransitionEnterScene(GameSceneId.Dress, pButton, new Vector3(3, 3, 3)));
                 break;
             case GameButtonId.Map_Photo:
                 if (GameData.SharedData.IsSceneAllowEnter(GameSceneId.Photo))
                 {
-                    isLocked = "unlocked";
+                    lockState = "unlocked";
                 }
-                AddButtonActivitesNumberCount(GameData.SharedData.mSceneName[GameSceneId.Photo], isLocked);
+                AddButtonActivitesNumberCount(GameData.SharedData.mSceneName[GameSceneId.Photo], lockState);
                 StartCoroutine(TransitionEnterScene(GameSceneId.Photo, pButton, new Vector3(3, 3, 3)));
                 break;
             case GameButtonId.Common_SelectPuppy:
@@ -552,32 +552,32 @@ public class GameMapSceneManager : GameSceneManagerBase
                 GamePluginManager.ShareManager.ShowForParents();
                 break;
             case GameButtonId.Map_PaintGame:
-                isLocked = "unlocked";
-                AddButtonActivitesNumberCount(GameData.SharedData.mSceneName[GameSceneId.PaintGame], isLocked);
+                lockState = "unlocked";
+                AddButtonActivitesNumberCount(GameData.SharedData.mSceneName[GameSceneId.PaintGame], lockState);
                 StartCoroutine(TransitionEnterScene(GameSceneId.PaintGame, pButton, new Vector3(3, 3, 3)));
                 break;
             case GameButtonId.Map_Clinic:
                 if (GameData.SharedData.IsSceneAllowEnter(GameSceneId.Clinic))
                 {
-                    isLocked = "unlocked";
+                    lockState = "unlocked";
                 }
-                AddButtonActivitesNumberCount(GameData.SharedData.mSceneName[GameSceneId.Clinic], isLocked);
+                AddButtonActivitesNumberCount(GameData.SharedData.mSceneName[GameSceneId.Clinic], lockState);
                 StartCoroutine(TransitionEnterScene(GameSceneId.Clinic, pButton, new Vector3(3, 3, 3)));
                 break;
             case GameButtonId.Map_Park:
                 if (GameData.SharedData.IsSceneAllowEnter(GameSceneId.Park))
                 {
-                    isLocked = "unlocked";
+                    lockState = "unlocked";
                 }
-                AddButtonActivitesNumberCount(GameData.SharedData.mSceneName[GameSceneId.Park], isLocked);
+                AddButtonActivitesNumberCount(GameData.SharedData.mSceneName[GameSceneId.Park], lockState);
                 StartCoroutine(TransitionEnterScene(GameSceneId.Park, pButton, new Vector3(3f, 3f, 3f)));
 			break;
             case GameButtonId.Map_Race:
                 if (GameData.SharedData.IsSceneAllowEnter(GameSceneId.Race))
                 {
-                    isLocked = "unlocked";
+                    lockState = "unlocked";
                 }
-                AddButtonActivitesNumberCount(GameData.SharedData.mSceneName[GameSceneId.Race], isLocked);
+                AddButtonActivitesNumberCount(GameData.SharedData.mSceneName[GameSceneId.Race], lockState);
                 // Race needs at least 100 feed stars. Below that the player is sent to Feed
                 // instead.
                 if (mData.mFeedStarCount >= 100)
@@ -590,8 +590,8 @@ public class GameMapSceneManager : GameSceneManagerBase
                 }
                 break;
             case GameButtonId.Map_Home:
-                isLocked = "unlocked";
-                AddButtonActivitesNumberCount(GameData.SharedData.mSceneName[GameSceneId.Home], isLocked);
+                lockState = "unlocked";
+                AddButtonActivitesNumberCount(GameData.SharedData.mSceneName[GameSceneId.Home], lockState);
 
                 showHomePopup();
                 break;
@@ -800,12 +800,12 @@ public class GameMapSceneManager : GameSceneManagerBase
         }
     }
 
-    private void AddButtonActivitesNumberCount(string pButtonParam, string pIsLocked)
+    private void AddButtonActivitesNumberCount(string pButtonParam, string pLockState)
     {
         if (string.IsNullOrEmpty(pButtonParam))
             return;
         Dictionary<string, object> markParameters = new Dictionary<string, object>();
-        markParameters.Add("Scene_Name", pButtonParam + "_" + pIsLocked);
+        markParameters.Add("Scene_Name", pButtonParam + "_" + pLockState);
         TallenorAdRewardController.SharedController.ActivitiesNumberCount("Map_Scene_Clicks", markParameters);
     }
 
@@ -1321,36 +1321,34 @@ public class GameMapSceneManager : GameSceneManagerBase
         float uiHeight = screenHeight / 2f;
         float uiWidth = screenWidth / 2f;
         UITexture bgTexture = GameObject.Find("BackGround").GetComponent<UITexture>();
-        // The names are crossed: textureHeight holds half the background width and is used for the
-        // x checks, textureWidth holds half the height and is used for the y checks.
-        float textureHeight = bgTexture.width / 2f;
-        float textureWidth = bgTexture.height / 2f;
+        float halfTextureWidth = bgTexture.width / 2f;
+        float halfTextureHeight = bgTexture.height / 2f;
 
         Vector3 targetPosition = pButton.transform.localPosition;
         float xPosition = targetPosition.x;
         float yPosition = targetPosition.y;
 
         float scaleFactor = targetScale.x;
-        int Chart = 1;
+        int sign = 1;
         if (xPosition < 0)
         {
-            Chart = -1;
+            sign = -1;
         }
         // Worked example: half-width 683, button at x = 500, scale 2 gives (683 - 500) * 2 = 366.
         // If that is below a half screen width of 512, x is clamped to 683 - 512 / 2 = 427, so the
         // zoomed background edge lands exactly on the screen edge.
-        if (((textureHeight - Mathf.Abs(xPosition)) * scaleFactor) < uiWidth)
+        if (((halfTextureWidth - Mathf.Abs(xPosition)) * scaleFactor) < uiWidth)
         {
-            targetPosition.x = (textureHeight - uiWidth / scaleFactor) * Chart;
+            targetPosition.x = (halfTextureWidth - uiWidth / scaleFactor) * sign;
         }
-        Chart = 1;
+        sign = 1;
         if (yPosition < 0)
         {
-            Chart = -1;
+            sign = -1;
         }
-        if ((textureWidth - Mathf.Abs(yPosition)) * scaleFactor < uiHeight)
+        if ((halfTextureHeight - Mathf.Abs(yPosition)) * scaleFactor < uiHeight)
         {
-            targetPosition.y = (textureWidth - uiHeight / scaleFactor) * Chart;
+            targetPosition.y = (halfTextureHeight - uiHeight / scaleFactor) * sign;
         }
 
         // Moving the parent by -scale times the child position puts that child at the parent's
