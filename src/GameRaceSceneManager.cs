@@ -207,7 +207,7 @@ public class GameRaceSceneManager : GameSceneManagerBase
             // The AI bodies have no gravity but are not kinematic, unlike the player's.
             Rigidbody tRoleRigidbody = tRootObj.AddComponent<Rigidbody>();
             tRoleRigidbody.useGravity = false;
-            GameObject roleTemp = Instantiate(mPuppyPrefab) as GameObject;
+            GameObject roleTemp = Instantiate(mPuppyPrefab);
             roleTemp.name = "puppy " +(iRoleID);
             roleTemp.transform.parent = tRootObj.transform;
             roleTemp.transform.position = new Vector3(tPosX, 0, 0);
@@ -755,10 +755,10 @@ public class GameRaceSceneManager : GameSceneManagerBase
         }
         // Integer division: 95 bones with a win (30 per gift) gives 3 gifts, and with a loss (50
         // per gift) gives 1. Zero bones gives 0.
-        int tGiftRatio = mBoneNum / tBoneRatio;
+        int tGiftNum = mBoneNum / tBoneRatio;
 
 
-        tFinishPopup.setFinishPopup(mCurPuppyOrder == 1, tBoneRatio, mBoneNum, tGiftRatio);
+        tFinishPopup.setFinishPopup(mCurPuppyOrder == 1, tBoneRatio, mBoneNum, tGiftNum);
 
         iTween.ScaleFrom(mRaceFinishObj, iTween.Hash(
                      "scale", Vector3.one * 0.01f,
@@ -1200,7 +1200,7 @@ public class GameRaceSceneManager : GameSceneManagerBase
                 {
                     // At an outer lane, a swipe further outward leaves the lane unchanged, but the
                     // jump sound above still plays.
-                    mCurCharacterRootTransEulY = 60f;
+                    mCurCharacterRootTransEulY = mChangeLineRot;
                     mCurTrackType = TrackType.CenterTrack;
                 }
                 break;
@@ -1208,12 +1208,12 @@ public class GameRaceSceneManager : GameSceneManagerBase
             case TrackType.CenterTrack:
                 if (pDire == OperatDir.Left)
                 {
-                    mCurCharacterRootTransEulY = -60f;
+                    mCurCharacterRootTransEulY = -mChangeLineRot;
                     mCurTrackType = TrackType.LeftTrack;
                 }
                 else if (pDire == OperatDir.Right)
                 {
-                    mCurCharacterRootTransEulY = 60f;
+                    mCurCharacterRootTransEulY = mChangeLineRot;
                     mCurTrackType = TrackType.RightTrack;
                 }
                 break;
@@ -1221,7 +1221,7 @@ public class GameRaceSceneManager : GameSceneManagerBase
             case TrackType.RightTrack:
                 if (pDire == OperatDir.Left)
                 {
-                    mCurCharacterRootTransEulY = -60f;
+                    mCurCharacterRootTransEulY = -mChangeLineRot;
                     mCurTrackType = TrackType.CenterTrack;
                 }
                 break;
@@ -1354,26 +1354,26 @@ public class GameRaceSceneManager : GameSceneManagerBase
         // Two vertical probes are used: one under the puppy and one 0.75 to the side. 0.75 is the
         // lane spacing, so the second probe lands on the target lane. Both probes span ±200 around
         // the root's current height.
-        Vector3 tDirUpVector = new Vector3(mCharacterRootTrans.position.x, mCharacterRootTrans.position.y - 200.0f, mCharacterRootTrans.position.z);
-        Vector3 tDirDownVector = new Vector3(mCharacterRootTrans.position.x, mCharacterRootTrans.position.y + 200.0f, mCharacterRootTrans.position.z);
+        Vector3 tLineBottom = new Vector3(mCharacterRootTrans.position.x, mCharacterRootTrans.position.y - 200.0f, mCharacterRootTrans.position.z);
+        Vector3 tLineTop = new Vector3(mCharacterRootTrans.position.x, mCharacterRootTrans.position.y + 200.0f, mCharacterRootTrans.position.z);
         RaycastHit tRaycastHit;
-        if (Physics.Linecast(tDirUpVector, tDirDownVector, out tRaycastHit, 1 << LayerMask.NameToLayer("Obstacle")))
+        if (Physics.Linecast(tLineBottom, tLineTop, out tRaycastHit, 1 << LayerMask.NameToLayer("Obstacle")))
         {
             name = tRaycastHit.transform.name;
         }
         if (pDir == OperatDir.Left)
         {
-            tDirUpVector = new Vector3(mCharacterRootTrans.position.x - 0.75f, mCharacterRootTrans.position.y - 200.0f, mCharacterRootTrans.position.z);
-            tDirDownVector = new Vector3(mCharacterRootTrans.position.x - 0.75f, mCharacterRootTrans.position.y + 200.0f, mCharacterRootTrans.position.z);
+            tLineBottom = new Vector3(mCharacterRootTrans.position.x - 0.75f, mCharacterRootTrans.position.y - 200.0f, mCharacterRootTrans.position.z);
+            tLineTop = new Vector3(mCharacterRootTrans.position.x - 0.75f, mCharacterRootTrans.position.y + 200.0f, mCharacterRootTrans.position.z);
         }
         else if (pDir == OperatDir.Right)
         {
-            tDirUpVector = new Vector3(mCharacterRootTrans.position.x + 0.75f, mCharacterRootTrans.position.y - 200.0f, mCharacterRootTrans.position.z);
-            tDirDownVector = new Vector3(mCharacterRootTrans.position.x + 0.75f, mCharacterRootTrans.position.y + 200.0f, mCharacterRootTrans.position.z);
+            tLineBottom = new Vector3(mCharacterRootTrans.position.x + 0.75f, mCharacterRootTrans.position.y - 200.0f, mCharacterRootTrans.position.z);
+            tLineTop = new Vector3(mCharacterRootTrans.position.x + 0.75f, mCharacterRootTrans.position.y + 200.0f, mCharacterRootTrans.position.z);
         }
         // The target lane's surface is compared with the current surface. A missing hit on the
         // target lane means ground.
-        if (Physics.Linecast(tDirUpVector, tDirDownVector, out tRaycastHit, 1 << LayerMask.NameToLayer("Obstacle")))
+        if (Physics.Linecast(tLineBottom, tLineTop, out tRaycastHit, 1 << LayerMask.NameToLayer("Obstacle")))
         {
             if (tRaycastHit.transform.name == "race_bridge_001")
             {
@@ -1698,7 +1698,7 @@ public class GameRaceSceneManager : GameSceneManagerBase
         // receives the hit with the player's speed instead.
         if (pAI.transform.localPosition.z > mCharacterRootTrans.localPosition.z)
         {
-            mCurSpeed = 0.1f;
+            mCurSpeed = Min_Speed;
             mRealSpeed = 0f;
         }
         else
@@ -1711,7 +1711,7 @@ public class GameRaceSceneManager : GameSceneManagerBase
     {
         //测试：生成完成效果UI对象
         Transform tAnchor = GameObject.Find("Anchor (Top)").transform;
-        GameObject tCompletePaperEffectObj = Instantiate(mCongratulationPrefab) as GameObject;
+        GameObject tCompletePaperEffectObj = Instantiate(mCongratulationPrefab);
         tCompletePaperEffectObj.transform.parent = tAnchor;
         tCompletePaperEffectObj.transform.localPosition = Vector3.zero;
         tCompletePaperEffectObj.transform.localEulerAngles = Vector3.zero;
