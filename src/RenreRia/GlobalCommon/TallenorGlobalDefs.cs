@@ -156,18 +156,18 @@ namespace RenreRia.GlobalCommon
 			// Compares the on-screen aspect with the texture aspect and crops the longer axis
 			// around the centre, e.g. a 2:1 widget on a 1:1 texture gives a rate of 0.5 and uvRect
 			// (0, 0.25, 1, 0.5).
-			float a = Mathf.Abs(scale.x * pUiTexture.width / (scale.y * pUiTexture.height));
-			float b = (float)tex.width / (float)tex.height;
+			float widgetAspect = Mathf.Abs(scale.x * pUiTexture.width / (scale.y * pUiTexture.height));
+			float textureAspect = (float)tex.width / (float)tex.height;
 			
-			if (a > b)
+			if (widgetAspect > textureAspect)
 			{
-				float rate = b / a;
+				float rate = textureAspect / widgetAspect;
 				pUiTexture.uvRect = new Rect(0, (1 - rate) / 2, 1, rate);
 				return;
 			}
 			
 			{
-				float rate = a / b;
+				float rate = widgetAspect / textureAspect;
 				pUiTexture.uvRect = new Rect((1 - rate) / 2, 0, rate, 1);
 				return;
 			}
@@ -182,7 +182,7 @@ namespace RenreRia.GlobalCommon
 		/// <param name="pPrefab">P prefab.</param>
 		public static GameObject AddChild(GameObject pParent, string pName = null, GameObject pPrefab = null)
 		{
-			GameObject go = (pPrefab == null) ? new GameObject() : Object.Instantiate(pPrefab) as GameObject;
+			GameObject go = (pPrefab == null) ? new GameObject() : Object.Instantiate(pPrefab);
 			if (!string.IsNullOrEmpty(pName))
 				go.name = pName;
 			
