@@ -135,19 +135,19 @@ namespace RenreRia.GlobalCommon
                 {
                     Transform[] transforms = animation.GetComponentsInChildren<Transform>(true);
                     Dictionary<string, List<Transform>> transDic = new Dictionary<string, List<Transform>>(transforms.Length);
-                    foreach (Transform transform in transforms)
+                    foreach (Transform childTrans in transforms)
                     {
                         List<Transform> transList = null;
-                        if (transDic.ContainsKey(transform.name))
+                        if (transDic.ContainsKey(childTrans.name))
                         {
-                            transList = transDic[transform.name];
+                            transList = transDic[childTrans.name];
                         }
                         else
                         {
                             transList = new List<Transform>();
-                            transDic.Add(transform.name, transList);
+                            transDic.Add(childTrans.name, transList);
                         }
-                        transList.Add(transform);
+                        transList.Add(childTrans);
                     }
                     mAnimTargets.Add(animation.name, new TallenorRoleIdleAnimTarget(animation, transDic));
                 }
@@ -450,7 +450,7 @@ namespace RenreRia.GlobalCommon
                             {
                                 foreach (Transform itemTrans in targetTrans[targetChildNode])
                                 {
-                                    GameObject go = GameObject.Instantiate(prefabGo) as GameObject;
+                                    GameObject go = GameObject.Instantiate(prefabGo);
                                     if (go != null)
                                     {
                                         go.transform.parent = itemTrans;
@@ -473,17 +473,17 @@ namespace RenreRia.GlobalCommon
         private void CleanAppendObjectFromTargets(bool pImmediately = false)
         {
             if (mAppendedObjects == null) return;
-            foreach (var gameObject in mAppendedObjects)
+            foreach (var appendedObj in mAppendedObjects)
             {
                 // Inactive objects and immediate cleanup are destroyed at once. Active ones are
                 // detached and left until their particles finish.
-                if ((pImmediately) || !gameObject.activeInHierarchy)
+                if ((pImmediately) || !appendedObj.activeInHierarchy)
                 {
-                    GameObject.Destroy(gameObject);
+                    GameObject.Destroy(appendedObj);
                 }
                 else
                 {
-                    StartCoroutine(CleanAppendObjectWhenNotAlive(gameObject));
+                    StartCoroutine(CleanAppendObjectWhenNotAlive(appendedObj));
                 }
             }
             mAppendedObjects = null;
