@@ -31,16 +31,15 @@ public class GameHospitalCureListData : MonoBehaviour {
 	/// 1 range the slider uses.
 	/// </summary>
 	public void SetCureProgressValue(float pSliderValue) {
-		float _tmpValue = targetProgressSlider.value;
-		iTween.ValueTo(gameObject,iTween.Hash("from", _tmpValue, "to", pSliderValue, "time", 0.3f,
+		iTween.ValueTo(gameObject,iTween.Hash("from", targetProgressSlider.value, "to", pSliderValue, "time", 0.3f,
 				"onupdate", "TweenSliderValue"));
 	}
 
 	private void TweenSliderValue(float pValue) {
 		targetProgressSlider.value = pValue;
 		// Truncates rather than rounds: 0.456 shows as 45%.
-		int a = (int)(pValue * 100);
-		targetProgressLabel.text = string.Format("{0:}{1}", a, "%");
+		int percent = (int)(pValue * 100);
+		targetProgressLabel.text = string.Format("{0:}{1}", percent, "%");
 	}
 
 	/// <summary>
