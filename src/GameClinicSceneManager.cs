@@ -181,8 +181,7 @@ public class GameClinicSceneManager : GameStatusSceneManagerBase
 		mClinicToolsParentObj = null;
 		// The clinic atlas texture is unloaded when leaving, since the atlas is looked up only for
 		// this purpose.
-		Texture tex = this.mClinicAtlas.texture;
-		Resources.UnloadAsset(tex);
+		Resources.UnloadAsset(mClinicAtlas.texture);
 		mClinicAtlas = null;    
 		base.CleanContent ();
 	}
@@ -340,7 +339,7 @@ public class GameClinicSceneManager : GameStatusSceneManagerBase
 	/// </summary>
 	private IEnumerator CreatePuppyProgress()
 	{
-		GameObject pObj = (GameObject)Instantiate(mPuppyDollPrefab, mCharacterTrans.position, mCharacterTrans.rotation);
+		GameObject pObj = Instantiate(mPuppyDollPrefab, mCharacterTrans.position, mCharacterTrans.rotation);
         mDressController.SetDressCharacter(pObj.transform, mData.CharacterRootBoneName);
         while (!mDressController.AllWillAddedStyleItemsIsReady) yield return new WaitForEndOfFrame();
         mDressController.UpdateStyleItems();
@@ -750,7 +749,7 @@ public class GameClinicSceneManager : GameStatusSceneManagerBase
 
     private GameObject InstantiateItemObj(GameObject pObj)
     {
-		GameObject pItem = (GameObject)Instantiate(pObj);
+		GameObject pItem = Instantiate(pObj);
 		pItem.transform.localPosition = TallenorGlobalDefs.GetWorldPos(mMainCamera, UICamera.currentTouch.pos, 0f);
 		return pItem;
 	}
@@ -1314,10 +1313,10 @@ public class GameClinicSceneManager : GameStatusSceneManagerBase
 		pRecordAlaph = Mathf.Clamp(pRecordAlaph, 0.19f, 1);
 		pItemData.selfChildUISprite.alpha = pRecordAlaph;
 		// Limits the pain animation to one start per 0.833 seconds instead of one per frame.
-		if (pPlaySprayAudiocDuration < Time.time)
+		if (pNextPainAnimTime < Time.time)
         {
 			mCharacterAnimPlayerController.PlayCharacterAnimsQueue(GameCharacterAnimType.Clinic_pain_1, GameCharacterAnimType.Clinic_idle, true, AnimListPlayMode.RandomList);
-			pPlaySprayAudiocDuration = Time.time + 0.833f;
+			pNextPainAnimTime = Time.time + 0.833f;
 		}
 
 		if (pRecordAlaph < 0.2f)
@@ -1335,7 +1334,7 @@ public class GameClinicSceneManager : GameStatusSceneManagerBase
 		}
 	}
 	
-	private float pPlaySprayAudiocDuration;
+	private float pNextPainAnimTime;
 
 	private int totalMessionCompleteNum
 	{
