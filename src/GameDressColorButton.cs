@@ -235,9 +235,9 @@ public class GameDressColorButton
         }
         #endregion
         // Each click is counted under "Dress_up_colors" with the chosen colour name.
-        Dictionary<string, object> mAdBPFData = new Dictionary<string, object>();
-        mAdBPFData.Add("Click", sColor);
-        TallenorAdRewardController.SharedController.ActivitiesNumberCount("Dress_up_colors", mAdBPFData);
+        Dictionary<string, object> mEventParams = new Dictionary<string, object>();
+        mEventParams.Add("Click", sColor);
+        TallenorAdRewardController.SharedController.ActivitiesNumberCount("Dress_up_colors", mEventParams);
     }
 
     private Color GetDefaultColor()
@@ -281,33 +281,33 @@ public class GameDressColorButton
             itemSetColor = mStyleItemSetColor[mItemData.itemInfo.name];
         }
 
-        GameButtonId tempDefaultColor = GameButtonId.Dress_Color_Default;
+        GameButtonId matchedButtonId = GameButtonId.Dress_Color_Default;
 
         if (itemSetColor.Equals(Color.green))
         {
-            tempDefaultColor = GameButtonId.Dress_Color_Green;
+            matchedButtonId = GameButtonId.Dress_Color_Green;
         }
         else if (itemSetColor.Equals(Color.blue))
         {
-            tempDefaultColor = GameButtonId.Dress_Color_Blue;
+            matchedButtonId = GameButtonId.Dress_Color_Blue;
         }
         else if (itemSetColor.Equals(Color.yellow))
         {
-            tempDefaultColor = GameButtonId.Dress_Color_Yellow;
+            matchedButtonId = GameButtonId.Dress_Color_Yellow;
         }
         else if (itemSetColor.Equals(Color.red))
         {
-            tempDefaultColor = GameButtonId.Dress_Color_Red;
+            matchedButtonId = GameButtonId.Dress_Color_Red;
         }
         else if (itemSetColor.Equals(GetDefaultColor()))
         {
-            tempDefaultColor = GameButtonId.Dress_Color_Default;
+            matchedButtonId = GameButtonId.Dress_Color_Default;
         }
 
         GameUISpriteIDButton[] spriteButtonList = mDressColorObj.GetComponentsInChildren<GameUISpriteIDButton>();
         foreach (GameUISpriteIDButton next in spriteButtonList)
         {
-            if(next.buttonId == tempDefaultColor)
+            if(next.buttonId == matchedButtonId)
 				SwitchColorButton(next);
         }
 		return true;
