@@ -118,7 +118,7 @@ public class GameGiftEffect : MonoBehaviour {
 				// effect at the category button.
 				yield return new WaitForSeconds(1f);
 				if (isFeed) {
-					GameObject obj = Instantiate(mStrengthStarEffectPerfab) as GameObject;
+					GameObject obj = Instantiate(mStrengthStarEffectPerfab);
 					obj.transform.parent = mUiCategoryButtonTrans;
 					obj.transform.localPosition = new Vector3(-100f, 0, 0);
 					obj.transform.localScale = Vector3.one;
