@@ -63,11 +63,11 @@ public class GameUIStatusValueButton : MonoBehaviour {
       iTween.MoveTo(this.gameObject, iTween.Hash("position", mStartPos, "islocal", true, "time", 0.5f, "easetype", iTween.EaseType.easeOutQuad));
     } else {
       if (mPathObj == null) {
-        mPathObj = GameObject.Instantiate(mPath) as GameObject;
+        mPathObj = GameObject.Instantiate(mPath);
         mPathObj.transform.SetParent(transform.parent);
       }
 
-      mEndPathObj = GameObject.Instantiate(mPath) as GameObject;
+      mEndPathObj = GameObject.Instantiate(mPath);
       mEndPathObj.transform.SetParent(transform.parent);
       mEndPathObj.transform.localPosition = mStartPos;
       float x;
@@ -130,7 +130,7 @@ public class GameUIStatusValueButton : MonoBehaviour {
     Vector3 startPos = ((transform.position + GameObject.FindWithTag("Scene_StatusIcon").transform.position) / 2);
     
     if (mPathObj == null) {
-      mPathObj = GameObject.Instantiate(mPath) as GameObject;
+      mPathObj = GameObject.Instantiate(mPath);
       mPathObj.transform.SetParent(transform.parent);
     } else {
       mPathObj.transform.localPosition = Vector3.zero;
@@ -156,7 +156,7 @@ public class GameUIStatusValueButton : MonoBehaviour {
       sendStatusValue(mStatusValue, mKey, IsRemoved);
     }
 
-    GameObject addStrengthStar = Instantiate(mStrengthStarEffectPerfab) as GameObject;
+    GameObject addStrengthStar = Instantiate(mStrengthStarEffectPerfab);
     
     addStrengthStar.transform.parent = GameObject.FindWithTag("Scene_StatusObj").transform;
     addStrengthStar.transform.localPosition = Vector3.zero;
