@@ -58,7 +58,7 @@ public class GameUnlockItemController : MonoBehaviour {
       Destroy(oldEffects.gameObject);
     }
 
-    GameObject effectObj = Instantiate(unlockEffectObjectPrefab) as GameObject;
+    GameObject effectObj = Instantiate(unlockEffectObjectPrefab);
     if (effectObj != null) {
       effectObj.transform.parent = transform;
       effectObj.transform.localPosition = Vector3.zero;
