@@ -19,7 +19,7 @@ public class GameUIPopupPhotoContent : MonoBehaviour {
 		set
 		{
             if (null == this.mUITexture){
-                mUITexture = this.GetComponent<UITexture>() as UITexture;
+                mUITexture = this.GetComponent<UITexture>();
             }
             mUITexture.mainTexture = value;
 
