@@ -58,8 +58,7 @@ public class ColorDatas
         if (id < 0 || id >= Datas.Count)
             return;
 
-        ColorData data1 = new ColorData(Datas[id].name, Datas[id].color, value);
-        Datas[id] = data1;
+        Datas[id] = new ColorData(Datas[id].name, Datas[id].color, value);
     }
 
     static ColorDatas()
