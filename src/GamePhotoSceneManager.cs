@@ -934,8 +934,7 @@ public class GamePhotoSceneManager : GameSceneManagerBase {
     }
 
     private bool CheckIfPermissionDenied(NativeGallery.Permission perm){
-        var result = perm == NativeGallery.Permission.Denied;
-        return result;
+        return perm == NativeGallery.Permission.Denied;
     }
 
 	/// <summary>
