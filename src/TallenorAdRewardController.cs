@@ -364,9 +364,7 @@ public class TallenorAdRewardController : MonoBehaviour
             return false;
         }
         
-		bool tShowSucceed = ShowLocation("sceneTransitions");
-
-    	return tShowSucceed;
+		return ShowLocation("sceneTransitions");
     }
     
     public bool ShowSessionStartLocation()
