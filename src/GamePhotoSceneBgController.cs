@@ -121,12 +121,12 @@ internal class GamePhotoSceneBgController : MonoBehaviour
         TallenorGlobalDefs.NormalizeUITextureUVRect(mCurrImageBackgroundNode.Value.UiBackground, true);
         mCurrImageBackgroundTrans.gameObject.SetActive(true);
 
-        Vector3 totalYiff = mCurrImageBackgroundTrans.localPosition;
+        Vector3 tilePos = mCurrImageBackgroundTrans.localPosition;
         // These are the outer scroll limits, one pitch beyond the outermost preloaded tile.
         // Example: centre x 0, pitch 2 and 1 per side give -3.9995 and 3.9995. The 0.0005 keeps
         // the limits just inside the exact edge.
-        mFirstImageBackgroundLimitPosX = totalYiff.x - mImageBackgroundSpacingX * (imageBackgroundPreloadedMaxCountPreSide + 1) + 0.0005f;
-        mLastImageBackgroundLimitPosX = totalYiff.x + mImageBackgroundSpacingX * (imageBackgroundPreloadedMaxCountPreSide + 1) - 0.0005f;
+        mFirstImageBackgroundLimitPosX = tilePos.x - mImageBackgroundSpacingX * (imageBackgroundPreloadedMaxCountPreSide + 1) + 0.0005f;
+        mLastImageBackgroundLimitPosX = tilePos.x + mImageBackgroundSpacingX * (imageBackgroundPreloadedMaxCountPreSide + 1) - 0.0005f;
 
         // Tiles are built outward from the current one. Each new tile takes the asset before the
         // current first tile, wrapping from the list head to its tail.
@@ -136,18 +136,18 @@ internal class GamePhotoSceneBgController : MonoBehaviour
             // tiles.
             LinkedListNode<TallenorAssetRefData> prevAssetDataNode = GetPrevImageAssetDataNode(mShowedImageBackgrounds.First.Value.LinkedAssetDataNode);
             SceneImageBackground prevSceneBackground = GenerateImageBackground(sceneBackgroundObjectPrefab, prevAssetDataNode, -1, true);
-            totalYiff.x -= mImageBackgroundSpacingX;
-            prevSceneBackground.UiBackground.transform.localPosition = totalYiff;
+            tilePos.x -= mImageBackgroundSpacingX;
+            prevSceneBackground.UiBackground.transform.localPosition = tilePos;
             mShowedImageBackgrounds.AddFirst(new LinkedListNode<SceneImageBackground>(prevSceneBackground));
         }
 
-        totalYiff = mCurrImageBackgroundTrans.localPosition;
+        tilePos = mCurrImageBackgroundTrans.localPosition;
         for (int i = 0; i < imageBackgroundPreloadedMaxCountPreSide; i++)
         {
             LinkedListNode<TallenorAssetRefData> nextAssetDataNode = GetNextImageAssetDataNode(mShowedImageBackgrounds.Last.Value.LinkedAssetDataNode);
             SceneImageBackground nextSceneBackground = GenerateImageBackground(sceneBackgroundObjectPrefab, nextAssetDataNode, -1, true);
-            totalYiff.x += mImageBackgroundSpacingX;
-            nextSceneBackground.UiBackground.transform.localPosition = totalYiff;
+            tilePos.x += mImageBackgroundSpacingX;
+            nextSceneBackground.UiBackground.transform.localPosition = tilePos;
             mShowedImageBackgrounds.AddLast(new LinkedListNode<SceneImageBackground>(nextSceneBackground));
         }
 
@@ -537,7 +537,7 @@ internal class GamePhotoSceneBgController : MonoBehaviour
                 string devicename = devices[0].name;
                 // The long screen side is requested as width. Example: a 1080x1920 screen requests
                 // 1920x1080 at 30 fps.
-                this.webCamTexture = new WebCamTexture(devicename, (int)(maxl), (int)((maxl == Screen.height) ? Screen.width : Screen.height),30);
+                this.webCamTexture = new WebCamTexture(devicename, maxl, (maxl == Screen.height) ? Screen.width : Screen.height, 30);
                 webCamTexture.wrapMode = TextureWrapMode.Repeat;
                 if (GetDogBackTexture() != null)
                 {
@@ -923,10 +923,10 @@ internal class GamePhotoSceneBgController : MonoBehaviour
             {
                 item = mShowedImageBackgrounds.Last.Value;
             }
-            Vector3 totalYiff = item.UiBackground.transform.localPosition;
-            totalYiff.x += mImageBackgroundSpacingX;
+            Vector3 tilePos = item.UiBackground.transform.localPosition;
+            tilePos.x += mImageBackgroundSpacingX;
             node.Value.SwitchLinkedAssetDataNode(GetNextImageAssetDataNode(item.LinkedAssetDataNode));
-            node.Value.UiBackground.transform.localPosition = totalYiff;
+            node.Value.UiBackground.transform.localPosition = tilePos;
             mShowedImageBackgrounds.AddLast(node);
 
             // The current pointer follows the content one step forward, unless it is already the
@@ -952,10 +952,10 @@ internal class GamePhotoSceneBgController : MonoBehaviour
             {
                 item = mShowedImageBackgrounds.First.Value;
             };
-            Vector3 totalYiff = item.UiBackground.transform.localPosition;
-            totalYiff.x -= mImageBackgroundSpacingX;
+            Vector3 tilePos = item.UiBackground.transform.localPosition;
+            tilePos.x -= mImageBackgroundSpacingX;
             node.Value.SwitchLinkedAssetDataNode(GetPrevImageAssetDataNode(item.LinkedAssetDataNode));
-            node.Value.UiBackground.transform.localPosition = totalYiff;
+            node.Value.UiBackground.transform.localPosition = tilePos;
             mShowedImageBackgrounds.AddFirst(node);
 
             if (mCurrImageBackgroundNode.Previous != null)
