@@ -75,22 +75,22 @@ public class GameStoreManager : MonoBehaviour
     {
         // The UI root is parented under the main screen root, so it is destroyed explicitly in
         // OnPopupDisappeared rather than with this component.
-        GameObject gameObject = TallenorGlobalDefs.AddChild(GameMainController.SharedController.ScreenRootTrans.gameObject, this.uiRootObjectPrefab);
-        if (gameObject != null)
+        GameObject uiRootObj = TallenorGlobalDefs.AddChild(GameMainController.SharedController.ScreenRootTrans.gameObject, this.uiRootObjectPrefab);
+        if (uiRootObj != null)
         {
-            this.mUiRootTrans = gameObject.transform;
+            this.mUiRootTrans = uiRootObj.transform;
         }
         else
         {
             Debug.LogWarning(base.GetType() + "->InitUI: instance ui root failed!");
         }
-        // If instancing failed, gameObject is null here and this line throws; everything below
+        // If instancing failed, uiRootObj is null here and this line throws; everything below
         // needs the root.
-        this.mTransitionPlayer = gameObject.GetComponent<TallenorUITransitionPlayer>();
+        this.mTransitionPlayer = uiRootObj.GetComponent<TallenorUITransitionPlayer>();
         this.mTransitionPlayer.onUIAppeared += OnPopupAppeared;
         this.mTransitionPlayer.onUIDisappeared += OnPopupDisappeared;
         GameSceneId enterStoreFromScene = GameMainController.SharedController.EnterStoreFromScene;
-        bool flag = enterStoreFromScene == GameSceneId.Main;
+        bool mainBackIsShowing = enterStoreFromScene == GameSceneId.Main;
         // The entry scene is read once and then reset to Non, so a later store opening does not
         // inherit it.
         GameMainController.SharedController.EnterStoreFromScene = GameSceneId.Non;
@@ -106,11 +106,10 @@ public class GameStoreManager : MonoBehaviour
             }
         }
         GameUISpriteIDButton[] componentsInChildren2 = this.mUiRootTrans.GetComponentsInChildren<GameUISpriteIDButton>();
-        GameUISpriteIDButton[] array = componentsInChildren2;
         int num = 0;
-        while (num < array.Length)
+        while (num < componentsInChildren2.Length)
         {
-            GameUISpriteIDButton gameUISpriteIDButton = array[num];
+            GameUISpriteIDButton gameUISpriteIDButton = componentsInChildren2[num];
             if (gameUISpriteIDButton.buttonId == GameButtonId.Store_Restore)
             {
                 // A hidden restore button skips the handler hookup too, so it never receives
@@ -124,11 +123,11 @@ public class GameStoreManager : MonoBehaviour
             }
             else if (gameUISpriteIDButton.buttonId == GameButtonId.Common_Map)
             {
-                gameUISpriteIDButton.gameObject.SetActive(flag);
+                gameUISpriteIDButton.gameObject.SetActive(mainBackIsShowing);
             }
             else if (gameUISpriteIDButton.buttonId == GameButtonId.Common_Back)
             {
-                gameUISpriteIDButton.gameObject.SetActive(!flag);
+                gameUISpriteIDButton.gameObject.SetActive(!mainBackIsShowing);
             }
             else if (gameUISpriteIDButton.buttonId == GameButtonId.Store_GodMode)
             {
@@ -151,10 +150,9 @@ public class GameStoreManager : MonoBehaviour
         if (this.mUiRootTrans != null)
         {
             GameUISpriteIDButton[] componentsInChildren = this.mUiRootTrans.GetComponentsInChildren<GameUISpriteIDButton>();
-            GameUISpriteIDButton[] array = componentsInChildren;
-            for (int i = 0; i < array.Length; i++)
+            for (int i = 0; i < componentsInChildren.Length; i++)
             {
-                GameUISpriteIDButton gameUISpriteIDButton = array[i];
+                GameUISpriteIDButton gameUISpriteIDButton = componentsInChildren[i];
                 gameUISpriteIDButton.onWidgetClicked -= OnSpriteButtonClicked;
                 gameUISpriteIDButton.onWidgetPressed -= OnSpriteButtonPressed;
             }
@@ -224,7 +222,7 @@ public class GameStoreManager : MonoBehaviour
         {
             return;
         }
-        IGameUIButtonIdentifier gameUIButtonIdentifier = (IGameUIButtonIdentifier)((object)pButton);
+        IGameUIButtonIdentifier gameUIButtonIdentifier = (IGameUIButtonIdentifier)pButton;
         GameButtonId buttonId = gameUIButtonIdentifier.ButtonId;
         switch (buttonId)
         {
@@ -241,10 +239,10 @@ public class GameStoreManager : MonoBehaviour
                         // A second restore tap while a purchase object exists is ignored.
                         if (this.mGameStoreProductPurchase == null)
                         {
-                            GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.storeProductPurchaseObjectPrefab);
-                            if (gameObject != null)
+                            GameObject gameStoreProductPurchase = UnityEngine.Object.Instantiate<GameObject>(this.storeProductPurchaseObjectPrefab);
+                            if (gameStoreProductPurchase != null)
                             {
-                                this.mGameStoreProductPurchase = gameObject.GetComponent<GameStoreProductPurchase>();
+                                this.mGameStoreProductPurchase = gameStoreProductPurchase.GetComponent<GameStoreProductPurchase>();
                                 this.mGameStoreProductPurchase.onProcessFinished += this.OnStoreProductProductProcessFinished;
                                 this.mPlayStatus = PlayStatus.StoreRestore;
                                 base.StartCoroutine(this.mGameStoreProductPurchase.ProcessRestore());
@@ -307,54 +305,54 @@ public class GameStoreManager : MonoBehaviour
         }
         this.mProductButtons = new List<GameUIStoreProductSpriteButton>();
         List<TallenorStoreProductItemData> storeProductDatas = GameData.SharedData.StoreProductDatas;
-        string text = GamePluginManager.ShareManager.StoreProductBundleIdentifier(GameStoreProductId.Unlock_All);
-        string text2 = GamePluginManager.ShareManager.StoreProductBundleIdentifier(GameStoreProductId.RemoveAds);
-        string text3 = GamePluginManager.ShareManager.StoreProductBundleIdentifier(GameStoreProductId.SceneLimitation_Clinic);
-        string text4 = GamePluginManager.ShareManager.StoreProductBundleIdentifier(GameStoreProductId.SceneLimitation_Park);
-        string text5 = GamePluginManager.ShareManager.StoreProductBundleIdentifier(GameStoreProductId.SceneLimitation_Bath);
-        string text6 = GamePluginManager.ShareManager.StoreProductBundleIdentifier(GameStoreProductId.SceneLimitation_Photo);
-        string text7 = GamePluginManager.ShareManager.StoreProductBundleIdentifier(GameStoreProductId.SceneLimitation_Food_Dresses);
-        string text8 = GamePluginManager.ShareManager.StoreProductBundleIdentifier(GameStoreProductId.Unlock_Puppies);
+        string fullVersionBundleId = GamePluginManager.ShareManager.StoreProductBundleIdentifier(GameStoreProductId.Unlock_All);
+        string removeAdsBundleId = GamePluginManager.ShareManager.StoreProductBundleIdentifier(GameStoreProductId.RemoveAds);
+        string clinicRoomBundleId = GamePluginManager.ShareManager.StoreProductBundleIdentifier(GameStoreProductId.SceneLimitation_Clinic);
+        string parkBundleId = GamePluginManager.ShareManager.StoreProductBundleIdentifier(GameStoreProductId.SceneLimitation_Park);
+        string bathroomBundleId = GamePluginManager.ShareManager.StoreProductBundleIdentifier(GameStoreProductId.SceneLimitation_Bath);
+        string photoBundleId = GamePluginManager.ShareManager.StoreProductBundleIdentifier(GameStoreProductId.SceneLimitation_Photo);
+        string foodDressInBundleId = GamePluginManager.ShareManager.StoreProductBundleIdentifier(GameStoreProductId.SceneLimitation_Food_Dresses);
+        string dogSayHiBundleId = GamePluginManager.ShareManager.StoreProductBundleIdentifier(GameStoreProductId.Unlock_Puppies);
         // Products whose id matches no slot, or whose grid was not found, get no button.
         for (int j = 0; j < storeProductDatas.Count; j++)
         {
-            GameObject gameObject = null;
+            GameObject productItemObj = null;
             String productId = storeProductDatas[j].BundleId;
-            if (productId == text2)
+            if (productId == removeAdsBundleId)
             {
-                gameObject = removeAdsProduct;
+                productItemObj = removeAdsProduct;
             }
-            else if (productId == text)
+            else if (productId == fullVersionBundleId)
             {
                 if (middleUIGrid != null)
                 {
-                    gameObject = TallenorGlobalDefs.AddChild(middleUIGrid.gameObject, this.uiDressStoreProductBigItemObjectPrefab);
+                    productItemObj = TallenorGlobalDefs.AddChild(middleUIGrid.gameObject, this.uiDressStoreProductBigItemObjectPrefab);
                 }
             }
-            else if (productId == text3 || productId == text4 || productId == text5)
+            else if (productId == clinicRoomBundleId || productId == parkBundleId || productId == bathroomBundleId)
             {
                 if (upUIGrid != null)
                 {
-                    gameObject = TallenorGlobalDefs.AddChild(upUIGrid.gameObject, this.uiDressStoreProductSmallItemObjectPrefab);
+                    productItemObj = TallenorGlobalDefs.AddChild(upUIGrid.gameObject, this.uiDressStoreProductSmallItemObjectPrefab);
                 }
             }
-            else if (productId == text6 || productId == text7 || productId == text8)
+            else if (productId == photoBundleId || productId == foodDressInBundleId || productId == dogSayHiBundleId)
             {
                 if (downUIGrid != null)
                 {
-                    gameObject = TallenorGlobalDefs.AddChild(downUIGrid.gameObject, this.uiDressStoreProductSmallItemObjectPrefab);
+                    productItemObj = TallenorGlobalDefs.AddChild(downUIGrid.gameObject, this.uiDressStoreProductSmallItemObjectPrefab);
                 }
             }
-            if (!(gameObject == null))
+            if (!(productItemObj == null))
             {
                 // With restore hidden and debug off, the remove-ads button moves to x = 8, keeping
                 // its y and z.
-                if (productId == text2 && !mStoreDebugMode && !GamePluginManager.ShareManager.StoreKitCanRestore)
+                if (productId == removeAdsBundleId && !mStoreDebugMode && !GamePluginManager.ShareManager.StoreKitCanRestore)
                 {
-                    Vector3 localPosition = gameObject.transform.localPosition;
-                    gameObject.transform.localPosition = new Vector3((float)(8), localPosition.y, localPosition.z);
+                    Vector3 localPosition = productItemObj.transform.localPosition;
+                    productItemObj.transform.localPosition = new Vector3((float)(8), localPosition.y, localPosition.z);
                 }
-                GameUIStoreProductSpriteButton component = gameObject.GetComponent<GameUIStoreProductSpriteButton>();
+                GameUIStoreProductSpriteButton component = productItemObj.GetComponent<GameUIStoreProductSpriteButton>();
                 component.onWidgetClicked += this.OnStoreProductButtonClicked;
                 component.onWidgetPressed += this.OnStoreProductButtonPressed;
                 component.UiAtlas = this.mDressStoreUIAtlas;
@@ -395,7 +393,7 @@ public class GameStoreManager : MonoBehaviour
         }
         // Kept in a field because WatchTVCallBack runs later, after the video, and needs to know
         // which product was tapped.
-        gameUIStoreProductSpriteButton = (GameUIStoreProductSpriteButton)((object)pButton);
+        gameUIStoreProductSpriteButton = (GameUIStoreProductSpriteButton)pButton;
         if (this.gameUIStoreProductSpriteButton.StoreProductData.IsContentsObtained)
         {
             if (GamePluginManager.ShareManager.StoreKitShouldShowPrompt)
@@ -437,10 +435,10 @@ public class GameStoreManager : MonoBehaviour
     /// </summary>
     private void WatchTVCallBack()
     {
-        GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.storeProductPurchaseObjectPrefab);
-        if (gameObject != null)
+        GameObject gameStoreProductPurchase = UnityEngine.Object.Instantiate<GameObject>(this.storeProductPurchaseObjectPrefab);
+        if (gameStoreProductPurchase != null)
         {
-            this.mGameStoreProductPurchase = gameObject.GetComponent<GameStoreProductPurchase>();
+            this.mGameStoreProductPurchase = gameStoreProductPurchase.GetComponent<GameStoreProductPurchase>();
             this.mGameStoreProductPurchase.onProcessFinished += this.OnStoreProductProductProcessFinished;
             this.mPlayStatus = PlayStatus.StorePreview;
             base.StartCoroutine(this.mGameStoreProductPurchase.ProcessPreviewPurchase(this.gameUIStoreProductSpriteButton.StoreProductData));
@@ -458,9 +456,9 @@ public class GameStoreManager : MonoBehaviour
             return;
         }
         pButton.Pressed = pIsDown;
-        string text = GamePluginManager.ShareManager.StoreProductBundleIdentifier(GameStoreProductId.Unlock_All);
-        GameUIStoreProductSpriteButton gameUIStoreProductSpriteButton = (GameUIStoreProductSpriteButton)((object)pButton);
-        if (gameUIStoreProductSpriteButton.StoreProductData.BundleId == text)
+        string fullVersionBundleId = GamePluginManager.ShareManager.StoreProductBundleIdentifier(GameStoreProductId.Unlock_All);
+        GameUIStoreProductSpriteButton gameUIStoreProductSpriteButton = (GameUIStoreProductSpriteButton)pButton;
+        if (gameUIStoreProductSpriteButton.StoreProductData.BundleId == fullVersionBundleId)
         {
             TweenScale component = pButton.GetComponent<TweenScale>();
             if (component != null)
