@@ -750,7 +750,7 @@ namespace RenreRia.SceneManagement {
 
         // Scene Drag Gesture
         private void OnSceneDrag(DragGesture pDragGesture) {
-            ContinuousGesturePhase gesturePhase = ((ContinuousGesture)pDragGesture).Phase;
+            ContinuousGesturePhase gesturePhase = pDragGesture.Phase;
             switch (gesturePhase) {
                 case ContinuousGesturePhase.Started:
                     // A drag is ignored if it starts outside the screen rectangle. Updated and
@@ -801,7 +801,7 @@ namespace RenreRia.SceneManagement {
 
         // Scene Two Finger Drag Gesture
         private void OnSceneTwoFingerDrag(DragGesture pDragGesture) {
-            ContinuousGesturePhase gesturePhase = ((ContinuousGesture)pDragGesture).Phase;
+            ContinuousGesturePhase gesturePhase = pDragGesture.Phase;
             switch (gesturePhase) {
                 case ContinuousGesturePhase.Started:
                     if (!new Rect(0, 0, Screen.width, Screen.height).Contains(pDragGesture.Position)) {
@@ -848,7 +848,7 @@ namespace RenreRia.SceneManagement {
 
         // Scene Pinch Gesture
         private void OnScenePinch(PinchGesture pPinchGesture) {
-            ContinuousGesturePhase gesturePhase = ((ContinuousGesture)pPinchGesture).Phase;
+            ContinuousGesturePhase gesturePhase = pPinchGesture.Phase;
             switch (gesturePhase) {
                 case ContinuousGesturePhase.Started:
                     if (!new Rect(0, 0, Screen.width, Screen.height).Contains(pPinchGesture.Position)) {
