@@ -432,7 +432,7 @@ public class GameBedroomSceneManager : GameStatusSceneManagerBase
 
 				// Plain Instantiate, so the bottle keeps its prefab transform instead of starting
 				// at the drop point.
-				mNippleItemObj = Instantiate(mBedRoomNippleItemObj) as GameObject;
+				mNippleItemObj = Instantiate(mBedRoomNippleItemObj);
 				
 				mCharacterAnimationController.PlayCharacterAnim(GameCharacterAnimType.Bedroom_Nipple);
 				mNippleItemObj.GetComponent<Animation>().Play("Take 001");
