@@ -49,7 +49,7 @@ public class GameObjectLookAtMainCamera : MonoBehaviour
 
 	public void GetTapMessage()
 	{
-		GameObject	explosion	= Instantiate(selfExplosionPrefab, transform.position, Quaternion.identity) as GameObject;
+		GameObject	explosion	= Instantiate(selfExplosionPrefab, transform.position, Quaternion.identity);
 		explosion.GetComponent<ParticleSystem>().Play();
 		// The explosion lives for 1 second; the object is deactivated, not destroyed, so it can be
 		// reused.
