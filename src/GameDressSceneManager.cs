@@ -671,8 +671,7 @@ public class GameDressSceneManager : GameSceneManagerBase
 				// tracking the pinch point.
 				if(mContentRootTrans.localScale == Vector3.one)
 				{
-					Vector3 centerPos = mContentRootOriginPos;
-					mContentRootTrans.position = centerPos;
+					mContentRootTrans.position = mContentRootOriginPos;
 				}
 				else
 				{
@@ -943,7 +942,7 @@ public class GameDressSceneManager : GameSceneManagerBase
 				if(itemData is TallenorDressStyleCategoryItemData)
 				{
 					TallenorDressStyleCategoryItemData styleItemData = itemData as TallenorDressStyleCategoryItemData;
-					TallenorDressStyleItemInfo itemInfo = (item.ItemData as TallenorDressStyleCategoryItemData).StyleItemInfo;
+					TallenorDressStyleItemInfo itemInfo = styleItemData.StyleItemInfo;
                     // An item stays locked only while its model pack is locked and it has not been
                     // unlocked by a reward. This is the same rule used when the icons are built.
                     item.Locked = mDressAssetManager.DressModelPackIsLocked(itemInfo.modelPack) && !mDressController.DressItemIsRewardUnlocked(styleItemData.StyleItemInfo.modelItem) ;
@@ -1138,9 +1137,9 @@ public class GameDressSceneManager : GameSceneManagerBase
 
 				if(uiCategoryItem.newFlag != null)
 				{
-					bool whether = uiCategoryItem.ItemData.Categories.ToList().Contains("outfits") && !PlayerPrefs.HasKey(newFlagCategory);
+					bool showNewFlag = uiCategoryItem.ItemData.Categories.ToList().Contains("outfits") && !PlayerPrefs.HasKey(newFlagCategory);
 
-					uiCategoryItem.newFlag.transform.localScale = whether ? Vector3.one : Vector3.zero;
+					uiCategoryItem.newFlag.transform.localScale = showNewFlag ? Vector3.one : Vector3.zero;
 				}
 
 				UIPlaySound uiPlaySound = uiCategoryItem.GetComponent<UIPlaySound>();
@@ -1239,7 +1238,7 @@ public class GameDressSceneManager : GameSceneManagerBase
 				if(itemData is TallenorDressStyleCategoryItemData)
 				{
 					TallenorDressStyleCategoryItemData icItemData = itemData as TallenorDressStyleCategoryItemData;
-					TallenorDressStyleItemInfo styleItem = (itemData as TallenorDressStyleCategoryItemData).StyleItemInfo;
+					TallenorDressStyleItemInfo styleItem = icItemData.StyleItemInfo;
                     uiIconItem.Selected = mDressController.StyleItemIsDressed(itemData.itemInfo.name);
                     uiIconItem.Locked = mDressAssetManager.DressModelPackIsLocked(styleItem.modelPack) && !mDressController.DressItemIsRewardUnlocked(icItemData.StyleItemInfo.modelItem);
 					uiIconItem.IsNew = !uiIconItem.Locked
@@ -1299,8 +1298,8 @@ public class GameDressSceneManager : GameSceneManagerBase
 				// - 1) / 3 = 3. The offset multiplies by that count twice, so 3 rows of height 150
 				// shift the panel by 3 * 150 * 3 = 1350 units, and clipOffset moves back by the
 				// same amount so the clipped view follows the panel.
-				int columns = (availableItemDatas.Count + uiGrid.maxPerLine - 1) / uiGrid.maxPerLine;
-				float offsetY = columns * uiGrid.cellHeight * columns;
+				int rows = (availableItemDatas.Count + uiGrid.maxPerLine - 1) / uiGrid.maxPerLine;
+				float offsetY = rows * uiGrid.cellHeight * rows;
 				pUIPanel.transform.localPosition += new Vector3(0.0f, offsetY, 0.0f);
 				pUIPanel.clipOffset -= new Vector2(0.0f, offsetY);
 			}
