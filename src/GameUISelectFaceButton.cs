@@ -92,9 +92,9 @@ IEnumerator StartShowSelectFacePopup()
 
     bool tSound = TallenorGlobalDefs.Settings_MusicIsOn;
     UIPlaySound[] tButtonUIPlaySounds = mSelectFacePopupObject.GetComponentsInChildren<UIPlaySound>();
-    foreach (UIPlaySound button in tButtonUIPlaySounds)
+    foreach (UIPlaySound playSound in tButtonUIPlaySounds)
     {
-        button.enabled = tSound;
+        playSound.enabled = tSound;
     }
 
     yield return new WaitForEndOfFrame();
