@@ -184,9 +184,9 @@ namespace RenreRia.GlobalCommon
                 }
                 if (addTimes==0)
                 {
-                    curIndex = Random.Range(0, 10);
+                    curIndex = Random.Range(0, randList.Count);
                 }
-                if (curIndex>=10)
+                if (curIndex>=randList.Count)
                 {
                     curIndex = 0;
                 }
