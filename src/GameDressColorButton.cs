@@ -235,9 +235,9 @@ public class GameDressColorButton
         }
         #endregion
         // Each click is counted under "Dress_up_colors" with the chosen colour name.
-        Dictionary<string, object> mEventParams = new Dictionary<string, object>();
-        mEventParams.Add("Click", sColor);
-        TallenorAdRewardController.SharedController.ActivitiesNumberCount("Dress_up_colors", mEventParams);
+        Dictionary<string, object> tEventParams = new Dictionary<string, object>();
+        tEventParams.Add("Click", sColor);
+        TallenorAdRewardController.SharedController.ActivitiesNumberCount("Dress_up_colors", tEventParams);
     }
 
     private Color GetDefaultColor()

@@ -458,8 +458,7 @@ public class GameStatusSceneManagerBase : GameSceneManagerBase
         {
             do
             {
-                // Random.Range with ints excludes the upper bound, so the index is 0..4. The
-                // modulo keeps it inside a shorter position array.
+                // Random.Range with ints excludes the upper bound, so the index is a valid slot.
                 slotIndex = Random.Range(0, mData.StatusValueObjsPos.Length);
             } while (mStatusValueObjs.ContainsKey(mData.StatusValueObjsPos[slotIndex % mData.StatusValueObjsPos.Length]));
 
