@@ -1740,13 +1740,13 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
            pItem.mItemId == GameItemId.Park_FlyPlate ||
            pItem.mItemId == GameItemId.Park_Kiss  )
         {
-            if(this.IsUpState)
+            if(!this.IsUpState)
             {
                 this.SlideToolBarArraw(true);
                 return 0.4f;
             }
         }
-        else if(!this.IsUpState)
+        else if(this.IsUpState)
         {
             SlideToolBarArraw(false);
                 return 0.4f;

@@ -187,6 +187,24 @@ public class ParkTests
         Frame.Step(2);
         Assert.Empty(Frame.Exceptions);
     }
+
+    [Fact]
+    public void J40_ThePromptedToySlidesTheToolbarToItsRow_UpForTheKissThenDownForTheBalloon()
+    {
+        ParkScene.Enter(1);
+        Transform tray = GameObject.Find("UI - Obj - Foods").transform;
+
+        foreach (string toy in new[] { "Kiss", "Balloon" })
+        {
+            Assert.True(MainScene.StepUntil(() => Object.FindObjectOfType<GamePrompt>() != null, 600));
+            GamePrompt prompt = Object.FindObjectOfType<GamePrompt>();
+            prompt.mCurItem = ParkScene.Toy(toy).GetComponent<GameUIDragDropItem>();   // in place of the bubble's random pick
+            Host.Click(prompt.GetComponentInChildren<GameUISpriteIDButton>().gameObject);
+            Frame.Step(15);
+            Assert.Equal(toy == "Kiss" ? 768f : 0f, tray.localPosition.y, 1);
+        }
+        Assert.Empty(Frame.Exceptions);
+    }
 }
 
 /// <summary>
@@ -314,6 +332,7 @@ public static class ParkScene
         GameObject toy = MainScene.Child(pParent, pName);
         toy.AddComponent<UISprite>();
         toy.AddComponent<BoxCollider>();
+        toy.AddComponent<TweenRotation>().enabled = false;                  // the prompt's shake
         GameUIChangeWidgetDepth depth = toy.AddComponent<GameUIChangeWidgetDepth>();
         depth.targetUIWidgets = new UIWidget[0];
         depth.targetUIDepths = new int[0];
