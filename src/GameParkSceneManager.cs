@@ -292,13 +292,13 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
     }
 
     /// <summary>
-    /// PlayEnd also consumes one invitation, so a scene that goes through PlayEnd and is then
-    /// destroyed decrements twice when the count allows it.
+    /// PlayEnd consumes the visit's invitation and clears the play status, so this consumes one
+    /// only for a scene destroyed while still in play.
     /// </summary>
     void OnDestroy()
     {
         Debug.LogWarning("XXX ");
-        if(mData.InvitationRemainingTimes>0)
+        if(mPlayStatus != PlayStatus.None && mData.InvitationRemainingTimes>0)
         {
             mData.InvitationAddRemainingTimes(-1);
         }

@@ -31,7 +31,7 @@ public class ParkTests
     }
 
     [Fact]
-    public void J26_LeavingWithOneInvitationLeavesNone()
+    public void J26_LeavingUsesOneInvitation_WithOneLeftNone()
     {
         GameMainController controller = ParkScene.Enter(1);
 
@@ -40,6 +40,12 @@ public class ParkTests
 
         Assert.Equal(0, GameData.SharedData.InvitationRemainingTimes);
         Assert.False(GameData.SharedData.IsSceneAllowEnter(GameSceneId.Park));
+
+        ParkScene.Enter(2);
+        Host.Click(GameObject.Find("UI - Sprite Button (Id) - Paint"));
+        MainScene.StepUntil(() => Resources.AskedPaths.Contains("scene_manager_paintgame"), 120);
+        Frame.Step(5);
+        Assert.Equal(1, GameData.SharedData.InvitationRemainingTimes);
     }
 
     [Fact]
