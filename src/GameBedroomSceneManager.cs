@@ -30,6 +30,8 @@ public class GameBedroomSceneManager : GameStatusSceneManagerBase
 
 	private GameObject mIconTarget;
 	private bool mIsDrag;
+	// Set when a drag start has run the unlock check, so the press release does not run it again.
+	private bool mIsDragStarted;
 	private bool mIsIampLight = true;
 	private int targetUIDepths = 11;
 	private int resumeUIDepths = 6;
@@ -875,8 +877,9 @@ public class GameBedroomSceneManager : GameStatusSceneManagerBase
 			{
 				item.transform.localScale = Vector3.one;
 				//点击解锁按钮
-				isButtonEnable(item);
+				if (!mIsDragStarted) isButtonEnable(item);
 			}
+			mIsDragStarted = false;
 			mTipController.StopTipEffect();
 		}
 	}
@@ -892,6 +895,7 @@ public class GameBedroomSceneManager : GameStatusSceneManagerBase
 		if (mIsDrag) return;
 
 		//检查是否解锁
+		mIsDragStarted = true;
 		if(!isButtonEnable(pItem)){
 			return;
 		}

@@ -60,6 +60,8 @@ public class GameFeedSceneManager : GameStatusSceneManagerBase
     private int IcecreamValue = 23;
     private int PopsicleValue = 23;
     private new bool mIsDrag = false;
+    // Set when a drag start has run the unlock check, so the press release does not run it again.
+    private bool mIsDragStarted;
 
     private GameAnimPlayerController mCharacterAnimPlayerController;
 
@@ -308,8 +310,9 @@ public class GameFeedSceneManager : GameStatusSceneManagerBase
                 pItem.transform.localScale = Vector3.one;
                 // Called for its side effect on a plain press-release of a locked item, which
                 // starts the unlock or store flow. The return value is ignored.
-                isButtonEnable (pItem);
+                if (!mIsDragStarted) isButtonEnable (pItem);
             }
+            mIsDragStarted = false;
 
             mTipController.StopTipEffect();
         }
@@ -327,6 +330,7 @@ public class GameFeedSceneManager : GameStatusSceneManagerBase
             return;
         }
 
+        mIsDragStarted = true;
         if (!isButtonEnable(pItem))
         {
             return;

@@ -93,6 +93,8 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
     private int WaterGunVaule = 16;
 
     private bool pIsDraged;
+    // Set when a drag start has run the unlock check, so the press release does not run it again.
+    private bool pIsDragStarted;
     private bool pIsPlayingWater;
     private float pPlayWaterDuration;
     private int waterGunStarCount;
@@ -742,7 +744,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
                     pItem.transform.localScale = Vector3.one;
                     // Called for its side effects: a locked item starts the unlock flow here when
                     // it is tapped without being dragged.
-                    isButtonEnable(pItem);
+                    if (!pIsDragStarted) isButtonEnable(pItem);
                 }
             }
 
@@ -753,6 +755,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
             mTargetTipController.ShowOrStopTips(false);
             // Cleared on every release, so the next press starts from not dragged.
             pIsDraged = false;
+            pIsDragStarted = false;
         }
     }
     /// <summary>
@@ -765,6 +768,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
         {
             return;
         }
+        pIsDragStarted = true;
         if (!isButtonEnable(pItem))
         {
             //ignore

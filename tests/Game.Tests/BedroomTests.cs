@@ -75,7 +75,7 @@ public class BedroomTests
     }
 
     [Fact]
-    public void J23_ALockedItemIsRefusedAndOpensTheMiniStore()
+    public void J23_ALockedItemIsRefusedAndOpensTheMiniStoreOnce()
     {
         GameBedroomSceneManager prefab;
         EnterBedroom(out prefab);
@@ -87,6 +87,7 @@ public class BedroomTests
         Assert.Null(GameObject.Find("bedroom_radio(Clone)"));
         Assert.Equal(Vector3.zero, radio.transform.localPosition);
         Assert.Contains("common_mini_store", Resources.AskedPaths);
+        Assert.Single(TabTale.Plugins.PSDK.PsdkAnalytics.Logged, e => e.Name == "Got_to_Store");
     }
 
     [Fact]

@@ -24,7 +24,7 @@ public class FeedTests
     }
 
     [Fact]
-    public void J20_DropBesideTheBowlSpendsNothingAndALockedFoodIsNotDragged()
+    public void J20_DropBesideTheBowlSpendsNothingAndALockedFoodIsNotDraggedButOpensTheMiniStoreOnce()
     {
         GameFeedSceneManager manager;
         FeedScene.Enter(out manager);
@@ -39,6 +39,7 @@ public class FeedTests
         Assert.Equal(Vector3.zero, beef.transform.localPosition);
         Assert.False(MainScene.Puppy.GetComponent<Animation>().IsPlaying("eatlook"));
         Assert.Contains("common_mini_store", Resources.AskedPaths);
+        Assert.Single(TabTale.Plugins.PSDK.PsdkAnalytics.Logged, e => e.Name == "Got_to_Store");
     }
 
     [Fact]

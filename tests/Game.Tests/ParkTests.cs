@@ -113,6 +113,7 @@ public class ParkTests
         Frame.Step(5);
         Assert.False(MainScene.Puppy.GetComponent<Animation>().IsPlaying("play04"));
         Assert.NotNull(GameObject.Find("common_mini_store(Clone)"));
+        Assert.Single(PsdkAnalytics.Logged, e => e.Name == "Got_to_Store");
         Assert.Equal(0, PsdkRewardedAds.ShownCount);
         Assert.False(GameData.SharedData.ConsumeHasRemainingCount(GameConsumeCategory.Kiss));
 
