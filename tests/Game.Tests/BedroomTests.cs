@@ -1,3 +1,4 @@
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -150,6 +151,11 @@ public class BedroomTests
         Host.Click(Object.FindObjectOfType<GameGiftEffect>().giftIconTrans.gameObject);
         Assert.True(MainScene.StepUntil(() => Resources.AskedPaths.Contains("scene_manager_map"), 150));
         Assert.Equal(1, GameData.SharedData.GiftCount);
+        // The bedroom left no finger down or up handler behind.
+        FingerDownDetector down = controller.GetComponentInChildren<FingerDownDetector>();
+        FingerUpDetector up = controller.GetComponentInChildren<FingerUpDetector>();
+        Assert.Null(typeof(FingerDownDetector).GetField("OnFingerDown", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(down));
+        Assert.Null(typeof(FingerUpDetector).GetField("OnFingerUp", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(up));
     }
 
     [Fact]

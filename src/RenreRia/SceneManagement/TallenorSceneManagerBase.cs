@@ -648,9 +648,6 @@ namespace RenreRia.SceneManagement {
             }
         }
 
-        /// <summary>
-        /// Down and Up are not unregistered here, so their handlers stay attached after PlayEnd.
-        /// </summary>
         private void UnregisterTouchEvents() {
             if ((mValidGestureTypes & TallenorGestureType.Tap) == TallenorGestureType.Tap) {
                 mMainController.GestureTapRecognizer.OnGesture -= OnSceneTap;
@@ -666,6 +663,12 @@ namespace RenreRia.SceneManagement {
             }
             if ((mValidGestureTypes & TallenorGestureType.TwoFingerDrag) == TallenorGestureType.TwoFingerDrag) {
                 mMainController.GestureTwoFingerDragRecognizer.OnGesture -= OnSceneTwoFingerDrag;
+            }
+            if ((mValidGestureTypes & TallenorGestureType.Down) == TallenorGestureType.Down) {
+                mMainController.GestureFingerDownRecognizer.OnFingerDown -= OnScenePress;
+            }
+            if ((mValidGestureTypes & TallenorGestureType.Up) == TallenorGestureType.Up) {
+                mMainController.GestureFingerUpRecognizer.OnFingerUp -= OnSceneUp;
             }
         }
 
