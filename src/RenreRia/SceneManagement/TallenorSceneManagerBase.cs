@@ -166,9 +166,14 @@ namespace RenreRia.SceneManagement {
         }
 
         protected virtual void Clean() {
-            // If the scene is destroyed before it reaches SceneEnd, retention is forced off, so
-            // background and content are cleaned along with the UI.
-            if (mSceneStatus != SceneStatus.SceneEnd) {
+            // A scene destroyed in play still holds its touch handlers.
+            if (mSceneStatus == SceneStatus.ScenePlay) {
+                UnregisterTouchEvents();
+            }
+            // If the scene is destroyed after InitScene but before it reaches SceneEnd, retention
+            // is forced off, so background and content are cleaned along with the UI. Before
+            // InitScene nothing was built or recorded, so nothing is cleaned.
+            if (mSceneStatus > SceneStatus.SceneInit && mSceneStatus != SceneStatus.SceneEnd) {
                 IsSceneRetained = false;
                 CleanScene();
             }
