@@ -1395,7 +1395,7 @@ public class GameMainController : MonoBehaviour, ITallenorSceneManagerController
     public bool BgMusicIsPlaying(GameBgMusicContentInfo pBgMusicName)
     {
         // The clip name is compared with BgMusicName, so resource names must match the clip names.
-        if (GetComponent<AudioSource>() == null ||
+        if (GetComponent<AudioSource>() == null || GetComponent<AudioSource>().clip == null ||
          (GetComponent<AudioSource>().clip).name != pBgMusicName.BgMusicName)
         {
             return false;
