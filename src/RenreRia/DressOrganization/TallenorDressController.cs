@@ -2028,10 +2028,8 @@ namespace RenreRia.DressOrganization
                     }
                 }
             }
-            // The full special list is passed, not the filtered one, so the filtered list above
-            // does not reach the player.
             mCharacterAnimPlayer.UpdateAnimationDatas(new TallenorRoleIdleAnimPlayerData(dressedIdleAnimData.SwitchMode, dressedIdleAnimData.SwitchProbability,
-                dressedIdleAnimData.BasicAnimData, dressedIdleAnimData.SpecialAnimDatas,
+                dressedIdleAnimData.BasicAnimData, currSpecialAnimDatas,
                 dressedIdleAnimData.BasicToSpecialAnimData, 
                 dressedIdleAnimData.SpecialToBasicAnimData), true, true);
         }
